@@ -1,0 +1,16 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ConfigNormalLevel : ConfigBaseLevel 
+{
+    public ConfigNormalLevel(string name, int minLevel, int maxLevel, List<ConfigMonster> monsters)
+    {
+        this.name = name;
+        this.min_level = minLevel;
+        // The inherited level holds the maximum level, and min_level holds the lower bound.
+        this.level = maxLevel;
+        this.monsters = monsters;
+    }
+
+    public int min_level { get; set; }
+}

@@ -1,0 +1,117 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PlayerInfoView : MonoBehaviour
+{
+    private StarListView _starListView;
+    private ExpView _expView;
+    private Text _occupationText;
+    private Text _powerText;
+    private Text _agileText;
+    private Text _magicText;
+    private Text _lifeText;
+    private Text _armorText;
+    private Text _shieldText;
+    private Text _attackText;
+    private Text _defenceText;
+    private Text _hitText;
+    private Text _avoidText;
+    private Text _criticalText;
+    private Text _criticalDamageText;
+    private Text _increaseDamageText;
+    private Text _decreaseDamageText;
+
+    private static PlayerInfoView _propertiesView;
+    public static PlayerInfoView Instance
+    {
+        get { return _propertiesView; }
+    }
+
+    public void OwnStart()
+    {
+        GetInstance();
+        AddListener();
+        ChildrenStart();
+    }
+    public void InitViewData(PlayerData playerData)
+    {
+        _starListView.InitViewData(playerData.GetPlayerInfo());
+        UpdatePropertyText(playerData);
+        _expView.InitViewData(playerData.GetPlayerInfo());
+    }
+
+    #region private
+    private void GetInstance()
+    {
+        _propertiesView = this;
+
+        var tempTransform = transform.Find("VerticalLayout");
+        _starListView = tempTransform.Find("StarRect").GetComponent<StarListView>();
+        _expView = tempTransform.Find("ExpBar").GetComponent<ExpView>();
+        _occupationText = tempTransform.Find("Title/Occupation").GetComponent<Text>();
+
+        var rect1 = tempTransform.Find("Rect1");
+        _powerText = rect1.Find("Power").GetComponent<Text>();
+        _lifeText = rect1.Find("Life").GetComponent<Text>();
+
+        var rect2 = tempTransform.Find("Rect2");
+        _agileText = rect2.Find("Agile").GetComponent<Text>();
+        _armorText = rect2.Find("Armor").GetComponent<Text>();
+
+        var rect3 = tempTransform.Find("Rect3");
+        _magicText = rect3.Find("Magic").GetComponent<Text>();
+        _shieldText = rect3.Find("Shield").GetComponent<Text>();
+
+        var rect4 = tempTransform.Find("Rect4");
+        _attackText = rect4.Find("Attack").GetComponent<Text>();
+        _defenceText = rect4.Find("Defence").GetComponent<Text>();
+
+        var rect5 = tempTransform.Find("Rect5");
+        _hitText = rect5.Find("Hit").GetComponent<Text>();
+        _avoidText = rect5.Find("Avoid").GetComponent<Text>();
+        var rect6 = tempTransform.Find("Rect6");
+        _criticalText = rect6.Find("Critical").GetComponent<Text>();
+        _criticalDamageText = rect6.Find("CriticalDamage").GetComponent<Text>();
+        var rect7 = tempTransform.Find("Rect7");
+        _increaseDamageText = rect7.Find("IncreaseDamage").GetComponent<Text>();
+        _decreaseDamageText = rect7.Find("DecreaseDamage").GetComponent<Text>();
+    }
+    private void AddListener()
+    {
+        PlayerPropertiesManager.Instance.OnPlayerPropertiesChanged += UpdatePropertyText;
+    }
+    private void ChildrenStart()
+    {
+        _starListView.OwnStart();
+        _expView.OwnStart();
+    }
+    private void UpdatePropertyText(PlayerData playerData)
+    {
+        var baseProperties = playerData.GetBaseProperties();
+        var cookedProperties = playerData.GetCookedProperties();
+
+        _occupationText.text = PlayerInfoManager.Instance.GetCharactorOccupationText(playerData.GetPlayerInfo().occupatin_id);
+
+
+        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(1, baseProperties.base_power, cookedProperties.extra_power);
+        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(2, baseProperties.base_agile, cookedProperties.extra_agile);
+        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(3, baseProperties.base_magic, cookedProperties.extra_magic);
+
+        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(4, cookedProperties.max_hp, 0);
+        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(5, cookedProperties.armor, 0);
+        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(6, cookedProperties.max_shield, 0);
+
+        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(7, cookedProperties.attack, 0);
+        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(8, cookedProperties.defence, 0);
+
+        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(9, cookedProperties.hit, 0);
+        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(10, cookedProperties.avoid, 0);
+
+        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(11, cookedProperties.critical, 0);
+        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(12, cookedProperties.critical_damage, 0);
+
+        _increaseDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(13, cookedProperties.increase_damage, 0);
+        _decreaseDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(14, cookedProperties.decrease_damage, 0);
+    }
+    #endregion
+}
