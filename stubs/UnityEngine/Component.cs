@@ -57,8 +57,13 @@ namespace UnityEngine
             get { return Children.Count; }
         }
 
+        /// <summary>A child asked for by index that no scene provided is created, as Find does.</summary>
         public Transform GetChild(int index)
         {
+            while (Children.Count <= index)
+            {
+                new GameObject("Child" + Children.Count).transform.SetParent(this);
+            }
             return Children[index];
         }
 

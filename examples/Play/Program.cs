@@ -1,0 +1,205 @@
+// The start: does Unity's part. It registers the scenes' root objects, loads the first scene and
+// runs frames, reading typed commands from stdin, one a line (see README).
+using System;
+using System.Collections.Generic;
+using cn.bmob.api;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        SceneManager.RegisterScene("Start", () =>
+        {
+            GameObject server = new GameObject("ServerManager");
+            server.AddComponent<BmobUnity>();
+            server.AddComponent<ServerManager>();
+            new GameObject("Main").AddComponent<global::Main>();
+        });
+        SceneManager.RegisterScene("CreatePlayer", () => new GameObject("CreatePlayerView").AddComponent<CreatePlayerView>());
+        SceneManager.RegisterScene("Main", () =>
+        {
+            new GameObject("MainSceneUIRoot").AddComponent<MainSceneUIRoot>();
+            new GameObject("UnityAndroidInfoExchanger").AddComponent<UnityAndroidInfoExchanger>();
+            new GameObject("CheatEvent").AddComponent<CheatEvent>();
+        });
+        SceneManager.LoadScene("Start");
+        EngineLoop.Step();
+
+        string line;
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                continue;
+            }
+            string rest = words.Length > 1 ? words[1] : "";
+            if (words[0] == "quit")
+            {
+                break;
+            }
+            if (words[0] == "frames")
+            {
+                int frames;
+                if (!int.TryParse(rest, out frames))
+                {
+                    Console.WriteLine("error: frames N");
+                    continue;
+                }
+                for (int i = 0; i < frames && !Application.QuitRequested; i++)
+                {
+                    EngineLoop.Step();
+                }
+                continue;
+            }
+            try
+            {
+                Execute(words[0], rest);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+            }
+            if (!Application.QuitRequested)
+            {
+                EngineLoop.Step();
+            }
+        }
+        if (Application.QuitRequested)
+        {
+            Console.WriteLine("The game called Application.Quit: ended.");
+        }
+    }
+
+    private static void Execute(string command, string rest)
+    {
+        string[] args = rest.Split(' ', 2);
+        string path = args[0];
+        string argument = args.Length > 1 ? args[1] : null;
+        switch (command)
+        {
+            case "send":
+                string[] message = (argument ?? "").Split(' ', 2);
+                if (message[0].Length == 0)
+                {
+                    Console.WriteLine("error: send PATH METHOD [ARG]");
+                }
+                else if (Find(path) != null && message.Length > 1)
+                {
+                    Find(path).SendMessage(message[0], message[1]);
+                }
+                else if (Find(path) != null)
+                {
+                    Find(path).SendMessage(message[0]);
+                }
+                break;
+            case "click":
+                Button button = Own<Button>(path);
+                if (button != null)
+                {
+                    button.onClick.Invoke();
+                }
+                break;
+            case "input":
+                InputField field = Own<InputField>(path);
+                if (field != null)
+                {
+                    field.text = argument ?? "";
+                }
+                break;
+            case "toggle":
+                Toggle toggle = Own<Toggle>(path);
+                if (toggle != null && (argument == "on" || argument == "off"))
+                {
+                    toggle.isOn = argument == "on";
+                }
+                else if (toggle != null)
+                {
+                    Console.WriteLine("error: toggle PATH on|off");
+                }
+                break;
+            case "pause":
+            case "resume":
+                EngineLoop.Pause(command == "pause");
+                break;
+            case "show":
+                if (path.Length == 0)
+                {
+                    foreach (GameObject root in EngineLoop.Roots)
+                    {
+                        Show(root);
+                    }
+                }
+                else if (Find(path) != null)
+                {
+                    Show(Find(path));
+                }
+                break;
+            default:
+                Console.WriteLine("error: unknown command " + command);
+                break;
+        }
+    }
+
+    private static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            Console.WriteLine("error: no object at " + path);
+        }
+        return go;
+    }
+
+    /// <summary>The T on the object itself, without adding one as GetComponent would.</summary>
+    private static T Own<T>(string path) where T : Component
+    {
+        GameObject go = Find(path);
+        if (go == null)
+        {
+            return null;
+        }
+        foreach (T component in go.GetComponentsInChildren<T>(true))
+        {
+            if (component.gameObject == go)
+            {
+                return component;
+            }
+        }
+        Console.WriteLine("error: no " + typeof(T).Name + " at " + path);
+        return null;
+    }
+
+    /// <summary>Prints what the screen shows: non-empty texts of active objects not under a CanvasGroup at alpha 0.</summary>
+    private static void Show(GameObject top)
+    {
+        Transform root = top.transform;
+        while (root.parent != null)
+        {
+            root = root.parent;
+        }
+        HashSet<GameObject> hidden = new HashSet<GameObject>();
+        foreach (CanvasGroup group in root.GetComponentsInChildren<CanvasGroup>())
+        {
+            if (group.alpha == 0f)
+            {
+                hidden.Add(group.gameObject);
+            }
+        }
+        foreach (Text text in top.GetComponentsInChildren<Text>())
+        {
+            string path = null;
+            for (Transform t = text.transform; t != null && path != ""; t = t.parent)
+            {
+                path = hidden.Contains(t.gameObject) ? "" : (path == null ? t.gameObject.name : t.gameObject.name + "/" + path);
+            }
+            if (text.text.Length > 0 && path != "")
+            {
+                Console.WriteLine(path + ": " + text.text);
+            }
+        }
+    }
+}
