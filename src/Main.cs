@@ -171,7 +171,7 @@ public class Main : MonoBehaviour
         // only the last.
         if (playerData.version <= 10)
         {
-            PlayerInfoManager.Instance.RollRedDropRate();
+            playerData.red_rate = PlayerInfoManager.Instance.RollRedDropRate();
         }
         if (playerData.version <= 15)
         {

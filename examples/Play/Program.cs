@@ -1,8 +1,7 @@
-// The start: does Unity's part. It registers the scenes' root objects, loads the first scene and
+// The start: does Unity's part. It registers the scenes (Scenes.cs), loads the first scene and
 // runs frames, reading typed commands from stdin, one a line (see README).
 using System;
 using System.Collections.Generic;
-using cn.bmob.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,20 +10,7 @@ public static class Program
 {
     public static void Main()
     {
-        SceneManager.RegisterScene("Start", () =>
-        {
-            GameObject server = new GameObject("ServerManager");
-            server.AddComponent<BmobUnity>();
-            server.AddComponent<ServerManager>();
-            new GameObject("Main").AddComponent<global::Main>();
-        });
-        SceneManager.RegisterScene("CreatePlayer", () => new GameObject("CreatePlayerView").AddComponent<CreatePlayerView>());
-        SceneManager.RegisterScene("Main", () =>
-        {
-            new GameObject("MainSceneUIRoot").AddComponent<MainSceneUIRoot>();
-            new GameObject("UnityAndroidInfoExchanger").AddComponent<UnityAndroidInfoExchanger>();
-            new GameObject("CheatEvent").AddComponent<CheatEvent>();
-        });
+        Scenes.Register();
         SceneManager.LoadScene("Start");
         EngineLoop.Step();
 
