@@ -12,7 +12,8 @@ public static class Program
     {
         Scenes.Register();
         SceneManager.LoadScene("Start");
-        EngineLoop.Step();
+        // One frame loads the first scene, the next starts its scripts (the version check).
+        EngineLoop.Run(2);
 
         string line;
         while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
