@@ -227,23 +227,8 @@ public class EquipmentCreateManager
     /// </summary>
     public Color GetEquipmentColor(int quality)
     {
-        switch (quality)
-        {
-            case 2:
-                return Color.green;
-            case 3:
-                return new Color(0f, 0.4f, 1f);
-            case 4:
-                return new Color(0.824f, 0f, 0.824f);
-            case 5:
-                return new Color(1f, 0.4f, 0f);
-            case 6:
-                return new Color(1f, 0.32f, 1f);
-            case 7:
-                return Color.red;
-            default:
-                return Color.white;
-        }
+        // 红装之外与材料同色
+        return quality == Constant.QUALITY_RED ? Color.red : BagMaterialManager.Instance.GetMaterialColor(quality);
     }
 
     /// <summary>
@@ -251,23 +236,7 @@ public class EquipmentCreateManager
     /// </summary>
     public string GetEquipmentTextColor(int quality)
     {
-        switch (quality)
-        {
-            case 2:
-                return "<color=#999900>";
-            case 3:
-                return "<color=#9F79EE>";
-            case 4:
-                return "<color=#d200d2>";
-            case 5:
-                return "<color=#FF6400>";
-            case 6:
-                return "<color=#FF50FF>";
-            case 7:
-                return "<color=#FF0000>";
-            default:
-                return "<color=white>";
-        }
+        return quality == Constant.QUALITY_RED ? "<color=#FF0000>" : BagMaterialManager.Instance.GetMaterialTextColor(quality);
     }
 
     /// <summary>
