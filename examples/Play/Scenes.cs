@@ -47,6 +47,8 @@ public static class Scenes
             root.AddComponent<MainSceneUIRoot>();
             new GameObject("UnityAndroidInfoExchanger").AddComponent<UnityAndroidInfoExchanger>();
             new GameObject("CheatEvent").AddComponent<CheatEvent>();
+            // 云存档窗口预制体：按钮在 Inspector 里接到它的 CloudSaveView（GetComponent：再次进入主场景时不重复添加）
+            ((GameObject)Resources.Load("UI/CloudSaveView")).GetComponent<CloudSaveView>();
         });
     }
 

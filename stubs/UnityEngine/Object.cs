@@ -16,8 +16,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clones a GameObject (name + "(Clone)", active state and children) into the scene; components
-        /// are not copied (the prefab placeholders have none).
+        /// Clones a GameObject (name + "(Clone)", active state, children, and components with their
+        /// public fields, the Inspector values) into the scene.
         /// </summary>
         public static Object Instantiate(Object original)
         {
@@ -39,6 +39,18 @@ namespace UnityEngine
                 GameObject childCopy = CloneTree(child.gameObject);
                 childCopy.transform.SetParent(copy.transform);
                 childCopy.SetActive(child.gameObject.activeSelf);
+            }
+            // Fields are set before Awake, as Unity deserializes before it wakes the copy.
+            foreach (Component component in original.Components.FindAll(c => !(c is Transform)))
+            {
+                Component added = (Component)Activator.CreateInstance(component.GetType(), true);
+                foreach (System.Reflection.FieldInfo field in component.GetType().GetFields())
+                {
+                    field.SetValue(added, field.GetValue(component));
+                }
+                added.Attach(copy);
+                copy.Components.Add(added);
+                EngineLoop.Added(added);
             }
             return copy;
         }
