@@ -148,6 +148,21 @@ public static class Scenes
             Item<Toggle>(pickUp, name).gameObject.AddComponent<PickUpToggleView>()._quality = (int)quality;
             Item<Button>(breakUp, name).gameObject.AddComponent<BindProperty>().intProperty = (int)quality;
         }
+        // 品质开关在一个 ToggleGroup 里：打开一个就关掉其余的
+        Toggle[] group = pickUp.GetComponentsInChildren<Toggle>();
+        foreach (Toggle toggle in group)
+        {
+            toggle.onValueChanged.AddListener(isOn =>
+            {
+                foreach (Toggle other in group)
+                {
+                    if (isOn && other != toggle)
+                    {
+                        other.isOn = false;
+                    }
+                }
+            });
+        }
 
         // 佣兽：3 个技能位（_index 对应 skills 数组），星级不超过玩家星级
         Transform mercenary = others.Find("MercenaryView/Window/Content");

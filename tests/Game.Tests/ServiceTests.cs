@@ -334,7 +334,9 @@ public class ServiceTests
         }
         GameRun.Click(window + "/Window/LevelSetting/LeftBtn");
         Assert.Equal("LV10以上", GameRun.Text(window + "/Window/LevelSetting/Text"));
+        GameRun.Get<Toggle>(window + "/Window/ToggleGroup/Blue").isOn = true;
         GameRun.Get<Toggle>(window + "/Window/ToggleGroup/Purple").isOn = true;
+        Assert.False(GameRun.Get<Toggle>(window + "/Window/ToggleGroup/Blue").isOn);
         Assert.Equal(10, GameRun.Save().GetPickUpSetting().pick_up_level);
         Assert.Equal(4, GameRun.Save().GetPickUpSetting().pick_up_quality);
 
