@@ -47,6 +47,8 @@ public static class Scenes
             root.AddComponent<MainSceneUIRoot>();
             new GameObject("UnityAndroidInfoExchanger").AddComponent<UnityAndroidInfoExchanger>();
             new GameObject("CheatEvent").AddComponent<CheatEvent>();
+            // 云存档窗口预制体：按钮在 Inspector 里接到它的 CloudSaveView（GetComponent：再次进入主场景时不重复添加）
+            ((GameObject)Resources.Load("UI/CloudSaveView")).GetComponent<CloudSaveView>();
         });
     }
 
@@ -145,6 +147,21 @@ public static class Scenes
             string name = quality.ToString().Substring("EquipmentQuality_".Length);
             Item<Toggle>(pickUp, name).gameObject.AddComponent<PickUpToggleView>()._quality = (int)quality;
             Item<Button>(breakUp, name).gameObject.AddComponent<BindProperty>().intProperty = (int)quality;
+        }
+        // 品质开关在一个 ToggleGroup 里：打开一个就关掉其余的
+        Toggle[] group = pickUp.GetComponentsInChildren<Toggle>();
+        foreach (Toggle toggle in group)
+        {
+            toggle.onValueChanged.AddListener(isOn =>
+            {
+                foreach (Toggle other in group)
+                {
+                    if (isOn && other != toggle)
+                    {
+                        other.isOn = false;
+                    }
+                }
+            });
         }
 
         // 佣兽：3 个技能位（_index 对应 skills 数组），星级不超过玩家星级
