@@ -81,7 +81,7 @@ public static class Scenes
         }
         Additions(equipments.Find("EquipmentDetailsView/Content/VerticalLayout"));
 
-        // 菜单：0 级表示暂无该功能（挑战只显示介绍，进入后什么也不做）
+        // 菜单：解锁等级（挑战只显示介绍，次数用完时提示）
         Transform menu = center.Find("MenuView");
         Menu(menu, MenuOperationType.Map, 1, "野外");
         Menu(menu, MenuOperationType.GemStone, 10, "宝石塔");
@@ -90,7 +90,7 @@ public static class Scenes
         Menu(menu, MenuOperationType.Dungeun, 25, "地牢");
         Menu(menu, MenuOperationType.Altar, 30, "祭坛");
         Menu(menu, MenuOperationType.Nest, 35, "巢穴");
-        Menu(menu, MenuOperationType.Challenge, 0, "挑战");
+        Menu(menu, MenuOperationType.Challenge, 45, "挑战");
         Menu(menu, MenuOperationType.Mission, 1, "任务");
         Menu(menu, MenuOperationType.Mercenary, 1, "佣兽");
         Menu(menu, MenuOperationType.Pet, 10, "宠物");
