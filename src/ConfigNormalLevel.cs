@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public class ConfigNormalLevel : ConfigBaseLevel 
 {
+    // LitJson needs the empty constructor to read levels back from the config file.
+    public ConfigNormalLevel() { }
     public ConfigNormalLevel(string name, int minLevel, int maxLevel, List<ConfigMonster> monsters)
     {
         this.name = name;

@@ -47,6 +47,10 @@ public class StartAndBattleTests
         {
             BattleInfoContainer battle = p.GetBattleInfo();
             battle.battle_player.hit = 100000;
+            BattleMonster any = battle.no1_battle_monster ?? battle.no2_battle_monster ?? battle.no3_battle_monster;
+            battle.no1_battle_monster = battle.no1_battle_monster ?? any;
+            battle.no2_battle_monster = battle.no2_battle_monster ?? any;
+            battle.no3_battle_monster = battle.no3_battle_monster ?? any;
             foreach (BattleMonster monster in new[] { battle.no1_battle_monster, battle.no2_battle_monster, battle.no3_battle_monster }.Where(m => m != null))
             {
                 monster.quality = quality;
@@ -54,6 +58,8 @@ public class StartAndBattleTests
                 monster.present_hp = 1;
                 monster.present_shield = 0;
                 monster.avoid = 0;
+                monster.armor = 0;
+                monster.defence = 0;
                 monster.attack = 0;
             }
             if (last)
@@ -61,6 +67,13 @@ public class StartAndBattleTests
                 battle.GetLevelData().monster_index = battle.GetLevelData().monsters.Count;
             }
         });
+    }
+
+    /// <summary>A newly entered level starts when the group on screen dies: it is made easy prey.</summary>
+    private static void Arrive()
+    {
+        Prey(1, false);
+        FightUntil(p => p.GetBattleInfo().GetLevelData().monster_index > 0);
     }
 
     /// <summary>Runs frames until the save passes the test (at most 300).</summary>
@@ -74,7 +87,8 @@ public class StartAndBattleTests
                 return GameRun.Save();
             }
         }
-        throw new Exception("not reached in 300 frames");
+        LevelData l = Level();
+        throw new Exception("not reached in 300 frames: " + l.type + " " + l.level_id + " group " + l.monster_index + "\n" + Log() + string.Join("\n", GameRun.Exceptions));
     }
 
     private static string Log()
@@ -259,10 +273,9 @@ public class StartAndBattleTests
     public void DeadGroupDropsExpCoinEquipmentAndMaterials()
     {
         Player(1);
-        PlayerData before = GameRun.Save();
         Prey(4, false);
         PlayerData after = FightUntil(p => p.GetPlayerInfo().present_exp > 0);
-        int monsters = new[] { before.GetBattleInfo().no1_battle_monster, before.GetBattleInfo().no2_battle_monster, before.GetBattleInfo().no3_battle_monster }.Count(m => m != null);
+        int monsters = 3;
         Assert.Equal(monsters * TrophiesManager.Instance.GetMonsterDropExp(1, 4), after.GetPlayerInfo().present_exp);
         Assert.Equal(monsters * TrophiesManager.Instance.GetMonsterDropCoinNumber(1, 4), after.GetPlayerInfo().coin);
         Assert.Equal(1 + monsters, after.GetBagEquipment().Count);   // purple monsters always drop on the field
@@ -276,5 +289,172 @@ public class StartAndBattleTests
         Prey(4, false);
         after = FightUntil(p => p.GetItems().ContainsKey("101"));
         Assert.Equal(1 + monsters, after.GetBagEquipment().Count);
+    }
+
+    [Fact]
+    public void FieldMapChangesToUnlockedMapsOnly()
+    {
+        Player(10);
+        GameRun.Click(Menu + "Map");
+        GameRun.Click(Others + "SelectLevelView/Window/ScrollRect/Content/Level2");
+        Assert.Equal(2, GameRun.Save().GetPlayerInfo().present_nest);
+        Assert.Equal(2, Level().level_id);
+        Assert.Equal(LevelType.Normal, Level().type);
+
+        GameRun.Click(Menu + "Map");
+        GameRun.Click(Others + "SelectLevelView/Window/ScrollRect/Content/Level3");   // from level 20
+        Assert.Equal(2, Level().level_id);
+        GameRun.Click(Others + "SelectLevelView/Window/ScrollRect/Content/Level2");
+        Assert.Equal("提示|你已经在该地图中了", GameRun.LastOption());
+    }
+
+    [Fact]
+    public void DungeonsSpendOwnThenCommonEntriesAndContinue()
+    {
+        Player(50);
+        GameRun.Edit(p => { DailyData d = p.GetDailyData(); d.temple_time = 1; d.dungeun_time = 0; d.altar_time = 0; d.common_time = 1; d.nest_time = 2; });
+        PickFirstRow("Temple");
+        Assert.Equal(1, GameRun.Get<CanvasGroup>(Others + "LevelDetailsView").alpha);
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal((101, LevelType.Temple), (Level().level_id, Level().type));
+        Assert.Equal(0, GameRun.Save().GetDailyData().temple_time);
+
+        PickFirstRow("Dungeun");
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal((201, LevelType.Dungeun), (Level().level_id, Level().type));
+        Assert.Equal(0, GameRun.Save().GetDailyData().common_time);
+        PickFirstRow("Dungeun");
+        Assert.Equal("提示|你已经在该地图中了", GameRun.LastOption());
+
+        PickFirstRow("Altar");
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal("提示|今日该副本次数已用完", GameRun.LastOption());
+        Assert.Equal(LevelType.Dungeun, Level().type);
+
+        // continue mode: a cleared nest runs again while entries last, then returns to the field
+        PickFirstRow("Nest");
+        GameRun.Get<Toggle>(Others + "LevelDetailsView/Window/Content/ContinueToggle").isOn = true;
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal((401, LevelType.Nest), (Level().level_id, Level().type));
+        Arrive();
+        Prey(4, true);
+        PlayerData after = FightUntil(p => p.GetDailyData().nest_time == 0);
+        Assert.Equal((401, LevelType.Nest), (after.GetBattleInfo().GetLevelData().level_id, after.GetBattleInfo().GetLevelData().type));
+        Assert.Equal(402, after.GetUnlockLevelInfo().NestUnlockLevel);
+        Assert.Single(after.GetPets());   // nests give a pet from the middle monster, and candy
+        Assert.True(after.GetItems()["105"] > 0);
+        Prey(4, true);
+        FightUntil(p => p.GetBattleInfo().GetLevelData().type == LevelType.Normal);
+    }
+
+    [Fact]
+    public void GemTowerAndMazeFloorsFollowEachOther()
+    {
+        Player(20);
+        GameRun.Edit(p => { p.GetDailyData().gem_time = 1; p.GetDailyData().maze_time = 1; });
+        GameRun.Click(Menu + "GemStone");
+        Assert.Contains("宝石", GameRun.Text(Others + "LevelDetailsView/Window/Content/Introduction"));
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal((1, LevelType.GemStone), (Level().level_id, Level().type));
+        Arrive();
+        int coin = GameRun.Save().GetPlayerInfo().coin;
+        Prey(4, true);
+        PlayerData after = FightUntil(p => p.GetBattleInfo().GetLevelData().level_id == 2);
+        Assert.Equal(coin + 3 * 5000, after.GetPlayerInfo().coin);   // 5000 a purple monster on floor 1
+        Assert.Equal(LevelType.GemStone, after.GetBattleInfo().GetLevelData().type);
+        Assert.Equal(0, after.GetDailyData().gem_time);
+        GameRun.Click(Menu + "GemStone");
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal("提示|今日该副本次数已用完", GameRun.LastOption());
+
+        GameRun.Click(Menu + "Maze");
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal((1, LevelType.Maze), (Level().level_id, Level().type));
+        Arrive();
+        Prey(4, true);
+        after = FightUntil(p => p.GetBattleInfo().GetLevelData().level_id == 2);
+        Assert.True(after.GetPlayerInfo().feather > 0);
+        Assert.Contains("◆获得<color=#FF50FF>翎x" + after.GetPlayerInfo().feather, Log());
+    }
+
+    [Fact]
+    public void ChallengeShowsItsDetailsAndReportsUsedEntries()
+    {
+        Player(44);
+        GameRun.Click(Menu + "Challenge");
+        Assert.Contains("45", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        GameRun.Edit(p => { p.GetPlayerInfo().level = 45; p.GetDailyData().challenge = 1; });
+        GameRun.Click(Menu + "Challenge");
+        Assert.StartsWith("介绍\n今日剩余次数:<color=#999900>1", GameRun.Text(Others + "LevelDetailsView/Window/Content/Introduction"));
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Empty(GameRun.Options());
+        Assert.Equal(LevelType.Normal, Level().type);
+
+        GameRun.Edit(p => p.GetDailyData().challenge = 0);
+        GameRun.Click(Menu + "Challenge");
+        GameRun.Send(Others + "LevelDetailsView", "OnEnterSpecialLevel");
+        Assert.Equal("提示|今日该副本次数已用完", GameRun.LastOption());
+    }
+
+    [Fact]
+    public void FireFieldGivesFireThatRebirthSpends()
+    {
+        Player(40);
+        const string rebirth = Others + "RebirthWindow/Window/Content/";
+        const string fire = Others + "FireFieldWindow/Window/Content/";
+        GameRun.Click(Menu + "Rebirth");
+        GameRun.Click(rebirth + "RebirthButton");
+        Assert.Equal("提示|火种或金币不足", GameRun.LastOption());
+        GameRun.Click(rebirth + "GetButton");
+        Assert.True(GameObject.Find(Others + "FireFieldWindow").activeSelf);
+        GameRun.Click(fire + "GetInButton");
+        Assert.Equal("提示|经验不足", GameRun.LastOption());
+        GameRun.Click(fire + "MopUpButton");
+        Assert.Equal("提示|经验或钻石不足", GameRun.LastOption());
+
+        GameRun.Edit(p => { p.GetPlayerInfo().present_exp = 2000000; p.GetPlayerInfo().diamond = 50; });
+        GameRun.Click(fire + "MopUpButton");
+        PlayerInfo info = GameRun.Save().GetPlayerInfo();
+        Assert.Equal((120, 1000000, 0), (info.fire, info.present_exp, info.diamond));
+        Assert.True(GameObject.Find(Others + "RebirthWindow").activeSelf);
+        Assert.Contains("120火种", GameRun.Text(rebirth + "FireNumber"));
+        GameRun.Click(rebirth + "GetButton");
+        GameRun.Click(fire + "GetInButton");
+        Assert.Equal(0, GameRun.Save().GetPlayerInfo().present_exp);
+        Assert.Equal((1, LevelType.FireField), (Level().level_id, Level().type));
+
+        GameRun.Edit(p => { p.GetPlayerInfo().fire = 1000; p.GetPlayerInfo().coin = 5000000; });
+        GameRun.Click(Menu + "Rebirth");
+        GameRun.Click(rebirth + "RebirthButton");
+        Assert.Equal("转生成功|部分副本怪物变强，前几次转生会影响副本掉落", GameRun.LastOption());
+        info = GameRun.Save().GetPlayerInfo();
+        Assert.Equal((1, 0, 0), (info.rebirth, info.fire, info.coin));
+        Assert.Equal("1转", GameRun.Text("MainSceneUIRoot/Top/Level"));
+    }
+
+    [Fact]
+    public void SpeedhackQuitsWithoutSaving()
+    {
+        GameRun.NewPlayer();
+        GameManager.Instance.IsCanPlay = false;
+        string saved = GameRun.Save().player_info_content;
+        GameRun.Send("CheatEvent", "OnSpeedhacked");
+        Assert.True(Application.QuitRequested);
+        Assert.Equal(saved, GameRun.Save().player_info_content);
+    }
+
+    [Fact]
+    public void BuildConfigDataViewWritesAConfigThatParsesBack()
+    {
+        GameRun.Fresh();
+        new GameObject("BuildConfigDataView").AddComponent<BuildConfigDataView>();
+        EngineLoop.Step();
+        ConfigData config = DataStoreProcessor.SharedInstance.Load<ConfigData>(Path.Combine(Application.persistentDataPath, "ConfigData.data"), false);
+        ConfigAllNormalLevelInfo levels = config.GetAllNormalLevels();
+        Assert.Equal(ConfigDataManager.Instance.GetNormalLevelIdArr().Length, levels.GetIdOrder().Count);
+        Assert.Equal("新手村郊外", levels.GetConfigLevels()["1"].GetLevel().name);
+        Assert.Equal(ConfigDataManager.Instance.GetConfigNormalLevel(2).monsters.Count, levels.GetConfigLevels()["2"].GetLevel().monsters.Count);
     }
 }
