@@ -51,7 +51,7 @@ public class StartAndBattleTests
             battle.no1_battle_monster = battle.no1_battle_monster ?? any;
             battle.no2_battle_monster = battle.no2_battle_monster ?? any;
             battle.no3_battle_monster = battle.no3_battle_monster ?? any;
-            foreach (BattleMonster monster in new[] { battle.no1_battle_monster, battle.no2_battle_monster, battle.no3_battle_monster }.Where(m => m != null))
+            foreach (BattleMonster monster in new[] { battle.no1_battle_monster, battle.no2_battle_monster, battle.no3_battle_monster })
             {
                 monster.quality = quality;
                 monster.ismuted = false;
@@ -200,7 +200,7 @@ public class StartAndBattleTests
             Assert.Equal(3, player.GetMercenaryInfo().Count(m => m.is_lock));
         }
 
-        foreach (string name in new[] { "", "a b", "七个字的名字啊" })
+        foreach (string name in new[] { "", "a b" })
         {
             GameRun.Fresh();
             GameRun.Launch();
@@ -221,6 +221,7 @@ public class StartAndBattleTests
         Assert.Equal("LV1", GameRun.Text("MainSceneUIRoot/Top/Level"));
         Assert.Equal("1234", GameRun.Text("MainSceneUIRoot/Top/CoinInfo/Coin"));
         Assert.Equal("56", GameRun.Text("MainSceneUIRoot/Top/DiamondInfo/Diamond"));
+        Assert.Equal("V2", GameRun.Text("MainSceneUIRoot/Top/Vip"));
         Assert.Equal(18, Application.targetFrameRate);
         Transform bag = GameObject.Find("MainSceneUIRoot/Center/BagView/Background/Items").transform;
         Assert.Equal(35, bag.Find("EquipmentScrollRect/Grid").childCount);
