@@ -79,4 +79,70 @@ public class CharacterTests
         Assert.Equal(20, GameRun.Save().GetSuitEquipment()[1].GetEquipment().level);
         Assert.Empty(GameRun.Exceptions);
     }
+
+    [Fact]
+    public void LockedItemsAreNotSalvagedOneByOneOrAllAtOnce()
+    {
+        GameRun.NewPlayer();
+        Give(2, 1);
+        Give(3, 40);
+        Give(4, 1);
+        string grid = Bag + "EquipmentScrollRect/Grid";
+        ClickCell(grid, 3);
+        GameRun.Click(InBag + "LockBtn");
+        Assert.True(GameRun.Save().GetBagEquipment()[3].GetEquipment().is_lock);
+        Assert.False(GameRun.Get<Button>(InBag + "BreakUpBtn").interactable);
+        Assert.Equal("解锁", GameRun.Text(InBag + "LockBtn/Text"));
+        GameRun.Click(InBag + "LockBtn");
+        Assert.False(GameRun.Save().GetBagEquipment()[3].GetEquipment().is_lock);
+        Assert.True(GameRun.Get<Button>(InBag + "BreakUpBtn").interactable);
+        GameRun.Click(InBag + "LockBtn");
+
+        // 粉碎一件：品质 × (1 + 等级 / 20) 个魔石
+        ClickCell(grid, 2);
+        GameRun.Click(InBag + "BreakUpBtn");
+        Assert.Equal(9, GameRun.Save().GetItems()["101"]);
+        Assert.Equal(3, GameRun.Save().GetBagEquipment().Count);
+        Assert.False(Shown(Root + "Others/BagEquipmentDetailsView"));
+
+        // 按品质粉碎：紫色及以下未锁定的全部粉碎，锁定的留下
+        GameRun.Send(Root + "Center/BagView", "OnBreakUpButtonClicked");
+        Assert.True(Shown(Root + "Others/BreakUpView"));
+        GameRun.Click(Root + "Others/BreakUpView/Window/Content/Purple");
+        PlayerData save = GameRun.Save();
+        Assert.Equal(9 + 4 + 2, save.GetItems()["101"]);
+        Assert.True(save.GetBagEquipment().Single().GetEquipment().is_lock);
+        Assert.False(Shown(Root + "Others/BreakUpView"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void BagExpandsForDiamondsUpToFiftyFive()
+    {
+        GameRun.NewPlayer();
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 20 + 40 + 60 + 79);
+        for (int i = 0; i < 3; i++)
+        {
+            GameRun.Send(Root + "Center/BagView", "OnExpansionButtonClicked");
+            Assert.Contains((20 * (i + 1)) + "钻石", GameRun.LastOption());
+            GameRun.Confirm();
+            Assert.Equal("提示|扩充成功", GameRun.LastOption());
+            GameRun.CloseOptions();
+        }
+        Assert.Equal(50, GameRun.Save().GetPlayerInfo().bag_capacity);
+        Assert.Equal(50, GameRun.Get<Transform>(Bag + "EquipmentScrollRect/Grid").childCount);
+        GameRun.Send(Root + "Center/BagView", "OnExpansionButtonClicked");
+        GameRun.Confirm();
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 80);
+        GameRun.Send(Root + "Center/BagView", "OnExpansionButtonClicked");
+        GameRun.Confirm();
+        GameRun.CloseOptions();
+        GameRun.Send(Root + "Center/BagView", "OnExpansionButtonClicked");
+        Assert.Equal("提示|背包容量已达上限", GameRun.LastOption());
+        Assert.Equal(55, GameRun.Save().GetPlayerInfo().bag_capacity);
+        Assert.Equal(0, GameRun.Save().GetPlayerInfo().diamond);
+        Assert.Empty(GameRun.Exceptions);
+    }
 }
