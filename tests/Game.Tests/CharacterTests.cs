@@ -9,6 +9,7 @@ public class CharacterTests
     private const string Root = "MainSceneUIRoot/";
     private const string Exp = Root + "Center/CharactorView/Content/PlayerInfo/VerticalLayout/ExpBar/";
     private const string Bag = Root + "Center/BagView/Background/Items/";
+    private const string Forge = Root + "Center/CharactorView/Content/Equipments/EquipmentDetailsView/Content/";
     private const string InBag = Root + "Others/BagEquipmentDetailsView/Content/InBag/Buttons/";
 
     /// <summary>Gives an item as drops do; the bag view shows it through the manager's event.</summary>
@@ -27,6 +28,20 @@ public class CharacterTests
     {
         GameRun.Get<Transform>(grid).GetChild(index).GetComponent<Button>().onClick.Invoke();
         EngineLoop.Step();
+    }
+
+    /// <summary>A new player wearing the starting item (white-purple lv1 at position 0), its details open.</summary>
+    private static void WearAndOpen()
+    {
+        GameRun.NewPlayer();
+        ClickCell(Bag + "EquipmentScrollRect/Grid", 0);
+        GameRun.Click(InBag + "EquipBtn");
+        GameRun.Click(Root + "Center/CharactorView/Content/Equipments/EquipmentList/Slot0");
+    }
+
+    private static void Materials(string id, int number)
+    {
+        GameRun.Edit(p => BagMaterialManager.Instance.GetOneMaterial(p, new MaterialInfo(id, number)));
     }
 
     private static bool Shown(string path)
@@ -143,6 +158,75 @@ public class CharacterTests
         Assert.Equal("提示|背包容量已达上限", GameRun.LastOption());
         Assert.Equal(55, GameRun.Save().GetPlayerInfo().bag_capacity);
         Assert.Equal(0, GameRun.Save().GetPlayerInfo().diamond);
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void StrengthenCostsCoinsAndStonesUpToTheStarCap()
+    {
+        WearAndOpen();
+        const string button = Forge + "IntensiveBtn";
+        // 星级 1：最多 +4；金币 2^(n/3)·100·n·装备等级，魔石 2^n
+        GameRun.Edit(p => p.GetPlayerInfo().coin = 100 + 200 + 600 + 800);
+        Materials("101", 2 + 4 + 8 + 15);
+        for (int i = 0; i < 3; i++)
+        {
+            GameRun.Click(button);
+            Assert.StartsWith("强化|", GameRun.LastOption());
+            GameRun.Confirm();
+        }
+        Assert.Equal(3, GameRun.Save().GetSuitEquipment()[0].GetEquipment().intensive_level);
+        GameRun.Click(button);
+        GameRun.Confirm();
+        Assert.Equal("提示|金币或材料不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+        Materials("101", 1);
+        GameRun.Click(button);
+        GameRun.Confirm();
+        PlayerData save = GameRun.Save();
+        Assert.Equal(4, save.GetSuitEquipment()[0].GetEquipment().intensive_level);
+        Assert.Equal(0, save.GetPlayerInfo().coin);
+        Assert.False(save.GetItems().ContainsKey("101"));
+        GameRun.Click(button);
+        GameRun.Confirm();
+        Assert.Equal("提示|已经不能再强化了", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void AmplificationNeedsColourAFeatureAndThePrice()
+    {
+        WearAndOpen();
+        const string button = Forge + "UpgradeBtn";
+        System.Action<int, int[]> wear = (quality, ids) => GameRun.Edit(p =>
+        {
+            Equipment equipment = p.GetSuitEquipment()[0].GetEquipment();
+            equipment.quality = quality;
+            equipment.additions = ids.Select(id => new Addition(id, 10)).ToList();
+        });
+        wear(1, new[] { 1, 2, 2 });
+        GameRun.Click(button);
+        Assert.Equal("提示|只有绿色以上的装备可以添加增幅", GameRun.LastOption());
+        wear(3, new[] { 1, 2, 2, 3, 3 });
+        GameRun.Click(button);
+        Assert.StartsWith("提示|当前装备无特征", GameRun.LastOption());
+
+        // 特征：敏捷 2 条 → 金币 2·4000·等级，魔石 2·400
+        wear(3, new[] { 1, 2, 2, 3 });
+        GameRun.Edit(p => p.GetPlayerInfo().coin = 8000);
+        Materials("101", 799);
+        GameRun.Click(button);
+        Assert.Contains("敏捷", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|金币或材料不足", GameRun.LastOption());
+        Materials("101", 1);
+        GameRun.Click(button);
+        GameRun.Confirm();
+        PlayerData save = GameRun.Save();
+        Assert.Equal("2", save.GetSuitEquipment()[0].GetEquipment().increase);
+        Assert.Equal(0, save.GetPlayerInfo().coin);
+        GameRun.Click(button);
+        Assert.Equal("提示|当前装备已添加增幅", GameRun.LastOption());
         Assert.Empty(GameRun.Exceptions);
     }
 }
