@@ -10,6 +10,11 @@ public class CharacterTests
     private const string Exp = Root + "Center/CharactorView/Content/PlayerInfo/VerticalLayout/ExpBar/";
     private const string Bag = Root + "Center/BagView/Background/Items/";
     private const string Forge = Root + "Center/CharactorView/Content/Equipments/EquipmentDetailsView/Content/";
+    private const string Mats = Bag + "MaterialScrollRect/Grid";
+    private const string SkillMat = Root + "Others/SkillMatView/Window/Content/";
+    private const string Skills = Root + "Center/SkillView/SkillWindow/Grid/";
+    private const string PetSkills = Root + "Others/PetView/Window/Content/SkillGrid/";
+    private const string SkillRemove = Root + "Others/SkillRemoveView/Window/Content/";
     private const string InBag = Root + "Others/BagEquipmentDetailsView/Content/InBag/Buttons/";
 
     /// <summary>Gives an item as drops do; the bag view shows it through the manager's event.</summary>
@@ -42,6 +47,22 @@ public class CharacterTests
     private static void Materials(string id, int number)
     {
         GameRun.Edit(p => BagMaterialManager.Instance.GetOneMaterial(p, new MaterialInfo(id, number)));
+    }
+
+    private static void GivePet()
+    {
+        GameRun.Edit(p => PetManager.Instance.GetOnePet(p, new PetDataContainer(PetManager.Instance.RollOnePet(2, 2))));
+    }
+
+    /// <summary>A level-30 player with a pet that has learned skill book 1 (slot Skill1 of the pet view).</summary>
+    private static void PetWithSkill()
+    {
+        GameRun.NewPlayer();
+        GameRun.Edit(p => p.GetPlayerInfo().level = 30);
+        GivePet();
+        Materials("1", 1);
+        ClickCell(Mats, 1);
+        GameRun.Click(SkillMat + "PetStudyBtn");
     }
 
     private static bool Shown(string path)
@@ -227,6 +248,147 @@ public class CharacterTests
         Assert.Equal(0, save.GetPlayerInfo().coin);
         GameRun.Click(button);
         Assert.Equal("提示|当前装备已添加增幅", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void MaterialShowsItsNameAndIntroduction()
+    {
+        GameRun.NewPlayer();
+        Materials("104", 3);
+        ClickCell(Mats, 1);
+        Assert.Equal("肉|新鲜的肉，可以用来培养佣兽、升级佣兽技能。", GameRun.LastOption());
+        ClickCell(Mats, 0);
+        Assert.StartsWith("石英|", GameRun.LastOption());
+        ClickCell(Mats, 2);
+        Assert.Equal(2, GameRun.Options().Count);
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void SkillBookTeachesThePlayerAndThePets()
+    {
+        GameRun.NewPlayer();
+        Materials("1", 3);
+        Materials("2", 1);
+        Materials("3", 1);
+        ClickCell(Mats, 1);
+        Assert.True(Shown(Root + "Others/SkillMatView"));
+        Assert.Equal("破甲<color=#999900>x3</color>", GameRun.Text(Root + "Others/SkillMatView/Window/Header/WindowText"));
+        Assert.False(GameRun.Get<Button>(SkillMat + "PetStudyBtn").interactable);
+        GameRun.Click(SkillMat + "PlayerStudyBtn");
+        GameRun.Click(SkillMat + "PlayerStudyBtn");
+        // 技能等级上限 min(星级·20, 等级·2)
+        Assert.Equal(2, GameRun.Save().GetBaseProperties().skills["1"]);
+        Assert.False(GameRun.Get<Button>(SkillMat + "PlayerStudyBtn").interactable);
+        Assert.Equal(1, GameRun.Save().GetItems()["1"]);
+        Assert.Equal("1", GameRun.Get<SkillItemView>(Skills + "Skill2").Id);
+
+        // 技能数上限 3 + 星级/3：学完最后一本书后面板关闭
+        ClickCell(Mats, 2);
+        GameRun.Click(SkillMat + "PlayerStudyBtn");
+        Assert.False(Shown(Root + "Others/SkillMatView"));
+        ClickCell(Mats, 2);
+        Assert.StartsWith("吸血", GameRun.Text(Root + "Others/SkillMatView/Window/Header/WindowText"));
+        Assert.False(GameRun.Get<Button>(SkillMat + "PlayerStudyBtn").interactable);
+        Assert.Equal(3, GameRun.Save().GetBaseProperties().skills.Count);
+
+        // 宠物技能：玩家 30 级起，所有宠物共用
+        GameRun.Edit(p => p.GetPlayerInfo().level = 30);
+        GivePet();
+        ClickCell(Mats, 1);
+        GameRun.Click(SkillMat + "PetStudyBtn");
+        PlayerData save = GameRun.Save();
+        Assert.Equal(1, save.GetPetSkills()["1"]);
+        Assert.Equal("1", save.pet_id_order[0]);
+        Assert.False(save.GetItems().ContainsKey("1"));
+        Assert.Equal("1", GameRun.Get<PetSkillItemView>(PetSkills + "Skill1").Id);
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void BlankBookUpgradesOwnedSkills()
+    {
+        PetWithSkill();
+        GameRun.Edit(p => p.GetPlayerInfo().level = 1);
+        GameRun.Click(Skills + "Skill2");
+        Assert.Equal("提示|可以通过特定道具获得技能", GameRun.LastOption());
+        GameRun.Click(Skills + "Skill4");
+        Assert.Equal("提示|解锁需要星级达到<color=#999900>3</color>星", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        GameRun.Click(Skills + "Skill1");
+        Assert.True(Shown(Root + "Others/SkillRemoveView"));
+        GameRun.Click(SkillRemove + "UpgradeButton");
+        Assert.Contains("无字天书x1", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|材料不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+        Materials("103", 3);
+        GameRun.Click(Skills + "Skill1");
+        GameRun.Click(SkillRemove + "UpgradeButton");
+        GameRun.Confirm();
+        Assert.Equal(2, GameRun.Save().GetBaseProperties().skills["12"]);
+        GameRun.Click(Skills + "Skill1");
+        GameRun.Click(SkillRemove + "UpgradeButton");
+        GameRun.Confirm();
+        Assert.Equal("提示|当前技能等级已达上限", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        // 宠物技能：玩家不足 30 级时不能升级
+        GameRun.Click(PetSkills + "Skill1");
+        GameRun.Click(SkillRemove + "UpgradeButton");
+        GameRun.Confirm();
+        Assert.Equal("提示|该技能目前无法升级", GameRun.LastOption());
+        GameRun.CloseOptions();
+        GameRun.Edit(p => p.GetPlayerInfo().level = 30);
+        GameRun.Click(PetSkills + "Skill1");
+        GameRun.Click(SkillRemove + "UpgradeButton");
+        GameRun.Confirm();
+        PlayerData save = GameRun.Save();
+        Assert.Equal(2, save.GetPetSkills()["1"]);
+        Assert.Equal(1, save.GetItems()["103"]);
+        Assert.Empty(GameRun.Options());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void ForgettingCostsDiamondsAndReturnsBooksByVip()
+    {
+        PetWithSkill();
+        // 玩家技能 聚力 lv1：花费 5+1 钻石，VIP0 不返还
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 5);
+        GameRun.Click(Skills + "Skill1");
+        GameRun.Click(SkillRemove + "RemoveButton");
+        Assert.Contains("花费<color=#9F79EE>6钻石", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 6);
+        GameRun.Click(Skills + "Skill1");
+        GameRun.Click(SkillRemove + "RemoveButton");
+        GameRun.Confirm();
+        PlayerData save = GameRun.Save();
+        Assert.Empty(save.GetBaseProperties().skills);
+        Assert.False(save.GetItems().ContainsKey("12"));
+        Assert.Equal("", GameRun.Get<SkillItemView>(Skills + "Skill1").Id);
+
+        // 宠物技能 lv3，VIP3 返还 ceil(3·0.5) 本
+        GameRun.Edit(p =>
+        {
+            p.GetPetSkills()["1"] = 3;
+            p.GetPlayerInfo().vip_level = 3;
+            p.GetPlayerInfo().diamond = 8;
+        });
+        GameRun.Click(PetSkills + "Skill1");
+        GameRun.Click(SkillRemove + "RemoveButton");
+        GameRun.Confirm();
+        save = GameRun.Save();
+        Assert.Empty(save.GetPetSkills());
+        Assert.Equal("", save.pet_id_order[0]);
+        Assert.Equal(2, save.GetItems()["1"]);
+        Assert.Equal(0, save.GetPlayerInfo().diamond);
+        Assert.Equal("", GameRun.Get<PetSkillItemView>(PetSkills + "Skill1").Id);
         Assert.Empty(GameRun.Exceptions);
     }
 }
