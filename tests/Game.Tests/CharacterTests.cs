@@ -15,6 +15,8 @@ public class CharacterTests
     private const string Skills = Root + "Center/SkillView/SkillWindow/Grid/";
     private const string PetSkills = Root + "Others/PetView/Window/Content/SkillGrid/";
     private const string SkillRemove = Root + "Others/SkillRemoveView/Window/Content/";
+    private const string Talents = Root + "Center/SkillView/TalentWindow/Grid/";
+    private const string TalentMat = Root + "Others/TalentMatView/Window/Content/";
     private const string InBag = Root + "Others/BagEquipmentDetailsView/Content/InBag/Buttons/";
 
     /// <summary>Gives an item as drops do; the bag view shows it through the manager's event.</summary>
@@ -389,6 +391,72 @@ public class CharacterTests
         Assert.Equal(2, save.GetItems()["1"]);
         Assert.Equal(0, save.GetPlayerInfo().diamond);
         Assert.Equal("", GameRun.Get<PetSkillItemView>(PetSkills + "Skill1").Id);
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void TalentBookTeachesUpToTheStarCaps()
+    {
+        GameRun.NewPlayer();
+        Materials("62", 2);
+        Materials("63", 1);
+        Materials("61", 1);
+        // 天赋等级上限 = 星级；天赋数上限 星级/4 + 2
+        ClickCell(Mats, 3);
+        Assert.True(Shown(Root + "Others/TalentMatView"));
+        Assert.False(GameRun.Get<Button>(TalentMat + "PlayerStudyBtn").interactable);
+        GameRun.Edit(p => p.GetPlayerInfo().star = 2);
+        ClickCell(Mats, 3);
+        GameRun.Click(TalentMat + "PlayerStudyBtn");
+        Assert.False(Shown(Root + "Others/TalentMatView"));
+        ClickCell(Mats, 1);
+        GameRun.Click(TalentMat + "PlayerStudyBtn");
+        Assert.True(GameRun.Get<Button>(TalentMat + "PlayerStudyBtn").interactable);
+        ClickCell(Mats, 2);
+        Assert.False(GameRun.Get<Button>(TalentMat + "PlayerStudyBtn").interactable);
+        GameRun.Click(TalentMat + "PlayerStudyBtn");
+        PlayerData save = GameRun.Save();
+        Assert.Equal(2, save.GetCookedProperties().talent["61"]);
+        Assert.Equal(1, save.GetCookedProperties().talent["62"]);
+        Assert.Equal(2, save.GetCookedProperties().talent.Count);
+        Assert.Equal(1, save.GetItems()["63"]);
+        Assert.Equal("62", GameRun.Get<TalentItemView>(Talents + "Talent2").Id);
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void RemovingATalentCostsDiamondsAndReturnsBooksByVip()
+    {
+        GameRun.NewPlayer();
+        GameRun.Click(Talents + "Talent2");
+        Assert.Equal("提示|可以通过特定道具获得天赋", GameRun.LastOption());
+        GameRun.Click(Talents + "Talent3");
+        Assert.Equal("提示|解锁需要星级达到<color=#999900>4</color>星", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        GameRun.Edit(p =>
+        {
+            p.GetCookedProperties().talent["61"] = 4;
+            p.GetPlayerInfo().vip_level = 4;
+            p.GetPlayerInfo().diamond = 39;
+        });
+        GameRun.Click(Talents + "Talent1");
+        Assert.True(Shown(Root + "Others/TalentRemoveView"));
+        GameRun.Click(Root + "Others/TalentRemoveView/Window/Content/RemoveButton");
+        Assert.Contains("40钻石</color>以删除天赋<color=#999900>灵性", GameRun.LastOption());
+        Assert.Contains("天赋书x3", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 40);
+        GameRun.Click(Talents + "Talent1");
+        GameRun.Click(Root + "Others/TalentRemoveView/Window/Content/RemoveButton");
+        GameRun.Confirm();
+        PlayerData save = GameRun.Save();
+        Assert.Empty(save.GetCookedProperties().talent);
+        Assert.Equal(3, save.GetItems()["61"]);
+        Assert.Equal(0, save.GetPlayerInfo().diamond);
+        Assert.Equal("", GameRun.Get<TalentItemView>(Talents + "Talent1").Id);
         Assert.Empty(GameRun.Exceptions);
     }
 }
