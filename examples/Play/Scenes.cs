@@ -190,6 +190,8 @@ public static class Scenes
         Transform bag = center.Find("BagView/Background");
         Tab(bag, "Taps/EquipmentToggle", true).onValueChanged.AddListener(bag.Find("Items/EquipmentScrollRect").GetComponent<BagEquipmentView>().SetIsShow);
         Tab(bag, "Taps/MaterialToggle", false).onValueChanged.AddListener(bag.Find("Items/MaterialScrollRect").GetComponent<BagMaterialView>().SetIsShow);
+        // 材料页开始时隐藏：两页都按 blocksRaycasts 判断是否改写背包标题的容量
+        Closed(bag.Find("Items/MaterialScrollRect"));
     }
 
     /// <summary>A new child object named name under parent, with a T on it.</summary>

@@ -279,6 +279,7 @@ public class CharacterTests
     {
         NewPlayer();
         Materials("104", 3);
+        Assert.Equal("装备(1/35)", Text(C + "BagView/Background/Header/WindowText"));
         ClickCell(Mats, 1);
         Assert.Equal("肉|新鲜的肉，可以用来培养佣兽、升级佣兽技能。", LastOption());
         ClickCell(Mats, 0);
