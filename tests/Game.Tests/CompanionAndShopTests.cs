@@ -1,0 +1,170 @@
+// Companions, wings, missions, market and gift codes through the main scene's menu (J35-J53).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CompanionAndShopTests
+{
+    private const string Others = "MainSceneUIRoot/Others/";
+    private const string Merc = Others + "MercenaryView/Window/";
+
+    /// <summary>Types text into the newest input window and confirms it.</summary>
+    private static void Enter(string text)
+    {
+        InputWindowView view = EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<InputWindowView>()).Last();
+        view.transform.Find("Window/Content/NameInput").GetComponent<InputField>().text = text;
+        view.OnConfirmButtonClick();
+        EngineLoop.Step();
+    }
+
+    private static void Menu(string item)
+    {
+        GameRun.Click("MainSceneUIRoot/Center/MenuView/" + item);
+    }
+
+    private static int Item(PlayerData p, string id)
+    {
+        return p.GetItems().TryGetValue(id, out int n) ? n : 0;
+    }
+
+    private static void Give(PlayerData p, int diamond, int coin, string material = null, int number = 0)
+    {
+        p.GetPlayerInfo().diamond = diamond;
+        p.GetPlayerInfo().coin = coin;
+        if (material != null)
+        {
+            BagMaterialManager.Instance.GetOneMaterial(p, new MaterialInfo(material, number));
+        }
+    }
+
+    /// <summary>A level 15, 2-star player whose first (power) mercenary is unlocked (J35), with the mercenary window open.</summary>
+    private static void Mercenary(int diamond, int coin, int meat)
+    {
+        GameRun.NewPlayer();
+        GameRun.Edit(p =>
+        {
+            Give(p, diamond + 500, coin, "104", meat);
+            p.GetPlayerInfo().level = 15;
+            p.GetPlayerInfo().star = 2;
+        });
+        Menu("Mercenary");
+        GameRun.Click(Merc + "LockContent/UnlockButton");
+    }
+
+    [Fact]
+    public void MercenaryUnlockCostsDiamonds()
+    {
+        GameRun.NewPlayer();
+        Menu("Mercenary");
+        Assert.Contains("500", GameRun.Text(Merc + "LockContent/Text"));
+        GameRun.Click(Merc + "LockContent/UnlockButton");
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 1000);
+        int power = GameRun.Save().GetCookedProperties().total_power;
+        GameRun.Click(Merc + "LockContent/UnlockButton");
+        GameRun.Click(Merc + "Pagination/RightBtn");
+        GameRun.Click(Merc + "LockContent/UnlockButton");
+        PlayerData saved = GameRun.Save();
+        Assert.Equal(new[] { false, false, true }, saved.GetMercenaryInfo().Select(m => m.is_lock));
+        Assert.Equal(0, saved.GetPlayerInfo().diamond);
+        Assert.True(saved.GetCookedProperties().total_power > power);   // a resting mercenary lends its main stat
+        Assert.Equal("佣兽lv10", GameRun.Text(Merc + "Header/WindowText"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void MercenaryRenameChecksNameAndDiamonds()
+    {
+        Mercenary(40, 0, 0);
+        GameRun.Click(Merc + "Content/RenameBtn");
+        Enter("a b");
+        Assert.StartsWith("提示|名称不符合要求", GameRun.LastOption());
+        GameRun.Click(Merc + "Content/RenameBtn");
+        Enter("阿黄");
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 50);
+        GameRun.Click(Merc + "Content/RenameBtn");
+        Enter("阿黄");
+        PlayerData saved = GameRun.Save();
+        Assert.Equal("阿黄", saved.GetMercenaryInfo()[0].name);
+        Assert.Equal(0, saved.GetPlayerInfo().diamond);
+        Assert.Equal("阿黄lv10", GameRun.Text(Merc + "Header/WindowText"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void MercenaryLevelAndStarRiseToTheirCaps()
+    {
+        Mercenary(0, 10000, 0);
+        GameRun.Click(Merc + "Content/LevelUpBtn");
+        Assert.Equal("升级|佣兽说：你给我<color=#999900>20000金币</color>和<color=#999900>200个肉</color>我就升一级", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|金币或材料不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        GameRun.Edit(p => Give(p, 0, 1000000, "104", 2000));
+        GameRun.Click(Merc + "Content/LevelUpBtn");
+        GameRun.Confirm();
+        GameRun.Click(Merc + "Content/StarUpBtn");
+        Assert.StartsWith("升星|佣兽说：你给我<color=#999900>100000金币", GameRun.LastOption());
+        GameRun.Confirm();
+        MercenaryInfo mercenary = GameRun.Save().GetMercenaryInfo()[0];
+        Assert.Equal((11, 2), (mercenary.level, mercenary.star));
+        Assert.Equal(1000000 - 20000 - 100000, GameRun.Save().GetPlayerInfo().coin);
+        Assert.Equal(2000 - 200 - 1000, Item(GameRun.Save(), "104"));
+        Assert.Equal("佣兽lv11", GameRun.Text(Merc + "Header/WindowText"));
+
+        GameRun.Click(Merc + "Content/StarUpBtn");
+        Assert.Equal("提示|佣兽星级无法超过玩家等级", GameRun.LastOption());
+        GameRun.Edit(p => p.GetMercenaryInfo()[0].level = 15);   // min(player level 15, star 2 x 10 + 10)
+        GameRun.Click(Merc + "Content/LevelUpBtn");
+        Assert.StartsWith("提示|当前无法升级", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void MercenaryIsDeployedThenRested()
+    {
+        Mercenary(0, 0, 0);
+        int power = GameRun.Save().GetCookedProperties().total_power;
+        Assert.Equal("出战", GameRun.Text(Merc + "Content/GoOutBtn/Text"));
+        GameRun.Click(Merc + "Content/GoOutBtn");
+        GameRun.Confirm();
+        Assert.Equal(0, GameRun.Save().out_mercenary);
+        Assert.True(GameRun.Save().GetCookedProperties().total_power < power);   // out in battle, it lends nothing
+        Assert.Equal("休息", GameRun.Text(Merc + "Content/GoOutBtn/Text"));
+        GameRun.Click(Merc + "Content/GoOutBtn");
+        GameRun.Confirm();
+        Assert.Equal(-1, GameRun.Save().out_mercenary);
+        Assert.Equal(power, GameRun.Save().GetCookedProperties().total_power);
+        Assert.Equal("出战", GameRun.Text(Merc + "Content/GoOutBtn/Text"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void MercenarySkillUpgradeNeedsStarsCoinsAndMeat()
+    {
+        Mercenary(0, 500, 0);
+        GameRun.Click(Merc + "Content/SkillGrid/Skill2");
+        Assert.Equal("提示|解锁需要佣兽星级达到<color=#999900>3</color>星", GameRun.LastOption());
+        GameRun.Click(Merc + "Content/SkillGrid/Skill1");
+        GameRun.Confirm();
+        Assert.Equal("提示|金币或材料不足", GameRun.LastOption());
+
+        GameRun.Edit(p => Give(p, 0, 500, "104", 50));
+        GameRun.Click(Merc + "Content/SkillGrid/Skill1");
+        GameRun.Confirm();
+        PlayerData saved = GameRun.Save();
+        Assert.Equal(new[] { 1, 0, 0 }, saved.GetMercenaryInfo()[0].skills);
+        Assert.Equal((0, 0, 1), (saved.GetPlayerInfo().coin, Item(saved, "104"), saved.GetMissionData().mercenary));
+
+        GameRun.Edit(p => p.GetMercenaryInfo()[0].skills[0] = 20);   // below level x 2 and star x 20
+        GameRun.Click(Merc + "Content/SkillGrid/Skill1");
+        Assert.EndsWith("当前不可升级", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+}
