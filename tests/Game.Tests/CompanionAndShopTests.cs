@@ -8,6 +8,7 @@ public class CompanionAndShopTests
 {
     private const string Others = "MainSceneUIRoot/Others/";
     private const string Merc = Others + "MercenaryView/Window/";
+    private const string Pet = Others + "PetView/Window/Content/";
 
     /// <summary>Types text into the newest input window and confirms it.</summary>
     private static void Enter(string text)
@@ -165,6 +166,146 @@ public class CompanionAndShopTests
         GameRun.Edit(p => p.GetMercenaryInfo()[0].skills[0] = 20);   // below level x 2 and star x 20
         GameRun.Click(Merc + "Content/SkillGrid/Skill1");
         Assert.EndsWith("当前不可升级", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    private static PetData NewPet(string name, int level, int star = 2, int power = 10, int agile = 5, int magic = 4)
+    {
+        return new PetData { name = name, level = level, star = star, type = Assets.Scripts.Constants.PetType.Power, power = power, agile = agile, magic = magic };
+    }
+
+    /// <summary>A level 30 player given these pets (as a nest or gift would), with the pet window open.</summary>
+    private static void Pets(int diamond, int coin, int candy, params PetData[] pets)
+    {
+        GameRun.NewPlayer();
+        GameRun.Edit(p =>
+        {
+            Give(p, diamond, coin, "105", candy);
+            p.GetPlayerInfo().level = 30;
+            foreach (PetData pet in pets)
+            {
+                PetManager.Instance.GetOnePet(p, new PetDataContainer(pet));
+            }
+        });
+        Menu("Pet");
+    }
+
+    private static PetData SavedPet(int index)
+    {
+        return GameRun.Save().GetPets()[index].GetPetData();
+    }
+
+    [Fact]
+    public void PetIsDeployedAndRestedOnItsPage()
+    {
+        Pets(0, 0, 0, NewPet("宠物", 5), NewPet("小白", 8));
+        Assert.Equal("1/2\n(上限10)", GameRun.Text(Pet + "Pagination/Text"));
+        GameRun.Click(Pet + "Buttons/GoOutBtn");
+        Assert.Equal(0, GameRun.Save().out_pet);
+        Assert.Equal("休息", GameRun.Text(Pet + "Buttons/GoOutBtn/Text"));
+        GameRun.Click(Pet + "Pagination/RightBtn");
+        Assert.Equal("小白lv8", GameRun.Text(Others + "PetView/Window/Header/WindowText"));
+        Assert.Equal("出战", GameRun.Text(Pet + "Buttons/GoOutBtn/Text"));
+        GameRun.Click(Pet + "Buttons/GoOutBtn");
+        PlayerData saved = GameRun.Save();
+        Assert.Equal(1, saved.out_pet);
+        Assert.Equal("<color=#d200d2>小白</color>", saved.GetPetCooked().name);
+        GameRun.Click(Pet + "Buttons/GoOutBtn");
+        Assert.Equal(-1, GameRun.Save().out_pet);
+        Assert.Equal("出战", GameRun.Text(Pet + "Buttons/GoOutBtn/Text"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void PetRenameChecksNameAndDiamonds()
+    {
+        Pets(40, 0, 0, NewPet("宠物", 5));
+        GameRun.Click(Pet + "Buttons/RenameBtn");
+        Enter("!!!");
+        Assert.StartsWith("提示|名称不符合要求", GameRun.LastOption());
+        GameRun.Click(Pet + "Buttons/RenameBtn");
+        Enter("一二三四五六七");
+        Assert.StartsWith("提示|名称不符合要求", GameRun.LastOption());
+        GameRun.Click(Pet + "Buttons/RenameBtn");
+        Enter("小白");
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 60);
+        GameRun.Click(Pet + "Buttons/RenameBtn");
+        Enter("小白");
+        Assert.Equal(("小白", 10), (SavedPet(0).name, GameRun.Save().GetPlayerInfo().diamond));
+        Assert.Equal("小白lv5", GameRun.Text(Others + "PetView/Window/Header/WindowText"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void PetLevelsUpToThePlayerLevel()
+    {
+        Pets(0, 5000, 0, NewPet("宠物", 5));
+        GameRun.Click(Pet + "Buttons/LevelUpBtn");
+        Assert.Equal("升级|宠物说：你给我<color=#999900>5000金币</color>和<color=#999900>15个糖</color>，我就升一级", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|金币或材料不足", GameRun.LastOption());
+        GameRun.CloseOptions();
+
+        GameRun.Edit(p => Give(p, 0, 5000, "105", 15));
+        GameRun.Click(Pet + "Buttons/LevelUpBtn");
+        GameRun.Confirm();
+        Assert.Equal(6, SavedPet(0).level);
+        Assert.Equal((0, 0), (GameRun.Save().GetPlayerInfo().coin, Item(GameRun.Save(), "105")));
+        Assert.StartsWith("升级|宠物说：你给我<color=#999900>6000金币", GameRun.LastOption());   // the next level is offered at once
+        GameRun.CloseOptions();
+
+        GameRun.Edit(p => p.GetPets()[0].GetPetData().level = 30);
+        GameRun.Click(Pet + "Buttons/LevelUpBtn");
+        Assert.Equal("提示|该宠物目前已无法升级", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void PetRebirthMovesGrowthToTheMainStat()
+    {
+        Pets(0, 0, 0, NewPet("宠物", 9), NewPet("宠物", 20, 2, 10, 2, 8), NewPet("宠物", 12));
+        GameRun.Click(Pet + "Buttons/RebirthBtn");
+        Assert.Equal("提示|只有10级以上的宠物可以重生", GameRun.LastOption());
+        GameRun.Click(Pet + "Pagination/RightBtn");
+        GameRun.Click(Pet + "Buttons/RebirthBtn");
+        Assert.Equal("提示|该宠物已经不能再重生", GameRun.LastOption());
+        GameRun.Click(Pet + "Pagination/RightBtn");
+        GameRun.Click(Pet + "Buttons/RebirthBtn");
+        Assert.StartsWith("重生|宠物说：你给我<color=#999900>25000金币</color>和<color=#999900>200个糖", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|金币或材料不足", GameRun.LastOption());
+
+        GameRun.Edit(p => Give(p, 0, 25000, "105", 200));
+        GameRun.Click(Pet + "Buttons/RebirthBtn");
+        GameRun.Confirm();
+        PetData pet = SavedPet(2);
+        Assert.Equal((7, 14, 3, 2), (pet.level, pet.power, pet.agile, pet.magic));
+        Assert.Equal(1, GameRun.Save().GetMissionData().pet);
+        Assert.Equal("宠物lv7", GameRun.Text(Others + "PetView/Window/Header/WindowText"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void PetReleaseKeepsTheDeployedPet()
+    {
+        Pets(0, 0, 0, NewPet("一号", 5), NewPet("二号", 5));
+        GameRun.Click(Pet + "Pagination/RightBtn");
+        GameRun.Click(Pet + "Buttons/GoOutBtn");
+        GameRun.Click(Pet + "Pagination/LeftBtn");
+        GameRun.Click(Pet + "Buttons/ReleaseBtn");
+        Assert.Equal("提示|你确定要放生这只宠物吗？", GameRun.LastOption());
+        GameRun.Confirm();
+        PlayerData saved = GameRun.Save();
+        Assert.Equal(new[] { "二号" }, saved.GetPets().Select(c => c.GetPetData().name));
+        Assert.Equal(0, saved.out_pet);
+        Assert.Equal("休息", GameRun.Text(Pet + "Buttons/GoOutBtn/Text"));
+        GameRun.Click(Pet + "Buttons/ReleaseBtn");
+        GameRun.Confirm();
+        Assert.Equal((0, -1), (GameRun.Save().GetPets().Count, GameRun.Save().out_pet));
+        Assert.Equal("无", GameRun.Text(Others + "PetView/Window/Header/WindowText"));
+        Assert.False(GameRun.Get<Button>(Pet + "Buttons/ReleaseBtn").interactable);
         Assert.Empty(GameRun.Exceptions);
     }
 }
