@@ -308,4 +308,48 @@ public class CompanionAndShopTests
         Assert.False(GameRun.Get<Button>(Pet + "Buttons/ReleaseBtn").interactable);
         Assert.Empty(GameRun.Exceptions);
     }
+
+    private static void StudyForPet(string book)
+    {
+        System.Reflection.FieldInfo id = typeof(BagMatItemView).GetField("_id", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        BagMatItemView item = EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<BagMatItemView>()).First(v => (string)id.GetValue(v) == book);
+        item.GetComponent<Button>().onClick.Invoke();
+        GameRun.Click(Others + "SkillMatView/Window/Content/PetStudyBtn");
+    }
+
+    [Fact]
+    public void PetSkillBarIsSharedAndActiveByStar()
+    {
+        Pets(10, 0, 0, NewPet("宠物", 5));
+        GameRun.Click(Pet + "Buttons/GoOutBtn");
+        GameRun.Edit(p => { foreach (string book in new[] { "1", "2", "3" }) BagMaterialManager.Instance.GetOneMaterial(p, new MaterialInfo(book, 1)); });
+        StudyForPet("1");
+        StudyForPet("2");
+        StudyForPet("3");
+        PlayerData saved = GameRun.Save();
+        Assert.Equal(new[] { "1", "2", "3", "", "", "" }, saved.pet_id_order);
+        Assert.Equal(new[] { "1", "2" }, saved.GetPetCooked().skills.Keys.OrderBy(k => k));   // a 2-star pet uses two slots
+        Assert.Equal(Color.grey, GameRun.Get<Image>(Pet + "SkillGrid/Skill3/Icon").color);
+
+        GameRun.Click(Pet + "SkillGrid/Skill1");
+        GameRun.Click(Others + "SkillRemoveView/Window/Content/UpgradeButton");
+        GameRun.Confirm();
+        Assert.Equal("提示|材料不足", GameRun.LastOption());
+        GameRun.Edit(p => BagMaterialManager.Instance.GetOneMaterial(p, new MaterialInfo("103", 1)));
+        GameRun.Click(Pet + "SkillGrid/Skill1");
+        GameRun.Click(Others + "SkillRemoveView/Window/Content/UpgradeButton");
+        GameRun.Confirm();
+        Assert.Equal(2, GameRun.Save().GetPetSkills()["1"]);
+
+        GameRun.Click(Pet + "SkillGrid/Skill2");
+        GameRun.Click(Others + "SkillRemoveView/Window/Content/RemoveButton");
+        GameRun.Confirm();
+        saved = GameRun.Save();
+        Assert.Equal(new[] { "1", "", "3", "", "", "" }, saved.pet_id_order);
+        Assert.Equal(4, saved.GetPlayerInfo().diamond);
+        Assert.Equal(new[] { "1" }, saved.GetPetCooked().skills.Keys);
+        GameRun.Click(Pet + "SkillGrid/Skill2");
+        Assert.StartsWith("提示|可以通过特定道具获得技能", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
 }
