@@ -352,4 +352,69 @@ public class CompanionAndShopTests
         Assert.StartsWith("提示|可以通过特定道具获得技能", GameRun.LastOption());
         Assert.Empty(GameRun.Exceptions);
     }
+
+    [Fact]
+    public void WingStatsAreRaisedWithFeathers()
+    {
+        GameRun.NewPlayer();
+        GameRun.Edit(p => p.GetPlayerInfo().level = 15);
+        Menu("Wings");
+        string rows = Others + "WingsView/Window/Content/VerticalLayout/";
+        GameRun.Send(rows + "Attack", "OnAddButtonClicked");
+        Assert.Equal("提示|花费<color=#FF50FF>50翎</color>提升到<color=#999900>+" + WingsManager.Instance.GetWingsAttack(1) + "</color>", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|材料不足", GameRun.LastOption());
+
+        GameRun.Edit(p => p.GetPlayerInfo().feather = 400);
+        CookedPlayerProperties before = GameRun.Save().GetCookedProperties();
+        foreach (string row in new[] { "Attack", "Armor", "Hp", "Shield", "Hit", "Avoid", "Critical" })
+        {
+            GameRun.Send(rows + row, "OnAddButtonClicked");
+            GameRun.Confirm();
+        }
+        PlayerData saved = GameRun.Save();
+        WingsData wings = saved.GetWingsData();
+        Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1 }, new[] { wings.attack, wings.armor, wings.hp, wings.shield, wings.hit, wings.avoid, wings.critical });
+        Assert.Equal(50, saved.GetPlayerInfo().feather);
+        Assert.Equal(before.critical + 1, saved.GetCookedProperties().critical);
+        Assert.True(saved.GetCookedProperties().attack > before.attack);
+        Assert.Equal("+0.1%", GameRun.Text(rows + "Hit/Value"));
+        Assert.Equal("拥有翎：<color=#FF50FF>50</color>", GameRun.Text(Others + "WingsView/Window/Content/VerticalLayout/Feather/Text"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void DailyMissionRewardsAreClaimedOnceWhenDone()
+    {
+        GameRun.NewPlayer();
+        Menu("Mission");
+        string page = Others + "MissionView/Window/Content/Page1/";
+        GameRun.Send(page + "PassLevel", "OnItemClicked");
+        Assert.Equal("通关20次（当前：0）\n奖励：10000金币", GameRun.Text(page + "PassLevel/Text"));
+        Assert.Equal(0, GameRun.Save().GetPlayerInfo().coin);
+
+        GameRun.Edit(p =>
+        {
+            MissionData m = p.GetMissionData();
+            (m.level, m.boss, m.mercenary, m.skill, m.coin, m.property, m.intensive, m.pet) = (20, 2, 1, 1, 1, 1, 1, 1);
+        });
+        Menu("Mission");
+        Assert.Contains("可提交", GameRun.Text(page + "KillBoss/Text"));
+        foreach (string mission in new[] { "PassLevel", "KillBoss", "UpgradeMercenary", "UpgradeSkill", "BuyCoin", "ExchangeProperty" })
+        {
+            GameRun.Send(page + mission, "OnItemClicked");
+        }
+        GameRun.Click(Others + "MissionView/Window/Pagination/RightBtn");
+        page = Others + "MissionView/Window/Content/Page2/";
+        GameRun.Send(page + "Intensive", "OnItemClicked");
+        GameRun.Send(page + "PetRebirth", "OnItemClicked");
+        GameRun.Send(page + "PetRebirth", "OnItemClicked");   // claimed once only
+        PlayerData saved = GameRun.Save();
+        MissionData done = saved.GetMissionData();
+        Assert.Equal(new[] { -1 }, new[] { done.level, done.boss, done.mercenary, done.skill, done.coin, done.property, done.intensive, done.pet }.Distinct());
+        Assert.Equal(40000, saved.GetPlayerInfo().coin);
+        Assert.Equal((50, 300 + 100, 200), (Item(saved, "104"), Item(saved, "102"), Item(saved, "105")));
+        Assert.Equal("强化装备1次（<color=#999900>已提交</color>）\n奖励：10000金币", GameRun.Text(page + "Intensive/Text"));
+        Assert.Empty(GameRun.Exceptions);
+    }
 }
