@@ -9,6 +9,7 @@ public class CompanionAndShopTests
     private const string Others = "MainSceneUIRoot/Others/";
     private const string Merc = Others + "MercenaryView/Window/";
     private const string Pet = Others + "PetView/Window/Content/";
+    private const string Market = Others + "MarketView/Window/";
 
     /// <summary>Types text into the newest input window and confirms it.</summary>
     private static void Enter(string text)
@@ -415,6 +416,95 @@ public class CompanionAndShopTests
         Assert.Equal(40000, saved.GetPlayerInfo().coin);
         Assert.Equal((50, 300 + 100, 200), (Item(saved, "104"), Item(saved, "102"), Item(saved, "105")));
         Assert.Equal("强化装备1次（<color=#999900>已提交</color>）\n奖励：10000金币", GameRun.Text(page + "Intensive/Text"));
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    /// <summary>Opens the market's item (page 1 or 2) and confirms its offer.</summary>
+    private static void Buy(string item, int page = 1)
+    {
+        GameRun.Send(Market + "Content/Page" + page + "/" + item, "OnItemClicked");
+        GameRun.Confirm();
+    }
+
+    [Fact]
+    public void DailyGoodsAreBoughtWithDiamondsWhileTheDayLasts()
+    {
+        GameRun.NewPlayer();
+        Menu("Market");
+        GameRun.Send(Market + "Content/Page1/Coin", "OnItemClicked");
+        Assert.Equal("金币|<color=#FFC000>来自天堂的声音</color>:\n你给我<color=#9F79EE>20钻石</color>\n我就卖给你金币今天还剩<color=#FFC000>0</color>次", GameRun.LastOption());
+        GameRun.Confirm();
+        Assert.Equal("提示|今天已经没有了", GameRun.LastOption());   // a new player's counters come with the first sign-in
+
+        GameRun.Edit(p => { DailyDataManager.Instance.ResetTimes(p); p.GetPlayerInfo().diamond = 130; });
+        int common = GameRun.Save().GetDailyData().common_time;
+        Buy("Coin");
+        Buy("Quartz");
+        Buy("GetInTime");
+        Buy("Meat");
+        Assert.Equal("提示|购买成功", GameRun.LastOption());
+        GameRun.Click(Market + "Pagination/RightBtn");
+        Buy("Candy", 2);
+        PlayerData saved = GameRun.Save();
+        DailyData daily = saved.GetDailyData();
+        Assert.Equal((4, 4, 2, 4, 4, common + 1), (daily.coin, daily.quartz, daily.get_in, daily.meat, daily.candy, daily.common_time));
+        Assert.Equal((0, 5000, 1), (saved.GetPlayerInfo().diamond, saved.GetPlayerInfo().coin, saved.GetMissionData().coin));
+        Assert.Equal((400, 100, 80), (Item(saved, "102"), Item(saved, "104"), Item(saved, "105")));
+        Buy("Candy", 2);
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+        Assert.Equal(4, GameRun.Save().GetDailyData().candy);
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void BattleSpeedAndOfflineTimeAreBoughtUpToTheirCaps()
+    {
+        GameRun.NewPlayer();
+        Menu("Market");
+        Buy("BattleSpeed");
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 150);
+        Buy("BattleSpeed");
+        Buy("OffLineTime");
+        PlayerData saved = GameRun.Save();
+        Assert.Equal((1, 5, 0), (saved.speed, saved.GetPlayerInfo().max_off_line, saved.GetPlayerInfo().diamond));
+        Assert.Equal(900, AndroidJavaObject.Recorded["changeAttackSpeed"][0]);
+
+        GameRun.Edit(p => { p.speed = 5; p.GetPlayerInfo().max_off_line = 12; });
+        GameRun.Send(Market + "Content/Page1/BattleSpeed", "OnItemClicked");
+        Assert.Equal("提示|你的战斗速度已达上限:<color=#FFC000>5级</color>", GameRun.LastOption());
+        GameRun.Send(Market + "Content/Page1/OffLineTime", "OnItemClicked");
+        Assert.Equal("提示|你的离线时间已达上限:<color=#FFC000>12小时</color>", GameRun.LastOption());
+        Assert.Empty(GameRun.Exceptions);
+    }
+
+    [Fact]
+    public void OccupationChangesSwapTheMainStat()
+    {
+        GameRun.NewPlayer();
+        Menu("Market");
+        GameRun.Click(Market + "Pagination/RightBtn");
+        GameRun.Send(Market + "Content/Page2/Warriar", "OnItemClicked");
+        Assert.Equal("提示|你已经是战士了", GameRun.LastOption());
+        Buy("Ranger", 2);
+        Assert.Equal("提示|钻石不足", GameRun.LastOption());
+
+        GameRun.Edit(p => p.GetPlayerInfo().diamond = 1500);
+        BasePlayerProperties b = GameRun.Save().GetBaseProperties();
+        (int power, int agile, int magic) = (b.base_power, b.base_agile, b.base_magic);
+        Buy("Ranger", 2);
+        Assert.Equal("提示|转职成功", GameRun.LastOption());
+        b = GameRun.Save().GetBaseProperties();
+        Assert.Equal((2, agile, power, magic), (GameRun.Save().GetPlayerInfo().occupatin_id, b.base_power, b.base_agile, b.base_magic));
+        Buy("Magican", 2);
+        b = GameRun.Save().GetBaseProperties();
+        Assert.Equal((3, agile, magic, power), (GameRun.Save().GetPlayerInfo().occupatin_id, b.base_power, b.base_agile, b.base_magic));
+        GameRun.Send(Market + "Content/Page2/Magican", "OnItemClicked");
+        Assert.Equal("提示|你已经是法师了", GameRun.LastOption());
+        Buy("Warriar", 2);
+        b = GameRun.Save().GetBaseProperties();
+        Assert.Equal((1, power, magic, agile), (GameRun.Save().GetPlayerInfo().occupatin_id, b.base_power, b.base_agile, b.base_magic));
+        Assert.Equal(0, GameRun.Save().GetPlayerInfo().diamond);
         Assert.Empty(GameRun.Exceptions);
     }
 }
