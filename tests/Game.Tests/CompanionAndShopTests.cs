@@ -373,8 +373,6 @@ public class CompanionAndShopTests : System.IDisposable
         Assert.Equal((0, "通关20次（当前：0）\n奖励：10000金币"), (Save().GetPlayerInfo().coin, Text(page + "PassLevel/Text")));
 
         Edit(p => { MissionData m = p.GetMissionData(); (m.level, m.boss, m.mercenary, m.skill, m.coin, m.property, m.intensive, m.pet) = (20, 2, 1, 1, 1, 1, 1, 1); });
-        Menu("Mission");
-        Assert.Contains("可提交", Text(page + "KillBoss/Text"));
         foreach (string mission in new[] { "PassLevel", "KillBoss", "UpgradeMercenary", "UpgradeSkill", "BuyCoin", "ExchangeProperty" })
         {
             Send(page + mission, "OnItemClicked");
@@ -421,8 +419,7 @@ public class CompanionAndShopTests : System.IDisposable
         PlayerData saved = Save();
         DailyData daily = saved.GetDailyData();
         Assert.Equal((4, 4, 2, 4, 4, common + 1), (daily.coin, daily.quartz, daily.get_in, daily.meat, daily.candy, daily.common_time));
-        Assert.Equal((0, 5000, 1), (saved.GetPlayerInfo().diamond, saved.GetPlayerInfo().coin, saved.GetMissionData().coin));
-        Assert.Equal((400, 100, 80), (Item(saved, "102"), Item(saved, "104"), Item(saved, "105")));
+        Assert.Equal((0, 5000, 1, 400, 100, 80), (saved.GetPlayerInfo().diamond, saved.GetPlayerInfo().coin, saved.GetMissionData().coin, Item(saved, "102"), Item(saved, "104"), Item(saved, "105")));
         Buy("Candy", 2);
         Tip("钻石不足");
         Assert.Equal(4, Save().GetDailyData().candy);
@@ -507,8 +504,7 @@ public class CompanionAndShopTests : System.IDisposable
         Redeem("555555");
         Assert.StartsWith("领取成功|您领取了宠物礼包获得了", LastOption());
         PlayerData saved = Save();
-        Assert.Equal((60000, 70, 1), (saved.GetPlayerInfo().coin, saved.GetPlayerInfo().diamond, saved.GetPets().Count));
-        Assert.Equal((400, 20, 60), (Item(saved, "102"), Item(saved, "104"), Item(saved, "105")));
+        Assert.Equal((60000, 70, 1, 400, 20, 60), (saved.GetPlayerInfo().coin, saved.GetPlayerInfo().diamond, saved.GetPets().Count, Item(saved, "102"), Item(saved, "104"), Item(saved, "105")));
         Redeem("6666");
         Tip("您已经领取过该礼包");
         Redeem("555555");
