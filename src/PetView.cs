@@ -530,12 +530,11 @@ public class PetView : MonoBehaviour
 
     #region CallBackFunc
     /// <summary>
-    /// Valid names are 1 to 6 characters. Match only needs one matching substring, so the regex
-    /// here does not reject the whole string by itself.
+    /// Valid names are 1 to 6 characters, each a CJK ideograph or word character.
     /// </summary>
     private void Rename(string name)
     {
-        Regex reg = new Regex("[一-龥\\w]+");
+        Regex reg = new Regex("^[一-龥\\w]+$");
         Match match = reg.Match(name);
         if (match.Success && name.Length > 0 && name.Length <= 6)
         {

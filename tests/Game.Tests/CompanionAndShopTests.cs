@@ -212,7 +212,7 @@ public class CompanionAndShopTests : System.IDisposable
     {
         Pets(40, 0, 0, NewPet(5));
         Click(PetB + "RenameBtn");
-        Enter("!!!");
+        Enter("小 白");
         Tip("名称不符合要求", true);
         Click(PetB + "RenameBtn");
         Enter("一二三四五六七");
