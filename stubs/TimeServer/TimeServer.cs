@@ -13,20 +13,24 @@ public class TimeServer : IDisposable
 {
 	private readonly TcpListener _listener;
 
+	private readonly Func<long> _now;
+
 	public int Port { get; private set; }
 
-	private TimeServer (int port)
+	private TimeServer (int port, Func<long> now)
 	{
+		_now = now;
 		_listener = new TcpListener (IPAddress.Loopback, port);
 		_listener.Start ();
 		Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
 		Task.Run (AcceptLoop);
 	}
 
-	/// <summary>Starts listening on 127.0.0.1; port 0 takes a free port (see Port).</summary>
-	public static TimeServer Start (int port)
+	/// <summary>Starts listening on 127.0.0.1; port 0 takes a free port (see Port). The time is the
+	/// clock's, or in Unix milliseconds from now when given (a test's chosen hour).</summary>
+	public static TimeServer Start (int port, Func<long> now = null)
 	{
-		return new TimeServer (port);
+		return new TimeServer (port, now ?? (() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds ()));
 	}
 
 	public void Stop ()
@@ -48,11 +52,11 @@ public class TimeServer : IDisposable
 			} catch (Exception) {
 				return; // stopped
 			}
-			_ = Task.Run (() => Answer (client));
+			_ = Task.Run (() => Answer (client, _now ()));
 		}
 	}
 
-	private static void Answer (TcpClient client)
+	private static void Answer (TcpClient client, long millis)
 	{
 		using (client) {
 			try {
@@ -62,7 +66,7 @@ public class TimeServer : IDisposable
 				// and the headers, up to the blank line.
 				while (!string.IsNullOrEmpty (reader.ReadLine ())) {
 				}
-				string body = "0=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds ();
+				string body = "0=" + millis;
 				byte[] bytes = Encoding.ASCII.GetBytes ("HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: "
 					+ body.Length + "\r\nConnection: close\r\n\r\n" + body);
 				stream.Write (bytes, 0, bytes.Length);

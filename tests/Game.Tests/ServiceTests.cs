@@ -2,11 +2,6 @@
 // offline and the return (J8, J7) with the web time replacement; the cloud-save window (J55, J56);
 // background play (J9: N8 pause/resume, N2 Android's attack messages); the pick-up filter (J57).
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,27 +19,12 @@ public class ServiceTests
         return server;
     }
 
-    /// <summary>A time answer fixed at the given Unix seconds (one request), for a sign-in at a chosen hour.</summary>
-    private static void ClockAt(long seconds)
+    /// <summary>The time replacement answering a chosen Unix time, for a sign-in at a chosen hour.</summary>
+    private static TimeServer ClockAt(long seconds)
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-        Task.Run(() =>
-        {
-            using (TcpClient client = listener.AcceptTcpClient())
-            {
-                NetworkStream stream = client.GetStream();
-                StreamReader reader = new StreamReader(stream);
-                while (!string.IsNullOrEmpty(reader.ReadLine()))
-                {
-                }
-                string body = "0=" + seconds * 1000;
-                byte[] bytes = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
-                stream.Write(bytes, 0, bytes.Length);
-            }
-            listener.Stop();
-        });
+        TimeServer server = TimeServer.Start(0, () => seconds * 1000);
+        Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + server.Port);
+        return server;
     }
 
     private static int Now()
@@ -132,8 +112,10 @@ public class ServiceTests
             p.GetDailyData().remain_play_time = 0;
             p.GetDailyData().sign_in_continued_days = 3;
         });
-        ClockAt(midnight + 300);
-        Click(Menu + "SignIn");
+        using (ClockAt(midnight + 300))
+        {
+            Click(Menu + "SignIn");
+        }
         Assert.Contains("签到失败|发现你是加速玩家，因此本次签到无效", GameRun.Options());
         PlayerData playerData = GameRun.Save();
         Assert.True(playerData.GetPlayerInfo().speed_up);
@@ -144,8 +126,10 @@ public class ServiceTests
         Assert.Equal(0, playerData.GetPlayerInfo().diamond);
         GameRun.CloseOptions();
 
-        ClockAt(midnight + 86400 + 300);
-        Click(Menu + "SignIn");
+        using (ClockAt(midnight + 86400 + 300))
+        {
+            Click(Menu + "SignIn");
+        }
         Assert.StartsWith("签到成功|连续签到:4天", GameRun.LastOption());
         Assert.False(GameRun.Save().GetPlayerInfo().speed_up);
         Assert.Empty(GameRun.Exceptions);
