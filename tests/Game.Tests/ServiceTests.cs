@@ -217,6 +217,7 @@ public class ServiceTests
     public void GoingOfflineStoresTheTimeAndQuitsAndTheReturnPaysTheTimeAway()
     {
         GameRun.NewPlayer();
+        int start = Now();
         using (Clock())
         {
             Click(Menu + "Offline");
@@ -231,7 +232,8 @@ public class ServiceTests
         Assert.EndsWith("您的离线时间上限为:<color=#FFC000>4</color>小时", GameRun.LastOption());
         PlayerData playerData = GameRun.Save();
         Assert.Equal(0, playerData.GetDailyData().off_line_time);
-        Assert.InRange(playerData.GetDailyData().remain_play_time, 5980, 6000);
+        // Each real second the run itself takes counts as ten more units away.
+        Assert.InRange(playerData.GetDailyData().remain_play_time, 6000 - 10 * (Now() - start + 2), 6000);
         Assert.True(playerData.GetPlayerInfo().coin > 0);
         Assert.True(GameManager.Instance.IsCanPlay);
         Assert.False(Waiting());
