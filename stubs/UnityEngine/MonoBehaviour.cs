@@ -51,6 +51,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> Methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly TimeSpan RequestWait = TimeSpan.FromSeconds(20);
         internal static int FrameCount;
+        private static bool _paused;
 
         /// <summary>Live root objects, in order.</summary>
         public static GameObject[] Roots
@@ -66,8 +67,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>One frame; none runs while the application is paused, as on a phone.</summary>
         public static void Step()
         {
+            if (_paused)
+            {
+                return;
+            }
             FrameCount++;
             Input.BeginFrame();
 
@@ -142,6 +148,7 @@ namespace UnityEngine
             Coroutines.Clear();
             DestroyQueue.Clear();
             FrameCount = 0;
+            _paused = false;
             SceneManager.ClearPending();
             Input.Clear();
             Resources.Clear();
@@ -150,9 +157,13 @@ namespace UnityEngine
             AndroidJavaObject.CallCounts.Clear();
         }
 
-        /// <summary>Calls OnApplicationPause(paused) on every live component (with no argument if it takes none).</summary>
+        /// <summary>
+        /// Calls OnApplicationPause(paused) on every live component (with no argument if it takes
+        /// none); until resumed, frames run nothing, while messages are still delivered.
+        /// </summary>
         public static void Pause(bool paused)
         {
+            _paused = paused;
             foreach (Component component in LiveComponents())
             {
                 Call(component, "OnApplicationPause", paused, true);

@@ -271,38 +271,46 @@ public class ServiceTests
         Assert.Equal(1, AndroidJavaObject.CallCounts["startRunInBackground"]);
         Assert.Equal(GameRun.Save().GetPlayerInfo().name, DataManager.Instance.LoadBeifenData().GetPlayerInfo().name);
 
-        AndroidAttacks(3);
-        Assert.Equal(3, BattleView.Instance.BackgroundAttackCount);
+        // While paused no frame runs: Android's attacks only queue.
         int remain = GameRun.Save().GetDailyData().remain_play_time;
+        AndroidAttacks(3);
+        EngineLoop.Run(36);
+        Assert.Equal(3, BattleView.Instance.BackgroundAttackCount);
+        Assert.Equal(remain, GameRun.Save().GetDailyData().remain_play_time);
+
+        EngineLoop.Pause(false);
+        Assert.Equal(1, AndroidJavaObject.CallCounts["stopRunInBackground"]);
+        Assert.False(Application.QuitRequested);
         EngineLoop.Step();
         Assert.Equal(2, BattleView.Instance.BackgroundAttackCount);
         EngineLoop.Run(2);
         Assert.Equal(0, BattleView.Instance.BackgroundAttackCount);
         Assert.Equal(3, RunInBackgroundManager.Instance.SpeedUpCount);
-        Assert.InRange(GameRun.Save().GetDailyData().remain_play_time, remain - 40, remain - 30);
+        Assert.Equal(remain - 3 * DailyDataManager.Instance.GetAttackTime(GameRun.Save().speed), GameRun.Save().GetDailyData().remain_play_time);
 
+        // The first 1800 queued steps replay one a frame, the rest is paid in one lump.
+        GameRun.Edit(playerData => playerData.GetDailyData().remain_play_time = 100000);
+        EngineLoop.Pause(true);
+        AndroidAttacks(2400);
         EngineLoop.Pause(false);
-        Assert.Equal(1, AndroidJavaObject.CallCounts["stopRunInBackground"]);
-        Assert.False(Application.QuitRequested);
-
-        // Past 1800 replayed steps the rest is paid in one lump.
-        RunInBackgroundManager.Instance.SpeedUpCount = 1800;
-        AndroidAttacks(600);
+        EngineLoop.Run(1797);
+        Assert.Equal(603, BattleView.Instance.BackgroundAttackCount);
         PlayerData before = GameRun.Save();
         EngineLoop.Step();
         PlayerData after = GameRun.Save();
         Assert.Equal(0, BattleView.Instance.BackgroundAttackCount);
         Assert.Equal(0, RunInBackgroundManager.Instance.SpeedUpCount);
-        Assert.InRange(after.GetDailyData().remain_play_time, before.GetDailyData().remain_play_time - 6010, before.GetDailyData().remain_play_time - 6000);
+        int attackTime = DailyDataManager.Instance.GetAttackTime(after.speed);
+        Assert.InRange(before.GetDailyData().remain_play_time - after.GetDailyData().remain_play_time, 603 * attackTime, 604 * attackTime);
         Assert.True(after.GetPlayerInfo().coin > before.GetPlayerInfo().coin);
-        Assert.True(after.GetBagEquipment().Count > before.GetBagEquipment().Count);
+        Assert.True((after.GetPlayerInfo().level, after.GetPlayerInfo().present_exp).CompareTo((before.GetPlayerInfo().level, before.GetPlayerInfo().present_exp)) > 0);
 
         // A cheat tool found on return quits at once.
         Environment.SetEnvironmentVariable("ANDROID_CHEAT_TOOL", "1");
         EngineLoop.Pause(true);
         EngineLoop.Pause(false);
         Assert.True(Application.QuitRequested);
-        Assert.Equal(1, AndroidJavaObject.CallCounts["stopRunInBackground"]);
+        Assert.Equal(2, AndroidJavaObject.CallCounts["stopRunInBackground"]);
         Assert.Empty(GameRun.Exceptions);
     }
 
