@@ -7,6 +7,7 @@ using System;
 using Assets.Scripts.Constants;
 using cn.bmob.api;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -148,21 +149,8 @@ public static class Scenes
             Item<Toggle>(pickUp, name).gameObject.AddComponent<PickUpToggleView>()._quality = (int)quality;
             Item<Button>(breakUp, name).gameObject.AddComponent<BindProperty>().intProperty = (int)quality;
         }
-        // 品质开关在一个 ToggleGroup 里：打开一个就关掉其余的
-        Toggle[] group = pickUp.GetComponentsInChildren<Toggle>();
-        foreach (Toggle toggle in group)
-        {
-            toggle.onValueChanged.AddListener(isOn =>
-            {
-                foreach (Toggle other in group)
-                {
-                    if (isOn && other != toggle)
-                    {
-                        other.isOn = false;
-                    }
-                }
-            });
-        }
+        // 品质开关在一个 ToggleGroup 里
+        Group(pickUp.GetComponentsInChildren<Toggle>());
 
         // 佣兽：3 个技能位（_index 对应 skills 数组），星级不超过玩家星级
         Transform mercenary = others.Find("MercenaryView/Window/Content");
@@ -193,22 +181,27 @@ public static class Scenes
         }
     }
 
-    /// <summary>The tab Toggles, wired to the views' SetIsShow as in the scene; the battle tab starts on.</summary>
+    /// <summary>
+    /// The tab Toggles, wired to the views' SetIsShow as in the scene: the bottom tabs form one
+    /// ToggleGroup and the bag's tabs another. The battle tab and the equipment page start on; the
+    /// views of the other tabs start closed.
+    /// </summary>
     private static void BuildBottom(Transform root)
     {
         Transform bottom = root.Find("Bottom");
         Transform center = root.Find("Center");
-        Tab(bottom, "BattleToggle", true).onValueChanged.AddListener(center.Find("BattleView").GetComponent<BattleView>().SetIsShow);
-        Tab(bottom, "BagToggle", false).onValueChanged.AddListener(center.Find("BagView").GetComponent<BagView>().SetIsShow);
-        Tab(bottom, "SkillToggle", false).onValueChanged.AddListener(center.Find("SkillView").GetComponent<SkillView>().SetIsShow);
-        Tab(bottom, "CharactorToggle", false).onValueChanged.AddListener(center.Find("CharactorView").GetComponent<CharactorView>().SetIsShow);
-        Tab(bottom, "MenuToggle", false).onValueChanged.AddListener(center.Find("MenuView").GetComponent<MenuView>().SetIsShow);
+        Group(
+            Tab(bottom, "BattleToggle", true, center.Find("BattleView").GetComponent<BattleView>().SetIsShow),
+            Tab(bottom, "BagToggle", false, center.Find("BagView").GetComponent<BagView>().SetIsShow),
+            Tab(bottom, "SkillToggle", false, center.Find("SkillView").GetComponent<SkillView>().SetIsShow),
+            Tab(bottom, "CharactorToggle", false, center.Find("CharactorView").GetComponent<CharactorView>().SetIsShow),
+            Tab(bottom, "MenuToggle", false, center.Find("MenuView").GetComponent<MenuView>().SetIsShow));
 
-        Transform bag = center.Find("BagView/Background");
-        Tab(bag, "Taps/EquipmentToggle", true).onValueChanged.AddListener(bag.Find("Items/EquipmentScrollRect").GetComponent<BagEquipmentView>().SetIsShow);
-        Tab(bag, "Taps/MaterialToggle", false).onValueChanged.AddListener(bag.Find("Items/MaterialScrollRect").GetComponent<BagMaterialView>().SetIsShow);
         // 材料页开始时隐藏：两页都按 blocksRaycasts 判断是否改写背包标题的容量
-        Closed(bag.Find("Items/MaterialScrollRect"));
+        Transform bag = center.Find("BagView/Background");
+        Group(
+            Tab(bag, "Taps/EquipmentToggle", true, bag.Find("Items/EquipmentScrollRect").GetComponent<BagEquipmentView>().SetIsShow),
+            Tab(bag, "Taps/MaterialToggle", false, bag.Find("Items/MaterialScrollRect").GetComponent<BagMaterialView>().SetIsShow));
     }
 
     /// <summary>A new child object named name under parent, with a T on it.</summary>
@@ -271,10 +264,34 @@ public static class Scenes
         group.blocksRaycasts = false;
     }
 
-    private static Toggle Tab(Transform parent, string path, bool isOn)
+    /// <summary>A tab Toggle set to isOn, then wired to show; a tab that starts off closes its view.</summary>
+    private static Toggle Tab(Transform parent, string path, bool isOn, UnityAction<bool> show)
     {
         Toggle toggle = parent.Find(path).GetComponent<Toggle>();
         toggle.isOn = isOn;
+        toggle.onValueChanged.AddListener(show);
+        if (!isOn)
+        {
+            Closed(((Component)show.Target).transform);
+        }
         return toggle;
+    }
+
+    /// <summary>A ToggleGroup: turning one Toggle on turns the others off.</summary>
+    private static void Group(params Toggle[] group)
+    {
+        foreach (Toggle toggle in group)
+        {
+            toggle.onValueChanged.AddListener(isOn =>
+            {
+                foreach (Toggle other in group)
+                {
+                    if (isOn && other != toggle)
+                    {
+                        other.isOn = false;
+                    }
+                }
+            });
+        }
     }
 }

@@ -310,6 +310,29 @@ public class StartAndBattleTests
     }
 
     [Fact]
+    public void TabsShowOnlyTheirOwnView()
+    {
+        Player(10);
+        Func<string, string> shown = path => string.Join(",", GameObject.Find(path).GetComponentsInChildren<Transform>()
+            .Where(t => t.parent == GameObject.Find(path).transform && t.GetComponent<CanvasGroup>().alpha == 1).Select(t => t.name));
+        const string bag = "MainSceneUIRoot/Center/BagView/Background/";
+        Assert.Equal("BattleView", shown("MainSceneUIRoot/Center"));
+
+        GameRun.Get<Toggle>("MainSceneUIRoot/Bottom/BagToggle").isOn = true;
+        Assert.Equal("BagView", shown("MainSceneUIRoot/Center"));
+        Assert.Equal("EquipmentScrollRect", shown(bag + "Items"));
+        GameRun.Get<Toggle>(bag + "Taps/MaterialToggle").isOn = true;
+        Assert.Equal("MaterialScrollRect", shown(bag + "Items"));
+
+        GameRun.Get<Toggle>("MainSceneUIRoot/Bottom/MenuToggle").isOn = true;
+        Assert.Equal("MenuView", shown("MainSceneUIRoot/Center"));
+        GameRun.Click(Menu + "Map");
+        GameRun.Click(Others + "SelectLevelView/Window/ScrollRect/Content/Level2");
+        Assert.Equal("BattleView", shown("MainSceneUIRoot/Center"));
+        Assert.True(GameRun.Get<Toggle>("MainSceneUIRoot/Bottom/BattleToggle").isOn);
+    }
+
+    [Fact]
     public void DungeonsSpendOwnThenCommonEntriesAndContinue()
     {
         Player(50);
