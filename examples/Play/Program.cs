@@ -2,6 +2,7 @@
 // runs frames, reading typed commands from stdin, one a line (see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -61,7 +62,8 @@ public static class Program
         }
     }
 
-    private static void Execute(string command, string rest)
+    /// <summary>Runs one command other than frames and quit.</summary>
+    public static void Execute(string command, string rest)
     {
         string[] args = rest.Split(' ', 2);
         string path = args[0];
@@ -85,7 +87,7 @@ public static class Program
                 break;
             case "click":
                 Button button = Own<Button>(path);
-                if (button != null)
+                if (button != null && Pressable(button, path))
                 {
                     button.onClick.Invoke();
                 }
@@ -99,13 +101,13 @@ public static class Program
                 break;
             case "toggle":
                 Toggle toggle = Own<Toggle>(path);
-                if (toggle != null && (argument == "on" || argument == "off"))
-                {
-                    toggle.isOn = argument == "on";
-                }
-                else if (toggle != null)
+                if (toggle != null && argument != "on" && argument != "off")
                 {
                     Console.WriteLine("error: toggle PATH on|off");
+                }
+                else if (toggle != null && Pressable(toggle, path))
+                {
+                    toggle.isOn = argument == "on";
                 }
                 break;
             case "pause":
@@ -131,33 +133,62 @@ public static class Program
         }
     }
 
+    /// <summary>The object at PATH; a part NAME#N is the N-th child of that name (NAME alone, the first).</summary>
     private static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
-        if (go == null)
+        Transform found = null;
+        foreach (string part in path.Split('/'))
         {
-            Console.WriteLine("error: no object at " + path);
+            string[] nameAndNumber = part.Split('#', 2);
+            int number = 1;
+            IEnumerable<Transform> level = found == null ? EngineLoop.Roots.Select(root => root.transform) : Enumerable.Range(0, found.childCount).Select(found.GetChild);
+            found = nameAndNumber.Length == 2 && !int.TryParse(nameAndNumber[1], out number) ? null : level.Where(t => t.name == nameAndNumber[0]).Skip(number - 1).FirstOrDefault();
+            if (found == null)
+            {
+                Console.WriteLine("error: no object at " + path);
+                return null;
+            }
         }
-        return go;
+        return found.gameObject;
     }
 
-    /// <summary>The T on the object itself, without adding one as GetComponent would.</summary>
+    /// <summary>The T on the object at PATH, without adding one as GetComponent would.</summary>
     private static T Own<T>(string path) where T : Component
     {
         GameObject go = Find(path);
-        if (go == null)
+        T component = go == null ? null : Own<T>(go);
+        if (go != null && component == null)
         {
-            return null;
+            Console.WriteLine("error: no " + typeof(T).Name + " at " + path);
         }
-        foreach (T component in go.GetComponentsInChildren<T>(true))
+        return component;
+    }
+
+    private static T Own<T>(GameObject go) where T : Component
+    {
+        return go.GetComponentsInChildren<T>(true).FirstOrDefault(component => component.gameObject == go);
+    }
+
+    /// <summary>
+    /// What a player can press: active, interactable and under no CanvasGroup that blocks no
+    /// raycasts (a closed window or page). Anything else refuses the press with one error line.
+    /// </summary>
+    private static bool Pressable(Selectable selectable, string path)
+    {
+        string refusal = !selectable.gameObject.activeInHierarchy ? "hidden" : !selectable.interactable ? "not interactable" : null;
+        for (Transform t = selectable.transform; t != null && refusal == null; t = t.parent)
         {
-            if (component.gameObject == go)
+            CanvasGroup group = Own<CanvasGroup>(t.gameObject);
+            if (group != null && !group.blocksRaycasts)
             {
-                return component;
+                refusal = "under the closed " + t.name;
             }
         }
-        Console.WriteLine("error: no " + typeof(T).Name + " at " + path);
-        return null;
+        if (refusal != null)
+        {
+            Console.WriteLine("error: " + path + " cannot be pressed: " + refusal);
+        }
+        return refusal == null;
     }
 
     /// <summary>Prints what the screen shows: non-empty texts of active objects not under a CanvasGroup at alpha 0.</summary>

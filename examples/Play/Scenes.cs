@@ -162,6 +162,8 @@ public static class Scenes
             skill._requireStar = mercenaryStars[i];
         }
         Stars(mercenary.Find("PropertyInfo/VerticalLayout/StarRect/StarList"), 6);
+        // 左箭头开始时不可按：锁住的佣兽页不更新箭头，第一页之前没有页
+        others.Find("MercenaryView/Window/Pagination/LeftBtn").GetComponent<Button>().interactable = false;
 
         // 宠物：6 个技能位（pet_id_order），按 PetManager 的星级解锁；最高 10 星
         Transform pet = others.Find("PetView/Window/Content");
