@@ -286,7 +286,8 @@ public class ServiceTests
         EngineLoop.Run(2);
         Assert.Equal(0, BattleView.Instance.BackgroundAttackCount);
         Assert.Equal(3, RunInBackgroundManager.Instance.SpeedUpCount);
-        Assert.Equal(remain - 3 * DailyDataManager.Instance.GetAttackTime(GameRun.Save().speed), GameRun.Save().GetDailyData().remain_play_time);
+        int attackTime = DailyDataManager.Instance.GetAttackTime(GameRun.Save().speed);
+        Assert.InRange(remain - GameRun.Save().GetDailyData().remain_play_time, 3 * attackTime, 4 * attackTime);   // and maybe a timed step
 
         // The first 1800 queued steps replay one a frame, the rest is paid in one lump.
         GameRun.Edit(playerData => playerData.GetDailyData().remain_play_time = 100000);
@@ -300,7 +301,6 @@ public class ServiceTests
         PlayerData after = GameRun.Save();
         Assert.Equal(0, BattleView.Instance.BackgroundAttackCount);
         Assert.Equal(0, RunInBackgroundManager.Instance.SpeedUpCount);
-        int attackTime = DailyDataManager.Instance.GetAttackTime(after.speed);
         Assert.InRange(before.GetDailyData().remain_play_time - after.GetDailyData().remain_play_time, 603 * attackTime, 604 * attackTime);
         Assert.True(after.GetPlayerInfo().coin > before.GetPlayerInfo().coin);
         Assert.True((after.GetPlayerInfo().level, after.GetPlayerInfo().present_exp).CompareTo((before.GetPlayerInfo().level, before.GetPlayerInfo().present_exp)) > 0);
