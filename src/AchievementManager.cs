@@ -26,7 +26,9 @@ public class AchievementManager
         string str = null;
         if(target == -1)
         {
-            str = "（已完成）";
+            // Every target is done: the last one is shown as completed.
+            target = GetPlayerLevelAchievementTarget(10);
+            str = "（已完成";
         }else if(present >= target)
         {
             str = "（<color=#9F79EE>可提交</color>";

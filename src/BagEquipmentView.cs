@@ -149,10 +149,10 @@ public class BagEquipmentView : MonoBehaviour
     private void UpdateEquipmentCapacity(PlayerData playerData)
     {
         // The capacity label is shared, so it is only rewritten while this tab is the one
-        // receiving input.
+        // receiving input; the text is kept for when the tab is shown.
+        _capacityText = GetEquipmentCapacityText(playerData.GetBagEquipment().Count, playerData.GetPlayerInfo().bag_capacity);
         if (_canvasGroup.blocksRaycasts == true)
         {
-            _capacityText = GetEquipmentCapacityText(playerData.GetBagEquipment().Count, playerData.GetPlayerInfo().bag_capacity);
             BagView.Instance.UpdateBagCapacity(_capacityText);
         }
     }

@@ -169,14 +169,14 @@ public class BagMaterialView : MonoBehaviour
     
     /// <summary>
     /// While the page is hidden, blocksRaycasts is false and only the title is skipped;
-    /// _capacityText then keeps the value from the last refresh.
+    /// _capacityText is still refreshed, for when the page is shown.
     /// </summary>
     private void UpdateMatCapacity(PlayerData playerData)
     {
         //当且仅当 材料背包视图 可视显示的时候 才更新 材料背包容量
+        _capacityText = GetMaterialCapacityText(playerData.GetItems().Count, 35);
         if (_canvasGroup.blocksRaycasts)
         {
-            _capacityText = GetMaterialCapacityText(playerData.GetItems().Count, 35);
             BagView.Instance.UpdateBagCapacity(_capacityText);
         }
     }

@@ -82,8 +82,9 @@ public class BattleActionView : MonoBehaviour
         string       shield  = BattleInfoManager.Instance.CreateOneProgressText(bp.present_shield, bp.max_shield);
 
         // Float casts keep the division from truncating. Example: 30/120 gives 0.25 instead of 0.
+        // A player with no shield (special skill 10) gets an empty shield bar.
         float hpProgress   = (float)bp.present_hp / (float)bp.max_hp;
-        float shieldProgress    = (float)bp.present_shield / (float)bp.max_shield;
+        float shieldProgress    = bp.max_shield == 0 ? 0 : (float)bp.present_shield / (float)bp.max_shield;
         _playerFrame.InitViewData(hp, shield, hpProgress, shieldProgress);
         #endregion
 
@@ -115,7 +116,7 @@ public class BattleActionView : MonoBehaviour
         string shield = BattleInfoManager.Instance.CreateOneProgressText(bp.present_shield, bp.max_shield);
 
         float hpProgress = (float)bp.present_hp / (float)bp.max_hp;
-        float shieldProgress = (float)bp.present_shield / (float)bp.max_shield;
+        float shieldProgress = bp.max_shield == 0 ? 0 : (float)bp.present_shield / (float)bp.max_shield;
         _playerFrame.InitViewData(hp, shield, hpProgress, shieldProgress);
         #endregion
 

@@ -1115,7 +1115,7 @@ public class BattleManager {
             if (_isTrigger)
             {
                 string shieldContent = BattleInfoManager.Instance.CreateOneProgressText(target.present_shield, target.max_shield);
-                float progress = (float)target.present_shield / (float)target.max_shield;
+                float progress = target.max_shield == 0 ? 0 : (float)target.present_shield / (float)target.max_shield;
                 OnShieldChanged(shieldContent, progress, damageInfo);
             }
         }

@@ -3,6 +3,7 @@ using UnityEngine;
 public class ConfigMaterial  
 {
 
+    public ConfigMaterial() { }
     /// <summary>
     /// Property names are the JSON keys used by ConfigMaterialContainer text.
     /// </summary>

@@ -158,10 +158,9 @@ public class ForgeManager{
     /// <param name="basic"></param>
     /// <returns></returns>
     public int GetIntensiveAddPoint(int intensiveLevel, int basic) {
-        // The ratio grows with the square of the level. Level 5 with basic 100 gives 0.04*25 =
-        // 1.0, so (int)(100) + 5 = 105.
-        float ratio = 0.04f * intensiveLevel * intensiveLevel;
-        return (int)(ratio * basic) + intensiveLevel;
+        // The ratio, 4% times the square of the level, is counted in whole hundredths, so that
+        // level 5 with basic 100 gives 100 + 5 = 105 exactly.
+        return 4 * intensiveLevel * intensiveLevel * basic / 100 + intensiveLevel;
     }
 
     /// <summary>

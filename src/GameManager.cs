@@ -79,8 +79,7 @@ public class GameManager{
     }
 
     public void ShowSimpleWindow(string path, Transform parent) {
-        // The path argument is not used; this method always loads UI/CloudSaveView.
-        GameObject gameObj = Object.Instantiate(Resources.Load("UI/CloudSaveView")) as GameObject;
+        GameObject gameObj = Object.Instantiate(Resources.Load(path)) as GameObject;
 
         gameObj.transform.SetParent(parent);
         gameObj.transform.localScale = Vector3.one;
@@ -93,9 +92,10 @@ public class GameManager{
     /// <returns></returns>
     public string GetAndroidImei() {
         // These calls work only on an Android device. getAndroidId and the other method names
-        // below must exist on the current activity, or the call throws at runtime.
-        AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        // below must exist on the current activity, or the call throws at runtime. The Java
+        // handles are released when each call is done.
+        using AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
        string str = obj_Activity.Call<string>("getAndroidId");
         return str;
     }
@@ -106,9 +106,9 @@ public class GameManager{
     /// <param name="speed"></param>
     public void ChangeAndroidAttackSpeed(int speed) {
 
-        AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-        AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
         // Hands the value to the Java side; the speed units are defined there.
         obj_Activity.Call("changeAttackSpeed", speed);
@@ -119,9 +119,9 @@ public class GameManager{
     /// </summary>
     /// <returns></returns>
     public bool CheckIsRuningXiuGaiQi() {
-        AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-        AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         bool result = obj_Activity.Call<bool>("checkIsRunXiuGaiQi");
         return result;
     }
@@ -132,9 +132,9 @@ public class GameManager{
     /// 开始后台运行
     /// </summary>
     public void StartRunInBackground() {
-        AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-        AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
         obj_Activity.Call("startRunInBackground");
     }
@@ -143,9 +143,9 @@ public class GameManager{
     /// 停止后台运行
     /// </summary>
     public void StopRunInBackground() {
-        AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-        AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
         obj_Activity.Call("stopRunInBackground");
     }

@@ -299,8 +299,7 @@ public class LevelManager{
     /// </summary>
     /// <returns></returns>
     public int GetLevelGetInTime(PlayerData playerData, LevelType type) {
-        // Only four types are reported here; GemStone, Maze and Challenge fall through to 0 even
-        // when their counters are positive.
+        // Types without a daily counter (Normal, FireField and the like) give 0.
         switch(type) {
             case LevelType.Temple:
                 return playerData.GetDailyData().temple_time;
@@ -310,6 +309,12 @@ public class LevelManager{
                 return playerData.GetDailyData().altar_time;
             case LevelType.Nest:
                 return playerData.GetDailyData().nest_time;
+            case LevelType.GemStone:
+                return playerData.GetDailyData().gem_time;
+            case LevelType.Maze:
+                return playerData.GetDailyData().maze_time;
+            case LevelType.Challenge:
+                return playerData.GetDailyData().challenge;
         }
         return 0;
     }

@@ -88,8 +88,11 @@ public class Main : MonoBehaviour
             return;
         }
         // Repairs must run before the version is raised, because they key on the old
-        // playerData.version.
-        FixPlayerData(playerData);
+        // playerData.version. A save that the repairs delete is not loaded.
+        if (!FixPlayerData(playerData))
+        {
+            return;
+        }
 
         // A save made by a newer build quits the game instead of loading.
         if (playerData.version > Constant.APP_VERSION)
@@ -165,7 +168,7 @@ public class Main : MonoBehaviour
 
 
     /***************更新版本时修复数据Start**************/
-    private void FixPlayerData(PlayerData playerData)
+    private bool FixPlayerData(PlayerData playerData)
     {
         // The thresholds add up: a save at version 10 runs all four blocks, and one at 20 runs
         // only the last.
@@ -191,9 +194,10 @@ public class Main : MonoBehaviour
             {
                 DataManager.Instance.DeleteAllJsonData();
                 Application.Quit();
+                return false;
             }
         }
-        
+        return true;
     }
     /***************更新版本时修复数据End**************/
 }

@@ -26,9 +26,9 @@ public class MainSceneUIRoot : MonoBehaviour
         InitViewData(playerData);
         GetOfflineGifts(playerData);
     }
-    private void OnApplicationPause()
+    private void OnApplicationPause(bool isPause)
     {
-        _isPause = !_isPause;
+        _isPause = isPause;
         if (!_isPause)
         {
             if (GameManager.Instance.CheckIsRuningXiuGaiQi())

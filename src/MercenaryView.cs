@@ -428,6 +428,7 @@ public class MercenaryView : MonoBehaviour
                 // The last argument tells the manager whether this creature is the active one,
                 // which affects its bonus.
                 MercenaryManager.Instance.ChangeMercenaryName(mercenary, name, playerData.out_mercenary == _present);
+                PlayerPropertiesManager.Instance.ReCalculatePlayerCookedProperties(playerData);
                 DataManager.Instance.SaveJsonData(playerData);
                 UpdateName(mercenary);
                 UpdateProperties(mercenary);

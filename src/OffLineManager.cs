@@ -400,7 +400,7 @@ public class OffLineManager {
                 number = 0;
             }
 
-            for (int i = 0; i < number; i++)
+            for (int i = 0; i < number - higherLevelEquipment; i++)
             {
                 var equipmentGeneration = EquipmentCreateManager.Instance.GetOfflineEquipment(quality, equipmentLevel);
                 BagEquipmentManager.Instance.GetOneNewEquipment(playerData, new EquipmentContainer(equipmentGeneration));

@@ -317,7 +317,9 @@ public class PetView : MonoBehaviour
         // buttons are disabled.
         _rightButton.interactable = (_presentPetIndex + 1 < max);
         bool hasPet = max > 0;
-        // Rename, level up and rebirth are never disabled here, even with no pet.
+        _reNameButton.interactable = hasPet;
+        _levelUpButton.interactable = hasPet;
+        _rebirthButton.interactable = hasPet;
         _releaseButton.interactable = hasPet;
         _goOutButton.interactable = hasPet;
     }
@@ -649,6 +651,7 @@ public class PetView : MonoBehaviour
         {
             playerData.out_pet = -1;
             PetManager.Instance.CalculateCookedBattlePet(playerData);
+            PlayerPropertiesManager.Instance.ReCalculatePlayerCookedProperties(playerData);
         }
         PetDataContainer petDataContainer = playerData.GetPets()[_presentPetIndex];
         playerData.GetPets().Remove(petDataContainer);

@@ -209,11 +209,11 @@ public class SignInManager
         int existVipPoint = playerData.GetPlayerInfo().vip_point;
         int level = playerData.GetPlayerInfo().vip_level + 1;
         int requireVipPoint = PlayerInfoManager.Instance.GetVipUpRequireExp(level);
-        // A return of -1 means the next VIP rank does not exist, so the text shows the vip points
-        // folded into the diamond figure. Only the displayed value changes; no extra diamonds are
-        // paid.
+        // A return of -1 means the next VIP rank does not exist, so the vip points are paid as
+        // diamonds and the text shows them folded into the diamond figure.
         if (requireVipPoint == -1)
         {
+            PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, vipPoint);
             diamond += vipPoint;
             string content = OperationTextCreateManager.Instance.CreateSignInRewardsText(playerData.GetDailyData().sign_in_continued_days, diamond);
             GameManager.Instance.ShowOptionWindow("签到成功", content, MainSceneUIRoot.Instance.transform,null);

@@ -143,11 +143,12 @@ public class SkillMaterialView : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the hero button is refreshed here; the pet button keeps the state set in Show.
+    /// Both study buttons are refreshed, as in Show.
     /// </summary>
     private void RefreshView(PlayerData playerData)
     {
         _title.text = OperationTextCreateManager.Instance.CreateSkillMaterialViewTitleText(_skillName, playerData.GetItems()[_id]);
         _playerStudyButton.interactable = SkillManager.Instance.CkeckIsPlayerSkillCanStuty(playerData, _id);
+        _petStutyButton.interactable = PetManager.Instance.CheckPetSkillIsCanStudy(playerData, _id);
     }
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         private const string DefaultAndroidId = "9774d56d682e549c";
 
@@ -48,6 +48,11 @@ namespace UnityEngine
                 return (T)(object)(Environment.GetEnvironmentVariable("ANDROID_CHEAT_TOOL") == "1");
             }
             throw NoSuchMethod(methodName);
+        }
+
+        /// <summary>Releases the Java reference; the stand-in holds none.</summary>
+        public void Dispose()
+        {
         }
 
         private Exception NoSuchMethod(string methodName)

@@ -180,6 +180,8 @@ namespace UnityEngine
             if (component.gameObject.activeInHierarchy)
             {
                 Call(component, "OnEnable", null, false);
+                // As in Unity, a starting object is told the application is not paused.
+                Call(component, "OnApplicationPause", false, true);
             }
             PendingStart.Add(component);
         }

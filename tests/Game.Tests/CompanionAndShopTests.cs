@@ -290,10 +290,14 @@ public class CompanionAndShopTests : System.IDisposable
         Assert.Equal(new[] { "二号" }, saved.GetPets().Select(c => c.GetPetData().name));
         Assert.Equal(0, saved.out_pet);
         Assert.Equal("休息", Text(PetB + "GoOutBtn/Text"));
+        // Releasing the deployed pet recalculates the player, as resting it does (this talent counts only with no pet out).
+        Edit(p => p.GetCookedProperties().talent[Assets.Scripts.Constants.TalengConstant.DAMAGE_FAN666] = 1);
+        int damage = Save().GetCookedProperties().increase_damage;
         Yes(PetB + "ReleaseBtn");
         Assert.Equal((0, -1), (Save().GetPets().Count, Save().out_pet));
+        Assert.Equal(damage + 30, Save().GetCookedProperties().increase_damage);
         Assert.Equal("无", Text(PetTitle));
-        Assert.False(Get<Button>(PetB + "ReleaseBtn").interactable);
+        Assert.Equal(new[] { false, false, false, false }, new[] { "ReleaseBtn", "LevelUpBtn", "RebirthBtn", "RenameBtn" }.Select(b => Get<Button>(PetB + b).interactable));
     }
 
     private static void StudyForPet(string book)

@@ -267,6 +267,9 @@ public class ServiceTests
     public void BackgroundPlayIsBackedUpAndAndroidsAttacksReplayOnReturn()
     {
         GameRun.NewPlayer();
+        // The engine's not-paused call at start resumes nothing that was not paused.
+        Assert.False(AndroidJavaObject.CallCounts.ContainsKey("startRunInBackground"));
+        Assert.Equal(1, AndroidJavaObject.CallCounts["stopRunInBackground"]);
         EngineLoop.Pause(true);
         Assert.Equal(1, AndroidJavaObject.CallCounts["startRunInBackground"]);
         Assert.Equal(GameRun.Save().GetPlayerInfo().name, DataManager.Instance.LoadBeifenData().GetPlayerInfo().name);
@@ -279,7 +282,7 @@ public class ServiceTests
         Assert.Equal(remain, GameRun.Save().GetDailyData().remain_play_time);
 
         EngineLoop.Pause(false);
-        Assert.Equal(1, AndroidJavaObject.CallCounts["stopRunInBackground"]);
+        Assert.Equal(2, AndroidJavaObject.CallCounts["stopRunInBackground"]);
         Assert.False(Application.QuitRequested);
         EngineLoop.Step();
         Assert.Equal(2, BattleView.Instance.BackgroundAttackCount);
@@ -310,7 +313,7 @@ public class ServiceTests
         EngineLoop.Pause(true);
         EngineLoop.Pause(false);
         Assert.True(Application.QuitRequested);
-        Assert.Equal(2, AndroidJavaObject.CallCounts["stopRunInBackground"]);
+        Assert.Equal(3, AndroidJavaObject.CallCounts["stopRunInBackground"]);
         Assert.Empty(GameRun.Exceptions);
     }
 

@@ -157,6 +157,14 @@ public class StartAndBattleTests
         Assert.True(Application.QuitRequested);
         Assert.False(InMain());
         Assert.Equal(28, GameRun.Save().version);
+
+        // a save up to version 26 still needing 925 experience is deleted, and the game quits
+        GameRun.NewPlayer();
+        GameRun.Edit(p => { p.version = 26; p.GetPlayerInfo().require_exp = 925; });
+        Relaunch();
+        Assert.True(Application.QuitRequested);
+        Assert.False(InMain());
+        Assert.Null(DataManager.Instance.LoadJonDataWithOutCheck());
     }
 
     [Fact]
@@ -260,6 +268,18 @@ public class StartAndBattleTests
         Assert.InRange(steps, 4, 5);
         Assert.Contains("造成了", Log());
 
+        // Gear with special skill 10 moves the whole shield into HP: the shield bar shows empty.
+        GameRun.Edit(p =>
+        {
+            p.GetBagEquipment()[0].GetEquipment().special_skill = 10;
+            PlayerInfoManager.Instance.ReplacePlayerEquipment(p, 0);
+            BattleManager.Instance.InitBattleAndReturn(p);
+        });
+        Prey(1, false);
+        FightUntil(p => p.GetBattleInfo().GetLevelData().monster_index > 3);
+        const string shield = "MainSceneUIRoot/Center/BattleView/BattleActionView/LeftFrames/PlayerFrame/Mp";
+        Assert.Equal((0f, "0/0"), (GameRun.Get<UIProgressBar>(shield).fillAmount, GameRun.Text(shield + "/Text")));
+
         GameRun.Edit(p => p.GetDailyData().remain_play_time = 1);
         EngineLoop.Run(40);
         Assert.Equal("提示|今日打怪数已用完，请明日签到后再战", GameRun.LastOption());
@@ -323,6 +343,13 @@ public class StartAndBattleTests
         Assert.Equal("EquipmentScrollRect", shown(bag + "Items"));
         GameRun.Get<Toggle>(bag + "Taps/MaterialToggle").isOn = true;
         Assert.Equal("MaterialScrollRect", shown(bag + "Items"));
+        // A page hidden while the bag changes shows the new count when it is shown again.
+        GameRun.Edit(p => BagEquipmentManager.Instance.GetOneNewEquipment(p, new EquipmentContainer(EquipmentCreateManager.Instance.GetOfflineEquipment(2, 1))));
+        GameRun.Get<Toggle>(bag + "Taps/EquipmentToggle").isOn = true;
+        Assert.Equal("装备(" + GameRun.Save().GetBagEquipment().Count + "/35)", GameRun.Text(bag + "Header/WindowText"));
+        GameRun.Edit(p => BagMaterialManager.Instance.GetOneMaterial(p, new MaterialInfo("61", 1)));
+        GameRun.Get<Toggle>(bag + "Taps/MaterialToggle").isOn = true;
+        Assert.Equal("材料(" + GameRun.Save().GetItems().Count + "/35)", GameRun.Text(bag + "Header/WindowText"));
 
         GameRun.Get<Toggle>("MainSceneUIRoot/Bottom/MenuToggle").isOn = true;
         Assert.Equal("MenuView", shown("MainSceneUIRoot/Center"));

@@ -24,7 +24,7 @@ namespace cn.bmob.response
   
         public override  void write(BmobOutput output, bool all)  
         {  
-           output.Put("updateAt",updatedAt);  
+           output.Put("updatedAt",updatedAt);  
         }  
     }  
 }  
