@@ -236,6 +236,12 @@ public class CharacterTests
         Click(button);
         Confirm();
         Assert.Equal("提示|已经不能再强化了", LastOption());
+
+        // 星级 2：最多 +5；第 5 级加成 4%·25 = 100%，基础 100 得强化 +105
+        CloseOptions();
+        Edit(p => { p.GetPlayerInfo().star = 2; p.GetSuitEquipment()[0].GetEquipment().additions[0].value = 100; });
+        Click(button);
+        Assert.Contains("(强化+105)", LastOption());
     }
 
     [Fact]

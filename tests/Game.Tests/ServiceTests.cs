@@ -2,6 +2,8 @@
 // offline and the return (J8, J7) with the web time replacement; the cloud-save window (J55, J56);
 // background play (J9: N8 pause/resume, N2 Android's attack messages); the pick-up filter (J57).
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -96,6 +98,12 @@ public class ServiceTests
             Click(Menu + "SignIn");
             Assert.StartsWith("签到成功|连续签到:1天", GameRun.LastOption());
             Assert.Equal(1, GameRun.Save().GetDailyData().sign_in_continued_days);
+            GameRun.CloseOptions();
+
+            // At the top VIP rank the vip points are paid as the diamonds shown.
+            GameRun.Edit(p => { p.GetPlayerInfo().vip_level = 5; p.GetPlayerInfo().diamond = 0; p.GetDailyData().last_sign_in_time -= 86400; });
+            Click(Menu + "SignIn");
+            Assert.Equal("签到成功|连续签到:2天,您获得了:\n<color=#9F79EE>钻石x" + GameRun.Save().GetPlayerInfo().diamond + "</color>", GameRun.LastOption());
         }
         Assert.Empty(GameRun.Exceptions);
     }
@@ -237,6 +245,17 @@ public class ServiceTests
         Assert.True(playerData.GetPlayerInfo().coin > 0);
         Assert.True(GameManager.Instance.IsCanPlay);
         Assert.False(Waiting());
+
+        // An hour away on a larger budget: the bag gets the items counted, one in five of them higher.
+        GameRun.Edit(p => { p.GetDailyData().off_line_time = Now() - 3600; p.GetDailyData().remain_play_time = 60000; });
+        int bag = GameRun.Save().GetBagEquipment().Count;
+        using (Clock())
+        {
+            GameRun.Launch(8);
+        }
+        int items = Regex.Matches(GameRun.LastOption(), "装(\\d+)件").Sum(m => int.Parse(m.Groups[1].Value));
+        Assert.InRange(items, 5, 34 - bag);
+        Assert.Equal(bag + items, GameRun.Save().GetBagEquipment().Count);
         Assert.Empty(GameRun.Exceptions);
     }
 
