@@ -164,6 +164,15 @@ public class BattleActionView : MonoBehaviour
         PetManager.Instance.OnPetRename             += OnPetNameChanged;
     }
 
+    private void OnDestroy()
+    {
+        // The managers outlive this view, so its handlers are released with it.
+        BattleManager.Instance.OnHpChanged      -= OnBattleFrameHpChanged;
+        BattleManager.Instance.OnShieldChanged  -= OnBattleFrameShieldChanged;
+        MercenaryManager.Instance.OnMercenaryNameChanged -= OnMercenaryNameChanged;
+        PetManager.Instance.OnPetRename             -= OnPetNameChanged;
+    }
+
     #region 监听 MercenaryManager响应事件
     private void OnMercenaryNameChanged(string name)
     {

@@ -93,10 +93,14 @@ public class CloudSaveView : MonoBehaviour
         ServerManager.Instance.OnCloudDataDownLoadComplete -= OnCloudDataDownLoadComplete;
         if (data != null)
         {
-            // The downloaded save replaces local data wholesale, so play is blocked and the app
-            // quits to restart from it.
+            // The downloaded save replaces local data wholesale, except the day's counters, which
+            // stay this phone's with one download less; play is blocked and the app quits to
+            // restart from it.
             GameManager.Instance.IsCanPlay = false;
-            data.GetDailyData().down--;
+            PlayerData localData = DataManager.Instance.LoadJonData();
+            localData.GetDailyData().down--;
+            localData.RepackData();
+            data.daily_data_content = localData.daily_data_content;
             DataManager.Instance.SaveJsonData(data);
             Application.Quit();
         }

@@ -181,13 +181,15 @@ public class ServiceTests
             p.GetPlayerInfo().coin = 777;
             p.GetDailyData().up = 1;
             p.GetDailyData().down = 1;
+            p.GetDailyData().last_sign_in_time = Now() - 86400;
         });
         Click(Menu + "CloudData");
         GameRun.Send(Cloud, "OnUpLoadButtonClicked");
         EngineLoop.Run(3);
         string id = GameRun.Save().cloudDataId;
         GameRun.CloseOptions();
-        GameRun.Edit(p => p.GetPlayerInfo().coin = 5);
+        // The next day's sign-in on this phone; the cloud copy keeps yesterday's.
+        GameRun.Edit(p => { p.GetPlayerInfo().coin = 5; p.GetDailyData().last_sign_in_time = Now(); });
 
         foreach (string objId in new[] { "0000000000", id })
         {
@@ -215,6 +217,12 @@ public class ServiceTests
 
         GameRun.Launch();
         Assert.Equal("777", GameRun.Text("MainSceneUIRoot/Top/CoinInfo/Coin"));
+        using (Clock())
+        {
+            Click(Menu + "SignIn");
+        }
+        Assert.Equal("签到失败|您今日已签过到", GameRun.LastOption());
+        GameRun.CloseOptions();
         Click(Menu + "CloudData");
         GameRun.Send(Cloud, "OnDownLoadButtonClicked");
         Assert.Equal("提示|今天不能再下载了", GameRun.LastOption());
