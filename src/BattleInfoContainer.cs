@@ -212,13 +212,23 @@ public class BattleInfoContainer
                 this.mercenary = MercenaryManager.Instance.GetMercenaryBattleInfo(mercenaries[playerData.out_mercenary], playerData.out_mercenary);
                 // Ids 1, 4, 5 and 6 are always present. Id 2 appears only with a mercenary and 3
                 // only with a pet.
-                this.id_array = new int[] { 1, 4, 2, 5, 3, 6 };
+                this.id_array = new int[]
+                {
+                    Constant.BATTLE_TARGET_ID_PLAYER, Constant.BATTLE_TARGET_ID_MONSTER1,
+                    Constant.BATTLE_TARGET_ID_MERCENARY, Constant.BATTLE_TARGET_ID_MONSTER2,
+                    Constant.BATTLE_TARGET_ID_PET, Constant.BATTLE_TARGET_ID_MONSTER3
+                };
             }
             else
             { // 有雇佣兵但没有宠物
                 this.pet = null;
                 this.mercenary = MercenaryManager.Instance.GetMercenaryBattleInfo(mercenaries[playerData.out_mercenary], playerData.out_mercenary);
-                this.id_array = new int[] { 1, 4, 2, 5, 6 };
+                this.id_array = new int[]
+                {
+                    Constant.BATTLE_TARGET_ID_PLAYER, Constant.BATTLE_TARGET_ID_MONSTER1,
+                    Constant.BATTLE_TARGET_ID_MERCENARY, Constant.BATTLE_TARGET_ID_MONSTER2,
+                    Constant.BATTLE_TARGET_ID_MONSTER3
+                };
             }
         }
         else
@@ -228,14 +238,23 @@ public class BattleInfoContainer
             {
                 this.pet = new BattleBean(playerData.GetPetCooked());
                 this.mercenary = null;
-                this.id_array = new int[] { 1, 4, 3, 5, 6 };
+                this.id_array = new int[]
+                {
+                    Constant.BATTLE_TARGET_ID_PLAYER, Constant.BATTLE_TARGET_ID_MONSTER1,
+                    Constant.BATTLE_TARGET_ID_PET, Constant.BATTLE_TARGET_ID_MONSTER2,
+                    Constant.BATTLE_TARGET_ID_MONSTER3
+                };
 
             }
             else
             { // 没有雇佣兵也没有宠物
                 this.pet = null;
                 this.mercenary = null;
-                this.id_array = new int[] { 1, 4, 5, 6 };
+                this.id_array = new int[]
+                {
+                    Constant.BATTLE_TARGET_ID_PLAYER, Constant.BATTLE_TARGET_ID_MONSTER1,
+                    Constant.BATTLE_TARGET_ID_MONSTER2, Constant.BATTLE_TARGET_ID_MONSTER3
+                };
 
             }
         }
