@@ -311,12 +311,12 @@ public class BattleView : MonoBehaviour
         var battleInfo = playerData.GetBattleInfo();
         if (battleInfo.battle_player.is_dead && battleInfo.IsMercenaryDeadOrNull() && battleInfo.IsPetDeadOrNull())
         {
-            _waitCount = 10;
+            _waitCount = Constant.BATTLE_REBIRTH_COUNT;
             _waitType = BattleWaitType.ReBirth;
         }
         else if (battleInfo.IsMonster1DeadOrNull() && battleInfo.IsMonster2DeadOrNull() && battleInfo.IsMonster3DeadOrNull())
         {
-            _waitCount = 3;
+            _waitCount = Constant.BATTLE_SEARCH_COUNT;
             _waitType = BattleWaitType.Search;
         }
     }
