@@ -196,22 +196,22 @@ public class BattleActionView : MonoBehaviour
         // target_id 1–6 maps to player, mercenary, pet, and monsters 1–3. Any other id is ignored.
         switch (damageInfo.target_id)
         {
-            case 1:
+            case Constant.BATTLE_TARGET_ID_PLAYER:
                 _playerFrame.OnHpChanged(hpContent, progress, damageInfo);
                 break;
-            case 2:
+            case Constant.BATTLE_TARGET_ID_MERCENARY:
                 _mercenaryFrame.OnHpChanged(hpContent, progress, damageInfo);
                 break;
-            case 3:
+            case Constant.BATTLE_TARGET_ID_PET:
                 _petFrame.OnHpChanged(hpContent, progress, damageInfo);
                 break;
-            case 4:
+            case Constant.BATTLE_TARGET_ID_MONSTER1:
                 _monster1Frame.OnHpChanged(hpContent, progress, damageInfo);
                 break;
-            case 5:
+            case Constant.BATTLE_TARGET_ID_MONSTER2:
                 _monster2Frame.OnHpChanged(hpContent, progress, damageInfo);
                 break;
-            case 6:
+            case Constant.BATTLE_TARGET_ID_MONSTER3:
                 _monster3Frame.OnHpChanged(hpContent, progress, damageInfo);
                 break;
         }
@@ -223,22 +223,22 @@ public class BattleActionView : MonoBehaviour
     {
         switch (damageInfo.target_id)
         {
-            case 1:
+            case Constant.BATTLE_TARGET_ID_PLAYER:
                 _playerFrame.OnShieldChanged(shieldContent, progress, damageInfo);
                 break;
-            case 2:
+            case Constant.BATTLE_TARGET_ID_MERCENARY:
                 _mercenaryFrame.OnShieldChanged(shieldContent, progress, damageInfo);
                 break;
-            case 3:
+            case Constant.BATTLE_TARGET_ID_PET:
                 _petFrame.OnShieldChanged(shieldContent, progress, damageInfo);
                 break;
-            case 4:
+            case Constant.BATTLE_TARGET_ID_MONSTER1:
                 _monster1Frame.OnShieldChanged(shieldContent, progress, damageInfo);
                 break;
-            case 5:
+            case Constant.BATTLE_TARGET_ID_MONSTER2:
                 _monster2Frame.OnShieldChanged(shieldContent, progress, damageInfo);
                 break;
-            case 6:
+            case Constant.BATTLE_TARGET_ID_MONSTER3:
                 _monster3Frame.OnShieldChanged(shieldContent, progress, damageInfo);
                 break;
         }
