@@ -82,7 +82,7 @@ public class BagMaterialView : MonoBehaviour
 
         // Every slot gets OwnStart, filled or not, because later events fill empty slots by child
         // index without calling it again.
-        for (int i = 0; i < 35; i++)
+        for (int i = 0; i < Constant.BAG_MATERIAL_CAPACITY; i++)
         {
             //当索引小于背包中材料的总数时
             if (i < materialList.Count)
@@ -114,7 +114,7 @@ public class BagMaterialView : MonoBehaviour
 
         // Stored rather than pushed, since the title only shows it when this page is shown (see
         // SetIsShow). Example: 12 materials gives "材料(12/35)".
-        _capacityText = GetMaterialCapacityText(materialList.Count, 35);
+        _capacityText = GetMaterialCapacityText(materialList.Count, Constant.BAG_MATERIAL_CAPACITY);
     }
 
     private string GetMaterialCapacityText(int present, int limit)
@@ -174,7 +174,7 @@ public class BagMaterialView : MonoBehaviour
     private void UpdateMatCapacity(PlayerData playerData)
     {
         //当且仅当 材料背包视图 可视显示的时候 才更新 材料背包容量
-        _capacityText = GetMaterialCapacityText(playerData.GetItems().Count, 35);
+        _capacityText = GetMaterialCapacityText(playerData.GetItems().Count, Constant.BAG_MATERIAL_CAPACITY);
         if (_canvasGroup.blocksRaycasts)
         {
             BagView.Instance.UpdateBagCapacity(_capacityText);
