@@ -94,7 +94,7 @@ public class BagView : MonoBehaviour
         PlayerData playerData = DataManager.Instance.LoadJonData();
         int bagCapacity = playerData.GetPlayerInfo().bag_capacity;
         // The expansion offer stops at a capacity of 55. The text promises 5 slots per purchase.
-        if (bagCapacity < 55)
+        if (bagCapacity < Constant.BAG_EQUIP_LIMIT_CAPACITY)
         {
             int diamondCost = BagEquipmentManager.Instance.GetBagExpansionCostDiamond(bagCapacity);
             string content = "花费<color=#9F79EE>" + diamondCost + "钻石</color>可以增加" +
