@@ -46,7 +46,7 @@ public class ExpView : MonoBehaviour
     {
         // At level 100 the text shows only the raw experience and the bar is full, which also
         // avoids the ratio below.
-        if (playerInfo.level == 100)//满级
+        if (playerInfo.level == Constant.MAX_PLAYER_LEVEL)//满级
         {
             _expText.text = playerInfo.present_exp.ToString();
             _slider.value = 1;
