@@ -197,7 +197,7 @@ public class CharactorEquipmentDetaisView : MonoBehaviour
         {
             GameManager.Instance.ShowOptionWindow("提示", "当前装备已添加增幅", MainSceneUIRoot.Instance.transform, null);
         }
-        else if (equipment.quality > 1)
+        else if (equipment.quality > Constant.QUALITY_WHITE)
         {
             var features = ForgeManager.Instance.GetEquipmentFeatures(equipment);
             // features[0] is the feature property, where 0 means none; features[1] sets the price.
