@@ -47,7 +47,7 @@ public class CreatePlayerView : MonoBehaviour
         }
         // Occupation 1 is chosen until the player switches toggles, so confirming without touching
         // them creates occupation 1.
-        _occupationId = 1;
+        _occupationId = Constant.OCCUPATION_ID_WARRIOR;
     }
     private void OnChangeOccupation(int occupationId, bool isOn)
     {
@@ -98,7 +98,7 @@ public class CreatePlayerView : MonoBehaviour
     private void CreatePlayerData(int occupationId, string playerName)
     {
         PlayerData playerData = new PlayerData(true);
-        playerData.version = 27;
+        playerData.version = Constant.APP_VERSION;
         playerData.CDKey = CDKeyManager.Instance.CreateOneCDKeyNumber();
 
         playerData.GetPlayerInfo().name = playerName;
@@ -115,7 +115,7 @@ public class CreatePlayerView : MonoBehaviour
         //初始化佣兵       
         playerData.SetMercenaryInfo(MercenaryManager.Instance.GetMercenaryInfoAtStart(occupationId));
 
-        playerData.GetPlayerInfo().max_off_line = 4;
+        playerData.GetPlayerInfo().max_off_line = Constant.MIN_OFFLINE_TIME;
 
         //初始化掉落率
         playerData.red_rate = PlayerInfoManager.Instance.RollRedDropRate();
@@ -150,7 +150,7 @@ public class CreatePlayerView : MonoBehaviour
         Equipment equipment = new Equipment(true);
         equipment.level = 1;
         equipment.position = 0;
-        equipment.quality = 4;
+        equipment.quality = Constant.QUALITY_PURPLE;
         equipment.additions.Add(new Addition(7, 20));
         equipment.additions.Add(new Addition(1, 10));
         equipment.additions.Add(new Addition(2, 10));
