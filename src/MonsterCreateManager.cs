@@ -251,7 +251,7 @@ public class MonsterCreateManager
         monster.armor += (int)(monster.armor * 0.2f);
         monster.max_hp += (int)(monster.max_hp * 0.3f);
         monster.max_shield += (int)(monster.max_shield * 0.3f);
-        monster.defence += (int)(monster.level);
+        monster.defence += monster.level;
     }
 
     private void UpdateEarlyQuality4Monster(BattleMonster monster)
@@ -264,7 +264,7 @@ public class MonsterCreateManager
         // Here the ignore stats are assigned, not added, unlike in the other bands.
         monster.ignore_armor = monster.level;
         monster.ignore_attack = monster.level;
-        monster.defence += (int)(monster.level);
+        monster.defence += monster.level;
     }
 
     private void UpdateEarlyQuality5Monster(BattleMonster monster)
@@ -276,7 +276,7 @@ public class MonsterCreateManager
 
         monster.ignore_armor = monster.level * 2;
         monster.ignore_attack = monster.level * 2;
-        monster.defence += (int)(monster.level * 2);
+        monster.defence += monster.level * 2;
     }
 
     private void UpdateBeginMonsterBasicInfo(BattleMonster monster)
