@@ -246,8 +246,8 @@ public class TrophiesManager
                 // A muted quality-4 monster drops nothing here. Quality 5 ignores muting.
                 if (monster.ismuted) break;
                 // Rolls 1..10, so "105" drops on 9 or 10 (20%) and "104" otherwise.
-                int num = Random.Range(1, 11);
-                if (num > 8)
+                int purpleRoll = Random.Range(1, 11);
+                if (purpleRoll > 8)
                 {
                     material = new MaterialInfo("105", 1);
                 }
@@ -258,8 +258,8 @@ public class TrophiesManager
                 break;
             case 5:
                 // Rolls 1..10: an even split between one "105" and two "104".
-                int num1 = Random.Range(1, 11);
-                if (num1 > 5)
+                int orangeRoll = Random.Range(1, 11);
+                if (orangeRoll > 5)
                 {
                     material = new MaterialInfo("105", 1);
                 }
@@ -632,8 +632,8 @@ public class TrophiesManager
         {
             case 4:
                 // A 1-in-6 chance of one diamond. It is only possible for unmuted monsters.
-                int num = Random.Range(1, 7);
-                if (num == 1 && !monster.ismuted)
+                int diamondRoll = Random.Range(1, 7);
+                if (diamondRoll == 1 && !monster.ismuted)
                 {
                     monsterDiamond = 1;
                 }
