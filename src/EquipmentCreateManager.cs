@@ -172,27 +172,27 @@ public class EquipmentCreateManager
     /// </summary>
     private int RollQualityByLevel(int level)
     {
-        int num = Random.Range(0, 100);
+        int roll = Random.Range(0, 100);
         if (level <= 30)
         {
-            if (num < 2) return Constant.QUALITY_BLUE;
-            if (num < 10) return Constant.QUALITY_GREEN;
+            if (roll < 2) return Constant.QUALITY_BLUE;
+            if (roll < 10) return Constant.QUALITY_GREEN;
             return Constant.QUALITY_WHITE;
         }
         if (level <= 50)
         {
-            if (num < 2) return Constant.QUALITY_PURPLE;
-            if (num < 7) return Constant.QUALITY_BLUE;
-            if (num < 22) return Constant.QUALITY_GREEN;
+            if (roll < 2) return Constant.QUALITY_PURPLE;
+            if (roll < 7) return Constant.QUALITY_BLUE;
+            if (roll < 22) return Constant.QUALITY_GREEN;
             return Constant.QUALITY_WHITE;
         }
         if (level <= 70)
         {
-            if (num < 5) return Constant.QUALITY_PURPLE;
-            if (num < 20) return Constant.QUALITY_BLUE;
+            if (roll < 5) return Constant.QUALITY_PURPLE;
+            if (roll < 20) return Constant.QUALITY_BLUE;
             return Constant.QUALITY_GREEN;
         }
-        if (num < 15) return Constant.QUALITY_PURPLE;
+        if (roll < 15) return Constant.QUALITY_PURPLE;
         return Constant.QUALITY_BLUE;
     }
 
