@@ -50,60 +50,60 @@ public class RunInBackgroundManager//运行在非游戏界面时的管理类
     {
         // Caps the attack count at what the remaining daily play time allows. The remaining time
         // is charged for exactly those attacks.
-        int temp = playerData.GetDailyData().remain_play_time / DailyDataManager.Instance.GetAttackTime(playerData.speed);
-        attackCount = Mathf.Min(attackCount, temp);
+        int remainAttackCount = playerData.GetDailyData().remain_play_time / DailyDataManager.Instance.GetAttackTime(playerData.speed);
+        attackCount = Mathf.Min(attackCount, remainAttackCount);
         DailyDataManager.Instance.DecreasePlayerReaminGameTime(playerData, attackCount * DailyDataManager.Instance.GetAttackTime(playerData.speed));
         //计算平均击杀数
         int averageKillNumber = OffLineManager.Instance.CalculateAverageMonsterKillNumber(attackCount);
         //计算玩家将这些怪打掉所对应的关卡等级
-        int serverKillLevelCount = OffLineManager.Instance.GetOfflineMonsterLevel(playerData);
+        int monsterLevel = OffLineManager.Instance.GetOfflineMonsterLevel(playerData);
         // The reward level is rounded down to a multiple of 5, with a minimum of 1. For example 23
         // becomes 20, and 4 becomes 1.
-        int serverKillLevelCountForReward = Mathf.Max(serverKillLevelCount / 5 * 5, 1);
+        int equipmentLevel = Mathf.Max(monsterLevel / 5 * 5, 1);
         //计算各个品质怪物击杀数量
-        int epicKillNumber = averageKillNumber / 30;
-        int majorKillNumber = (int)(averageKillNumber * 0.4f);
-        int minorKillNumber = (int)(averageKillNumber * 0.3f);
-        int commonKillNumber = averageKillNumber - epicKillNumber - majorKillNumber - minorKillNumber;
+        int purpleKillNumber = averageKillNumber / 30;
+        int blueKillNumber = (int)(averageKillNumber * 0.4f);
+        int greenKillNumber = (int)(averageKillNumber * 0.3f);
+        int whiteKillNumber = averageKillNumber - purpleKillNumber - blueKillNumber - greenKillNumber;
         int vipLevel = playerData.GetPlayerInfo().vip_level;
         //计算怪物掉落的经验值
-        int totalExp = epicKillNumber * TrophiesManager.Instance.GetMonsterDropExp(serverKillLevelCount, 4);
-        totalExp += majorKillNumber * TrophiesManager.Instance.GetMonsterDropExp(serverKillLevelCount, 3);
-        totalExp += minorKillNumber * TrophiesManager.Instance.GetMonsterDropExp(serverKillLevelCount, 2);
-        totalExp += commonKillNumber * TrophiesManager.Instance.GetMonsterDropExp(serverKillLevelCount, 1);
+        int totalExp = purpleKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 4);
+        totalExp += blueKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 3);
+        totalExp += greenKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 2);
+        totalExp += whiteKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 1);
         //vip影响
         totalExp += (int)(totalExp * PlayerInfoManager.Instance.GetVipCoinAndExpAdd(vipLevel) / 100.0f);
         PlayerInfoManager.Instance.ChangePlayerExp(playerData, totalExp);
         //计算怪物掉落的金币
-        int totalCoin = epicKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(serverKillLevelCount, 4);
-        totalCoin += majorKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(serverKillLevelCount, 3);
-        totalCoin += minorKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(serverKillLevelCount, 2);
-        totalCoin += commonKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(serverKillLevelCount, 1);
+        int totalCoin = purpleKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 4);
+        totalCoin += blueKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 3);
+        totalCoin += greenKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 2);
+        totalCoin += whiteKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 1);
         //vip对金币的影响
         totalCoin += (int)(totalCoin * PlayerInfoManager.Instance.GetVipCoinAndExpAdd(vipLevel) / 100.0f);
         PlayerInfoManager.Instance.ChangePlayerCoin(playerData, totalCoin);
         //计算钻石
-        int diamondDrop = epicKillNumber / 7;
+        int diamondDrop = purpleKillNumber / 7;
         if (diamondDrop > 0)
         {
             PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, diamondDrop);
         }
         //计算材料掉落
-        int guidanceStoneMat = (int)(epicKillNumber * 0.2f);
-        if (guidanceStoneMat > 0)
+        int sugarCount = (int)(purpleKillNumber * 0.2f);
+        if (sugarCount > 0)
         {
-            MaterialInfo mi = new MaterialInfo("105", guidanceStoneMat);
+            MaterialInfo mi = new MaterialInfo("105", sugarCount);
             BagMaterialManager.Instance.GetOneMaterial(playerData, mi);
         }
-        int enchantStoneMat = epicKillNumber - guidanceStoneMat;
-        if (enchantStoneMat > 0)
+        int meatCount = purpleKillNumber - sugarCount;
+        if (meatCount > 0)
         {
-            MaterialInfo mi = new MaterialInfo("104", enchantStoneMat);
+            MaterialInfo mi = new MaterialInfo("104", meatCount);
             BagMaterialManager.Instance.GetOneMaterial(playerData, mi);
         }
         //计算装备的掉落
 
-        OffLineManager.Instance.CalculateEquipmentDrop(playerData, SB, serverKillLevelCountForReward, epicKillNumber, majorKillNumber, minorKillNumber, commonKillNumber);
+        OffLineManager.Instance.CalculateEquipmentDrop(playerData, SB, equipmentLevel, purpleKillNumber, blueKillNumber, greenKillNumber, whiteKillNumber);
     }
 }
 
