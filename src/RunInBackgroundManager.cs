@@ -1,3 +1,4 @@
+using Assets.Scripts.Constants;
 using System;
 using System.Text;
 using UnityEngine;
@@ -67,18 +68,18 @@ public class RunInBackgroundManager//运行在非游戏界面时的管理类
         int whiteKillNumber = averageKillNumber - purpleKillNumber - blueKillNumber - greenKillNumber;
         int vipLevel = playerData.GetPlayerInfo().vip_level;
         //计算怪物掉落的经验值
-        int totalExp = purpleKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 4);
-        totalExp += blueKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 3);
-        totalExp += greenKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 2);
-        totalExp += whiteKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, 1);
+        int totalExp = purpleKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, (int)MonsterQuality.MonsterQuality_Purple);
+        totalExp += blueKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, (int)MonsterQuality.MonsterQuality_Blue);
+        totalExp += greenKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, (int)MonsterQuality.MonsterQuality_Green);
+        totalExp += whiteKillNumber * TrophiesManager.Instance.GetMonsterDropExp(monsterLevel, (int)MonsterQuality.MonsterQuality_White);
         //vip影响
         totalExp += (int)(totalExp * PlayerInfoManager.Instance.GetVipCoinAndExpAdd(vipLevel) / 100.0f);
         PlayerInfoManager.Instance.ChangePlayerExp(playerData, totalExp);
         //计算怪物掉落的金币
-        int totalCoin = purpleKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 4);
-        totalCoin += blueKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 3);
-        totalCoin += greenKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 2);
-        totalCoin += whiteKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, 1);
+        int totalCoin = purpleKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, (int)MonsterQuality.MonsterQuality_Purple);
+        totalCoin += blueKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, (int)MonsterQuality.MonsterQuality_Blue);
+        totalCoin += greenKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, (int)MonsterQuality.MonsterQuality_Green);
+        totalCoin += whiteKillNumber * TrophiesManager.Instance.GetMonsterDropCoinNumber(monsterLevel, (int)MonsterQuality.MonsterQuality_White);
         //vip对金币的影响
         totalCoin += (int)(totalCoin * PlayerInfoManager.Instance.GetVipCoinAndExpAdd(vipLevel) / 100.0f);
         PlayerInfoManager.Instance.ChangePlayerCoin(playerData, totalCoin);
