@@ -191,7 +191,7 @@ public class BattleManager {
         DamageInfo damageInfo = playerData.GetBattleInfo().damage_info;
         //玩家人物血量值小于阈值10+玩家最大血量总和*0.05时恢复血量，恢复后阈值以上保持
         damageInfo.hurt_type = Assets.Scripts.Constants.HurtType.Increase;
-        damageInfo.target_id = 1;
+        damageInfo.target_id = (int)BattleTarget.Player;
         int restoreHp = 10 + (int)(player.max_hp * 0.05f);
         int lostHp = player.max_hp - player.present_hp;
         damageInfo.damage = Mathf.Min(restoreHp, lostHp);
@@ -224,7 +224,7 @@ public class BattleManager {
             DamageInfo damageInfo = playerData.GetBattleInfo().damage_info;
             //佣兵骑士人物血量小于（5%*最大血量）
             damageInfo.hurt_type = Assets.Scripts.Constants.HurtType.Increase;
-            damageInfo.target_id = 2;
+            damageInfo.target_id = (int)BattleTarget.Mercenary;
             // Mercenary and pet get no flat 10: max 100 gives 5 HP, and (int) truncation gives 0
             // below max 20.
             int restoreHp = (int)(mercenary.max_hp * 0.05f);
@@ -250,7 +250,7 @@ public class BattleManager {
             DamageInfo damageInfo = playerData.GetBattleInfo().damage_info;
             //宠物小宠物状态血量小于（5%*最大血量）
             damageInfo.hurt_type = Assets.Scripts.Constants.HurtType.Increase;
-            damageInfo.target_id = 3;
+            damageInfo.target_id = (int)BattleTarget.Pet;
             int restoreHp = (int)(pet.max_hp * 0.05f);
             int lostHp = pet.max_hp - pet.present_hp;
             damageInfo.damage = Mathf.Min(restoreHp, lostHp);
@@ -282,19 +282,19 @@ public class BattleManager {
                 if (!battleInfo.IsMonster1DeadOrNull())
                 {
                     battleInfo.damage_info.skill_type = Assets.Scripts.Constants.SKillType.Destroy;
-                    battleInfo.damage_info.target_id = 4;
+                    battleInfo.damage_info.target_id = (int)BattleTarget.Monster1;
                     PlayerAttackMonster(battleInfo.battle_player, battleInfo.no1_battle_monster, battleInfo.damage_info);
                 }
                 if (!battleInfo.IsMonster2DeadOrNull())
                 {
                     battleInfo.damage_info.skill_type = Assets.Scripts.Constants.SKillType.Destroy;
-                    battleInfo.damage_info.target_id = 5;
+                    battleInfo.damage_info.target_id = (int)BattleTarget.Monster2;
                     PlayerAttackMonster(battleInfo.battle_player, battleInfo.no2_battle_monster, battleInfo.damage_info);
                 }
                 if (!battleInfo.IsMonster3DeadOrNull())
                 {
                     battleInfo.damage_info.skill_type = Assets.Scripts.Constants.SKillType.Destroy;
-                    battleInfo.damage_info.target_id = 6;
+                    battleInfo.damage_info.target_id = (int)BattleTarget.Monster3;
                     PlayerAttackMonster(battleInfo.battle_player, battleInfo.no3_battle_monster, battleInfo.damage_info);
                 }
             }
@@ -388,7 +388,7 @@ public class BattleManager {
 
             if (CheckIsStealLife(player, monster))
             {
-                invincibleDamage = StealLife(damageInfo, player, 1);
+                invincibleDamage = StealLife(damageInfo, player, (int)BattleTarget.Player);
             }
         }
         //拼接
@@ -443,19 +443,19 @@ public class BattleManager {
                 if (!battleInfo.IsMonster1DeadOrNull())
                 {
                     battleInfo.damage_info.skill_type = Assets.Scripts.Constants.SKillType.Destroy;
-                    battleInfo.damage_info.target_id = 4;
+                    battleInfo.damage_info.target_id = (int)BattleTarget.Monster1;
                     PetAttackMonster(battleInfo.pet, battleInfo.no1_battle_monster, battleInfo.damage_info);
                 }
                 if (!battleInfo.IsMonster2DeadOrNull())
                 {
                     battleInfo.damage_info.skill_type = Assets.Scripts.Constants.SKillType.Destroy;
-                    battleInfo.damage_info.target_id = 5;
+                    battleInfo.damage_info.target_id = (int)BattleTarget.Monster2;
                     PetAttackMonster(battleInfo.pet, battleInfo.no2_battle_monster, battleInfo.damage_info);
                 }
                 if (!battleInfo.IsMonster3DeadOrNull())
                 {
                     battleInfo.damage_info.skill_type = Assets.Scripts.Constants.SKillType.Destroy;
-                    battleInfo.damage_info.target_id = 6;
+                    battleInfo.damage_info.target_id = (int)BattleTarget.Monster3;
                     PetAttackMonster(battleInfo.pet, battleInfo.no3_battle_monster, battleInfo.damage_info);
                 }
             }
@@ -514,7 +514,7 @@ public class BattleManager {
             //汲取生命
             if (CheckIsStealLife(pet, monster))
             {
-                invincibleDamage = StealLife(damageInfo, pet, 3);
+                invincibleDamage = StealLife(damageInfo, pet, (int)BattleTarget.Pet);
             }
         }
         //拼接
@@ -552,7 +552,7 @@ public class BattleManager {
                     int actAttack = sinisterAttack - battleInfo.no1_battle_monster.ignore_attack;
                     int armor = Mathf.Max(-90, battleInfo.no1_battle_monster.armor - player.ignore_armor);
                     damageInfo.damage = CalculateBaseDamage(actAttack, armor, battleInfo.no1_battle_monster.defence);
-                    damageInfo.target_id = 4;
+                    damageInfo.target_id = (int)BattleTarget.Monster1;
                     HurtTarget(damageInfo, battleInfo.no1_battle_monster);
                 }
                 if (!battleInfo.IsMonster2DeadOrNull())
@@ -560,7 +560,7 @@ public class BattleManager {
                     int actAttack = sinisterAttack - battleInfo.no2_battle_monster.ignore_attack;
                     int armor = Mathf.Max(-90, battleInfo.no2_battle_monster.armor - player.ignore_armor);
                     damageInfo.damage = CalculateBaseDamage(actAttack, armor, battleInfo.no2_battle_monster.defence);
-                    damageInfo.target_id = 5;
+                    damageInfo.target_id = (int)BattleTarget.Monster2;
                     HurtTarget(damageInfo, battleInfo.no2_battle_monster);
                 }
                 if (!battleInfo.IsMonster3DeadOrNull())
@@ -568,7 +568,7 @@ public class BattleManager {
                     int actAttack = sinisterAttack - battleInfo.no3_battle_monster.ignore_attack;
                     int armor = Mathf.Max(-90, battleInfo.no3_battle_monster.armor - player.ignore_armor);
                     damageInfo.damage = CalculateBaseDamage(actAttack, armor, battleInfo.no3_battle_monster.defence);
-                    damageInfo.target_id = 6;
+                    damageInfo.target_id = (int)BattleTarget.Monster3;
                     HurtTarget(damageInfo, battleInfo.no3_battle_monster);
                 }
             }
@@ -1059,17 +1059,17 @@ public class BattleManager {
 
                     if (!battleInfo.IsMonster1DeadOrNull())
                     {
-                        damageInfo.target_id = 4;
+                        damageInfo.target_id = (int)BattleTarget.Monster1;
                         HurtTarget(damageInfo, battleInfo.no1_battle_monster);
                     }
                     if (!battleInfo.IsMonster2DeadOrNull())
                     {
-                        damageInfo.target_id = 5;
+                        damageInfo.target_id = (int)BattleTarget.Monster2;
                         HurtTarget(damageInfo, battleInfo.no2_battle_monster);
                     }
                     if (!battleInfo.IsMonster3DeadOrNull())
                     {
-                        damageInfo.target_id = 6;
+                        damageInfo.target_id = (int)BattleTarget.Monster3;
                         HurtTarget(damageInfo, battleInfo.no3_battle_monster);
                     }
                 }
