@@ -588,8 +588,8 @@ public class BattleManager {
             HurtPlayer(battleInfo);
         }
         //拼接
-        string battleInfo1 = BattleInfoManager.Instance.CreateOneAttackInfo(monster, target, damageInfo, invincibleDamage);
-        BattleInfoManager.Instance.SendOneMessage(battleInfo1);
+        string attackInfo = BattleInfoManager.Instance.CreateOneAttackInfo(monster, target, damageInfo, invincibleDamage);
+        BattleInfoManager.Instance.SendOneMessage(attackInfo);
     }
 
     /// <summary>
