@@ -272,20 +272,17 @@ public class OffLineManager {
         var whiteEquipment = purpleMonster - blueEquipment - greenEquipment;
         if (blueEquipment > 0)
         {
-            string s = "<color=#9F79EE>蓝装" + blueEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#9F79EE>蓝装" + blueEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Blue, equipmentLevel, blueEquipment);
         }
         if (greenEquipment > 0)
         {
-            string s = "<color=#999900>绿装" + greenEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#999900>绿装" + greenEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Green, equipmentLevel, greenEquipment);
         }
         if (whiteEquipment > 0)
         {
-            string s = "<color=white>白装" + whiteEquipment + "件</color>";
-            sb.Append(s);
+            sb.Append("<color=white>白装" + whiteEquipment + "件</color>");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_White, equipmentLevel, whiteEquipment);
         }
     }
@@ -299,26 +296,22 @@ public class OffLineManager {
         var whiteEquipment = purpleMonster - purpleEquipment - blueEquipment - greenEquipment;
         if (purpleEquipment > 0)
         {
-            string s = "<color=#d200d2>紫装" + purpleEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#d200d2>紫装" + purpleEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Purple, equipmentLevel, purpleEquipment);
         }
         if (blueEquipment > 0)
         {
-            string s = "<color=#9F79EE>蓝装" + blueEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#9F79EE>蓝装" + blueEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Blue, equipmentLevel, blueEquipment);
         }
         if (greenEquipment > 0)
         {
-            string s = "<color=#999900>绿装" + greenEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#999900>绿装" + greenEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Green, equipmentLevel, greenEquipment);
         }
         if (whiteEquipment > 0)
         {
-            string s = "<color=white>白装" + whiteEquipment + "件</color>";
-            sb.Append(s);
+            sb.Append("<color=white>白装" + whiteEquipment + "件</color>");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_White, equipmentLevel, whiteEquipment);
         }
     }
@@ -332,20 +325,17 @@ public class OffLineManager {
         var greenEquipment = purpleMonster - purpleEquipment - blueEquipment;
         if (purpleEquipment > 0)
         {
-            string s = "<color=#d200d2>紫装" + purpleEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#d200d2>紫装" + purpleEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Purple, equipmentLevel, purpleEquipment);
         }
         if (blueEquipment > 0)
         {
-            string s = "<color=#9F79EE>蓝装" + blueEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#9F79EE>蓝装" + blueEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Blue, equipmentLevel, blueEquipment);
         }
         if (greenEquipment > 0)
         {
-            string s = "<color=#999900>绿装" + greenEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#999900>绿装" + greenEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Green, equipmentLevel, greenEquipment);
         }
     }
@@ -357,14 +347,12 @@ public class OffLineManager {
         var blueEquipment = purpleMonster - purpleEquipment;
         if (purpleEquipment > 0)
         {
-            string s = "<color=#d200d2>紫装" + purpleEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#d200d2>紫装" + purpleEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Purple, equipmentLevel, purpleEquipment);
         }
         if (blueEquipment > 0)
         {
-            string s = "<color=#9F79EE>蓝装" + blueEquipment + "件</color> ";
-            sb.Append(s);
+            sb.Append("<color=#9F79EE>蓝装" + blueEquipment + "件</color> ");
             ReceiveEquipments(playerData, (int)Assets.Scripts.Constants.EquipmentQuality.EquipmentQuality_Blue, equipmentLevel, blueEquipment);
         }
     }
