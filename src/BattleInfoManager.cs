@@ -150,8 +150,7 @@ public class BattleInfoManager {
     /// <param name="max"></param>
     /// <returns></returns>
     public string CreateOneProgressText(int present, int max) {
-        string re = present + "/" + max;
-        return re;
+        return present + "/" + max;
     }
 
     /// <summary>

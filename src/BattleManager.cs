@@ -936,8 +936,7 @@ public class BattleManager {
     public int DamageFloat(int damage)
     {
         int minLimit = (int)(damage * 0.9f);
-        int dmg = UnityEngine.Random.Range(minLimit, damage);
-        return dmg;
+        return UnityEngine.Random.Range(minLimit, damage);
     }
 
     /// <summary>

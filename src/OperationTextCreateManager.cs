@@ -374,23 +374,17 @@ public class OperationTextCreateManager
     {
 		// Built by string concatenation instead of the shared buffer, so this method neither reads
 		// nor disturbs its contents.
-		string sn = intro + "\n今日剩余次数:<color=#999900>" + time + "</color>（通用次数不可用）";
-
-		return sn;
+		return intro + "\n今日剩余次数:<color=#999900>" + time + "</color>（通用次数不可用）";
     }
    
     public string CreateMazeIntroductionText(string intro, int time)
     {
-        string sn = intro + "\n今日剩余次数:<color=#999900>" + time + "</color>（通用次数不可用）";
-            
-        return sn;
+        return intro + "\n今日剩余次数:<color=#999900>" + time + "</color>（通用次数不可用）";
     }
     
 	public string CreateChallengeIntroductionText(string intro, int time)
     {
-		string sn = intro + "\n今日剩余次数:<color=#999900>" + time + "</color>（通用次数不可用）";
-
-		return sn;
+		return intro + "\n今日剩余次数:<color=#999900>" + time + "</color>（通用次数不可用）";
     }
 
 
