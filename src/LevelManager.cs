@@ -173,8 +173,8 @@ public class LevelManager{
     /// </summary>
     /// <param name="id"></param>
     public void ChangeToTempleLevel(PlayerData playerData, int id) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigTempleLevel(id);
-        playerData.GetBattleInfo().SetLevelData(id, configNormalLevel, LevelType.Temple);
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigTempleLevel(id);
+        playerData.GetBattleInfo().SetLevelData(id, configBase, LevelType.Temple);
     }
 
     /// <summary>
@@ -182,9 +182,9 @@ public class LevelManager{
     /// </summary>
     /// <param name="playerData"></param>
     public void ChangeToFireFieldLevel(PlayerData playerData) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigFirePlaza();
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigFirePlaza();
         // The fire plaza has a single stage, so its level id is always 1.
-        playerData.GetBattleInfo().SetLevelData(1, configNormalLevel, LevelType.FireField);
+        playerData.GetBattleInfo().SetLevelData(1, configBase, LevelType.FireField);
     }
 
     /// <summary>
@@ -192,8 +192,8 @@ public class LevelManager{
     /// </summary>
     /// <param name="playerData"></param>
     public void ChangeToDungeunLevel(PlayerData playerData, int id) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigDungeunLevel(id);
-        playerData.GetBattleInfo().SetLevelData(id, configNormalLevel, LevelType.Dungeun);
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigDungeunLevel(id);
+        playerData.GetBattleInfo().SetLevelData(id, configBase, LevelType.Dungeun);
     }
 
     /// <summary>
@@ -201,8 +201,8 @@ public class LevelManager{
     /// </summary>
     /// <param name="playerData"></param>
     public void ChangeToAltarLevel(PlayerData playerData, int id) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigAltarLevel(id);
-        playerData.GetBattleInfo().SetLevelData(id, configNormalLevel, LevelType.Altar);
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigAltarLevel(id);
+        playerData.GetBattleInfo().SetLevelData(id, configBase, LevelType.Altar);
     }
 
     /// <summary>
@@ -210,8 +210,8 @@ public class LevelManager{
     /// </summary>
     /// <param name="playerData"></param>
     public void ChangeToNestLevel(PlayerData playerData, int id) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigNestLevel(id);
-        playerData.GetBattleInfo().SetLevelData(id, configNormalLevel, LevelType.Nest);
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigNestLevel(id);
+        playerData.GetBattleInfo().SetLevelData(id, configBase, LevelType.Nest);
     }
 
     /// <summary>
@@ -219,8 +219,8 @@ public class LevelManager{
     /// </summary>
     /// <param name="playerData"></param>
     public void ChangeToGemStone(PlayerData playerData, int id) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigGemStone(id);
-        playerData.GetBattleInfo().SetLevelData(id, configNormalLevel, LevelType.GemStone);
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigGemStone(id);
+        playerData.GetBattleInfo().SetLevelData(id, configBase, LevelType.GemStone);
     }
 
     /// <summary>
@@ -228,8 +228,8 @@ public class LevelManager{
     /// </summary>
     /// <param name="playerData"></param>
     public void ChangeToMaze(PlayerData playerData, int id) {
-        ConfigBaseLevel configNormalLevel = ConfigDataManager.Instance.GetConfigMaze(id);
-        playerData.GetBattleInfo().SetLevelData(id, configNormalLevel, LevelType.Maze);
+        ConfigBaseLevel configBase = ConfigDataManager.Instance.GetConfigMaze(id);
+        playerData.GetBattleInfo().SetLevelData(id, configBase, LevelType.Maze);
     }
 
     #endregion
