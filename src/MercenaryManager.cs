@@ -185,16 +185,16 @@ public class MercenaryManager
         {
             //力量型
             case 0:
-                power = (int)(10 * SkillManager.Instance.MyCalcFunc(level));
+                power = 10 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             //敏捷型
             case 1:
-                power = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                power = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             //聪颖型
             case 2:
             default:
-                power = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                power = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
         }
         // Expects at least three skill slots; each skill level adds 5 to every stat.
@@ -218,16 +218,16 @@ public class MercenaryManager
         {
             //力量型
             case 0:
-                agile = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                agile = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             //敏捷型
             case 1:
-                agile = (int)(10 * SkillManager.Instance.MyCalcFunc(level));
+                agile = 10 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             //聪颖型
             case 2:
             default:
-                agile = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                agile = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
         }
         agile += mercenary.skills[0] * 5 + mercenary.skills[1] * 5 + mercenary.skills[2] * 5;
@@ -248,18 +248,18 @@ public class MercenaryManager
         {
             //力量型
             case 0:
-                magic = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                magic = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             //敏捷型
             case 1:
-                magic = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                magic = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             //聪颖型
             case 2:
-                magic = (int)(10 * SkillManager.Instance.MyCalcFunc(level));
+                magic = 10 * SkillManager.Instance.MyCalcFunc(level);
                 break;
             default:
-                magic = (int)(5 * SkillManager.Instance.MyCalcFunc(level));
+                magic = 5 * SkillManager.Instance.MyCalcFunc(level);
                 break;
         }
         magic += mercenary.skills[0] * 5 + mercenary.skills[1] * 5 + mercenary.skills[2] * 5;
