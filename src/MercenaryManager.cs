@@ -54,8 +54,6 @@ public class MercenaryManager
             MercenaryInfo m = allMercenaryInfo[i];
             if (!m.is_lock && i != playerData.out_mercenary)
             {
-                int temp = 0;
-
                 // Any name other than the default "佣兽" counts as renamed and earns the 5% stat
                 // bonus, so renaming back to "佣兽" drops it.
                 bool isRenamed = m.name != "佣兽";
@@ -64,18 +62,15 @@ public class MercenaryManager
                         //力量型佣兽
                     case 0:
                         //佣兽力量*（星级*0.05+基本加成0.25）
-                        temp = (int)(  GetPower(m, 0, isRenamed) * (0.05f * m.star + 0.25f));
-                        cppb.extra_power += temp;
+                        cppb.extra_power += (int)(GetPower(m, 0, isRenamed) * (0.05f * m.star + 0.25f));
                         break;
                         //敏捷型佣兽
                     case 1:
-                        temp = (int)(GetAgile(m, 1, isRenamed) * (0.05f * m.star + 0.25f));
-                        cppb.extra_agile += temp;
+                        cppb.extra_agile += (int)(GetAgile(m, 1, isRenamed) * (0.05f * m.star + 0.25f));
                         break;
                         //聪颖型佣兽
                     case 2:
-                        temp = (int)(GetMagic(m, 2, isRenamed) * (0.05f * m.star + 0.25f));
-                        cppb.extra_magic += temp;
+                        cppb.extra_magic += (int)(GetMagic(m, 2, isRenamed) * (0.05f * m.star + 0.25f));
                         break;
                 }
             }
