@@ -33,13 +33,13 @@ public class GameManager{
 
         // Nothing checks whether Resources.Load found the path; when it returns null, Instantiate
         // fails before the parent is set.
-        GameObject obj = Object.Instantiate(Resources.Load(path)) as GameObject;
+        GameObject item = Object.Instantiate(Resources.Load(path)) as GameObject;
 
         // SetParent keeps the world position by default, so the scale is forced back to one after
         // reparenting under UI.
-        obj.transform.SetParent(parent);
-        obj.transform.localScale = Vector3.one;
-        return obj;
+        item.transform.SetParent(parent);
+        item.transform.localScale = Vector3.one;
+        return item;
     }
 
     /// <summary>
@@ -96,8 +96,7 @@ public class GameManager{
         // handles are released when each call is done.
         using AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         using AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-       string str = obj_Activity.Call<string>("getAndroidId");
-        return str;
+        return obj_Activity.Call<string>("getAndroidId");
     }
 
     /// <summary>
