@@ -74,10 +74,10 @@ public class BagEquipmentManager {
     public void LockOneEquipment(PlayerData playerData, int index) {
         // Calling this toggles the lock rather than setting it, so two calls restore the previous
         // state.
-        Equipment re = playerData.GetBagEquipment()[index].GetEquipment();
-        re.is_lock = !re.is_lock;
+        Equipment equipment = playerData.GetBagEquipment()[index].GetEquipment();
+        equipment.is_lock = !equipment.is_lock;
         if (OnEquipmentLocked != null) {
-            OnEquipmentLocked(index, re.is_lock);
+            OnEquipmentLocked(index, equipment.is_lock);
         }
     }
 

@@ -15,11 +15,11 @@ public class BagMaterialManager {
     public void DecreaseMaterialNumber(PlayerData playerData, MaterialInfo matInfo) {
         // The id must already be in the item dictionary, otherwise the indexer throws; call
         // CheckIsRequireMaterialEnough first.
-        int num = playerData.GetItems()[matInfo.id] - matInfo.number;
-        playerData.GetItems()[matInfo.id] = num;
+        int remain = playerData.GetItems()[matInfo.id] - matInfo.number;
+        playerData.GetItems()[matInfo.id] = remain;
         // A count that reaches zero or goes negative removes the entry entirely, so a later lookup
         // of this id fails.
-        if (num <= 0) {
+        if (remain <= 0) {
             playerData.GetItems().Remove(matInfo.id);
             if (OnRemoveMaterial != null) {
                 OnRemoveMaterial(playerData, matInfo);
@@ -28,7 +28,7 @@ public class BagMaterialManager {
             if (OnDecreaseMaterial != null) {
                 // matInfo is changed to hold the remaining total only when a listener exists, so
                 // callers should not rely on matInfo.number afterwards.
-                matInfo.number = num;
+                matInfo.number = remain;
                 OnDecreaseMaterial(matInfo);
             }
         }
