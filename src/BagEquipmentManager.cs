@@ -87,7 +87,7 @@ public class BagEquipmentManager {
     /// <param name="equipment"></param>
     public void BreakUpOneEquipment(PlayerData playerData, Equipment equipment) {
         MaterialInfo matInfo = new MaterialInfo();
-        matInfo.id = "101";
+        matInfo.id = Constant.MATERIAL_ID_MAGIC_STONE;
         // This goes through GetOneMaterial, so if the player holds no material "101" and already
         // has 35 item kinds, the shards are lost.
         matInfo.number = EquipmentCreateManager.Instance.GetMaterialNumberWhenBreakUp(equipment);
@@ -102,7 +102,7 @@ public class BagEquipmentManager {
     /// <param name="number"></param>
     public void BreakUpEquipmentsWithQualityAndNumber(PlayerData playerData, int quality, int number) {
         MaterialInfo matInfo = new MaterialInfo();
-        matInfo.id = "101";
+        matInfo.id = Constant.MATERIAL_ID_MAGIC_STONE;
         // Shard count is quality times number; for example, breaking 3 items of quality 4 yields
         // 12.
         matInfo.number = quality * number;
@@ -129,7 +129,7 @@ public class BagEquipmentManager {
     public int GetBagExpansionCostDiamond(int capacity) {
         // The price rises by 20 with every 5 slots above 35. For example, capacity 35 costs 20 and
         // capacity 45 costs 60. Integer division makes capacities between steps round down.
-        int times = (capacity - 35) / 5 + 1;
+        int times = (capacity - Constant.BAG_EQUIP_BASIC_CAPACITY) / 5 + 1;
         return times * 20;
     }
 }

@@ -103,7 +103,7 @@ public class BagMaterialManager {
         } else {
             // A material the player does not yet hold is accepted only while fewer than 35 kinds
             // are stored; otherwise it is dropped with no event.
-            if (playerData.GetItems().Count < 35) {
+            if (playerData.GetItems().Count < Constant.BAG_MATERIAL_CAPACITY) {
                 GetMaterialWhenNone(playerData, matInfo);
             }
         }

@@ -176,7 +176,7 @@ public class PetManager
         {
             // Skills cap at level 200 here. CheckPetSkillIsCanStudy adds its own cap of player
             // level * 2.
-            if (skills[skillId] < 200)
+            if (skills[skillId] < Constant.MAX_SKILL_LEVEL)
             {
                 skills[skillId]++;
                 Instance.CalculateCookedBattlePet(playerData);
@@ -271,7 +271,7 @@ public class PetManager
         List<PetDataContainer> bag = playerData.GetPets();
         // The pet bag holds at most 10 pets. A pet offered to a full bag is dropped silently and
         // no OnGetPet event fires.
-        if (bag.Count < 10)
+        if (bag.Count < Constant.LIMIT_PET_NUMBER)
         {
             bag.Add(petData);
             if (OnGetPet != null)
