@@ -409,8 +409,7 @@ class PlayerPropertiesManager
     /// </summary>
     private void CalculateTalentAddition(PlayerData playerData, CalcPlayerPorpertyBean cppb)
     {
-        Dictionary<string, int> temp = playerData.GetCookedProperties().talent;
-        foreach (var skillParam in temp)
+        foreach (var skillParam in playerData.GetCookedProperties().talent)
         {
             switch (skillParam.Key)
             {
@@ -821,12 +820,12 @@ class PlayerPropertiesManager
     {
         BasePlayerProperties bpp = playerData.GetBaseProperties();
         // The same floor of 2 per level as in CheckIsCanExchange. If the stat is already at or
-        // below the floor, temp is zero or negative, so calling this without the check can move
+        // below the floor, points is zero or negative, so calling this without the check can move
         // points in reverse.
         int powerLeft = bpp.base_power - playerData.GetPlayerInfo().level * 2;
-        int temp = Math.Min(5, powerLeft);
-        bpp.base_power -= temp;
-        bpp.base_agile += temp;
+        int points = Math.Min(5, powerLeft);
+        bpp.base_power -= points;
+        bpp.base_agile += points;
     }
 
     /// <summary>
@@ -837,9 +836,9 @@ class PlayerPropertiesManager
     {
         BasePlayerProperties bpp = playerData.GetBaseProperties();
         int powerLeft = bpp.base_power - playerData.GetPlayerInfo().level * 2;
-        int temp = Math.Min(5, powerLeft);
-        bpp.base_power -= temp;
-        bpp.base_magic += temp;
+        int points = Math.Min(5, powerLeft);
+        bpp.base_power -= points;
+        bpp.base_magic += points;
     }
 
     /// <summary>
@@ -850,9 +849,9 @@ class PlayerPropertiesManager
     {
         BasePlayerProperties bpp = playerData.GetBaseProperties();
         int agileLeft = bpp.base_agile - playerData.GetPlayerInfo().level * 2;
-        int temp = Math.Min(5, agileLeft);
-        bpp.base_agile -= temp;
-        bpp.base_power += temp;
+        int points = Math.Min(5, agileLeft);
+        bpp.base_agile -= points;
+        bpp.base_power += points;
     }
 
     /// <summary>
@@ -863,9 +862,9 @@ class PlayerPropertiesManager
     {
         BasePlayerProperties bpp = playerData.GetBaseProperties();
         int agileLeft = bpp.base_agile - playerData.GetPlayerInfo().level * 2;
-        int temp = Math.Min(5, agileLeft);
-        bpp.base_agile -= temp;
-        bpp.base_magic += temp;
+        int points = Math.Min(5, agileLeft);
+        bpp.base_agile -= points;
+        bpp.base_magic += points;
     }
 
     /// <summary>
@@ -876,9 +875,9 @@ class PlayerPropertiesManager
     {
         BasePlayerProperties bpp = playerData.GetBaseProperties();
         int magicLeft = bpp.base_magic - playerData.GetPlayerInfo().level * 2;
-        int temp = Math.Min(5, magicLeft);
-        bpp.base_magic -= temp;
-        bpp.base_agile += temp;
+        int points = Math.Min(5, magicLeft);
+        bpp.base_magic -= points;
+        bpp.base_agile += points;
     }
 
     /// <summary>
@@ -889,9 +888,9 @@ class PlayerPropertiesManager
     {
         BasePlayerProperties bpp = playerData.GetBaseProperties();
         int magicLeft = bpp.base_magic - playerData.GetPlayerInfo().level * 2;
-        int temp = Math.Min(5, magicLeft);
-        bpp.base_magic -= temp;
-        bpp.base_power += temp;
+        int points = Math.Min(5, magicLeft);
+        bpp.base_magic -= points;
+        bpp.base_power += points;
     }
     #endregion
 }
