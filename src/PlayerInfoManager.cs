@@ -245,12 +245,12 @@ public class PlayerInfoManager
         PlayerInfo playerInfo = playerData.GetPlayerInfo();
         playerInfo.vip_point += point;
         //1.根据经验值计算升级后的最高VIP等级，并看是否升级
-        int v = GetVipUpRequireExp(playerInfo.vip_level + 1);
+        int nextRequireExp = GetVipUpRequireExp(playerInfo.vip_level + 1);
         int up = 0;
-        while (playerInfo.vip_point >= v && v != -1)
+        while (playerInfo.vip_point >= nextRequireExp && nextRequireExp != -1)
         {
             up++;
-            v = GetVipUpRequireExp(playerInfo.vip_level + up + 1);
+            nextRequireExp = GetVipUpRequireExp(playerInfo.vip_level + up + 1);
         }
         //如果升级
         if (up > 0)
@@ -367,14 +367,14 @@ public class PlayerInfoManager
     /// </summary>
     public int GetCharactorBasePropertyLimit(int level,int star,int rebirth)
     {
-        int temp = 0;
+        int rebirthAdd = 0;
         if (rebirth > 0)
         {
             // Rebirth bonus examples: 1 rebirth gives 1000, 2 rebirths give 2000 + 200 = 2200.
-            temp = 1000*rebirth + 100*(rebirth - 1)*rebirth;
+            rebirthAdd = 1000*rebirth + 100*(rebirth - 1)*rebirth;
         }
         // Example: level 10, star 2, rebirth 2 gives 250 + 300 + 2200 = 2750.
-        return level*25 + (1 + star)*star*50 + temp;
+        return level*25 + (1 + star)*star*50 + rebirthAdd;
     }
 
     /// <summary>
