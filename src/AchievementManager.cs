@@ -23,19 +23,19 @@ public class AchievementManager
         int presentAchLevel = playerData.GetAchievementData().ach_lv;
         int target = GetPlayerLevelAchievementTarget(presentAchLevel);
         int present = playerData.GetPlayerInfo().level;
-        string str = null;
+        string stateDesc = null;
         if(target == -1)
         {
             // Every target is done: the last one is shown as completed.
             target = GetPlayerLevelAchievementTarget(10);
-            str = "（已完成";
+            stateDesc = "（已完成";
         }else if(present >= target)
         {
-            str = "（<color=#9F79EE>可提交</color>";
+            stateDesc = "（<color=#9F79EE>可提交</color>";
         }else{
-            str = "（当前：" + present;
+            stateDesc = "（当前：" + present;
         }
-        string intro = "人物等级达到LV" + target + str + "）\n奖励：钻石x25";
+        string intro = "人物等级达到LV" + target + stateDesc + "）\n奖励：钻石x25";
         return intro;
     }
 
