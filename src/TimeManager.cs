@@ -66,12 +66,12 @@ public class TimeManager
 
 	private int SpliteTime (string timeText)
 	{
-		string[] arr = timeText.Split (new char[]{ '=' });
+		string[] parts = timeText.Split (new char[]{ '=' });
 		//注意python包含毫秒，c#精确到百纳秒
 		//python 时间戳转换 cs 时间格式   python 13位时间戳 / 1000L 变为 11位
 		//python 秒精度 10位      cs 秒精度 10位
 		//python 毫秒级精度 13位  cs 秒精度 10位  11位需要除以1000
-		return (int)(long.Parse (arr [1]) / 1000);
+		return (int)(long.Parse (parts [1]) / 1000);
 
 	}
 }
