@@ -162,40 +162,40 @@ public class SkillManager
 		foreach (KeyValuePair<string, int> kvp in skills) {
 			int skillLevel = kvp.Value;
 			switch (kvp.Key) {
-			case "1":
+			case Constant.SKILL_ID_IGNORE_ARMOR:
 				//无视力量防御
 				cpb.ignore_armor += GetIgnoreArmor (skillLevel);
 				break;
-			case "2":
+			case Constant.SKILL_ID_ADD_ATTACK:
 				cpb.attack += GetAttackAdd (skillLevel);
 				cpb.hit += GetHitAdd (skillLevel);
 				break;
-			case "5":
+			case Constant.SKILL_ID_CRITICAL:
 				cpb.critical += GetCriticalAdd (skillLevel);
 				cpb.critical_damage += GetCriticalDamageAdd (skillLevel);
 				break;
-			case "6":
+			case Constant.SKILL_ID_AVOID:
 				cpb.avoid += GetAvoidAdd (skillLevel);
 				break;
-			case "9":
+			case Constant.SKILL_ID_ADD_LIFE:
 				cpb.max_hp += GetHpAdd (skillLevel);
 				cpb.percent_life_add += GetPercentHpAdd (skillLevel);
 				break;
-			case "10":
+			case Constant.SKILL_ID_ADD_ARMOR:
 				cpb.armor += GetArmorAdd (skillLevel);
 				cpb.percent_armor_add += GetPercentArmorAdd (skillLevel);
 				break;
-			case "11":
+			case Constant.SKILL_ID_ADD_SHIELD:
 				cpb.max_shield += GetShieldAdd (skillLevel);
 				cpb.percent_shield_add += GetPercentShieldAdd (skillLevel);
 				break;
-			case "12":
+			case Constant.SKILL_ID_ADD_PROPERTY:
 				int add = GetPropertyAdd (skillLevel);
 				cpb.extra_agile += add;
 				cpb.extra_power += add;
 				cpb.extra_magic += add;
 				break;
-			case "13":
+			case Constant.SKILL_ID_IGNORE_ATTACK:
 				cpb.ignore_attack += GetIgnoreAttackAdd (skillLevel);
 				break;
 			default:

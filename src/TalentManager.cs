@@ -110,7 +110,7 @@ public class TalentManager
 	{
 		// The dictionary indexer throws KeyNotFoundException if talent 66 is absent; the 10% is
 		// truncated before multiplying by the level.
-		return player.talent ["66"] * (int)(0.1f * player.attack);
+		return player.talent [Constant.TALENT_ID_SINISTER] * (int)(0.1f * player.attack);
 	}
 
 	/// <summary>
@@ -122,7 +122,7 @@ public class TalentManager
 	{
 		// Same rule for talent 67; 2% of current hp is truncated first, so hp below 50 contributes
 		// 0.
-		return player.talent ["67"] * (int)(0.02f * player.present_hp);
+		return player.talent [Constant.TALENT_ID_CRAZY] * (int)(0.02f * player.present_hp);
 	}
 
 	/// <summary>
