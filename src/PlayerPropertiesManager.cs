@@ -404,8 +404,7 @@ class PlayerPropertiesManager
     }
 
     /// <summary>
-    /// Applies talent bonuses for each talent id in the cooked talent map. The literal occupation
-    /// numbers 1, 2 and 3 stand for warrior, hunter and magician in every switch below.
+    /// Applies talent bonuses for each talent id in the cooked talent map.
     /// </summary>
     private void CalculateTalentAddition(PlayerData playerData, CalcPlayerPorpertyBean cppb)
     {
@@ -422,15 +421,15 @@ class PlayerPropertiesManager
                     {
                         switch (cppb.occupation_id)
                         {
-                            case 1://战士
-                            case 2://猎人
+                            case (int)PlayerPropertiesConstants.Occupation.WARRIOR://战士
+                            case (int)PlayerPropertiesConstants.Occupation.HUNTER://猎人
                                 {
                                     // HOLY_AURA scales with level. At talent 2 and level 10, a
                                     // warrior gains 2*4*10 = 80 attack and a magician gains 140.
                                     cppb.attack += skillParam.Value * 4 * cppb.level;
                                     break;
                                 }
-                            case 3://法师
+                            case (int)PlayerPropertiesConstants.Occupation.MAGICIAN://法师
                                 {
                                     cppb.attack += skillParam.Value * 7 * cppb.level;
                                     break;
@@ -442,15 +441,15 @@ class PlayerPropertiesManager
                     {
                         switch (cppb.occupation_id)
                         {
-                            case 1://战士
-                            case 2://猎人
+                            case (int)PlayerPropertiesConstants.Occupation.WARRIOR://战士
+                            case (int)PlayerPropertiesConstants.Occupation.HUNTER://猎人
                                 {
                                     // SPIRIT_ENHANCE raises every skill in the bean, not a single
                                     // skill. It fires OnSkillLevelChanged once for each skill.
                                     UpgradeAllSkillLevel(cppb, skillParam.Value * 5);
                                     break;
                                 }
-                            case 3://法师
+                            case (int)PlayerPropertiesConstants.Occupation.MAGICIAN://法师
                                 {
                                     UpgradeAllSkillLevel(cppb, skillParam.Value * 7);
                                     break;
@@ -462,14 +461,14 @@ class PlayerPropertiesManager
                     {
                         switch (cppb.occupation_id)
                         {
-                            case 1://战士
+                            case (int)PlayerPropertiesConstants.Occupation.WARRIOR://战士
                                 {
                                     // There is no hunter percent here, but the hit penalty of 30
                                     // per talent point applies to every class.
                                     cppb.percent_attack_add += 0.05f * skillParam.Value;
                                     break;
                                 }
-                            case 3://法师
+                            case (int)PlayerPropertiesConstants.Occupation.MAGICIAN://法师
                                 {
                                     cppb.percent_attack_add += 0.07f * skillParam.Value;
                                     break;
@@ -506,19 +505,19 @@ class PlayerPropertiesManager
             int value = talent[TalengConstant.LEADER_TRAINING];
             switch (cppb.occupation_id)
             {
-                case 1://战士
+                case (int)PlayerPropertiesConstants.Occupation.WARRIOR://战士
                     {
                         // The 0.1 factor is in float and is truncated. Talent 3 with main stat 155
                         // adds (int)46.5 = 46 attack.
                         cppb.attack += (int)(0.1f * value * cppb.total_power);
                         break;
                     }
-                case 2://猎人
+                case (int)PlayerPropertiesConstants.Occupation.HUNTER://猎人
                     {
                         cppb.attack += (int)(0.1f * value * cppb.total_agile);
                         break;
                     }
-                case 3://法师
+                case (int)PlayerPropertiesConstants.Occupation.MAGICIAN://法师
                     {
                         cppb.attack += (int)(0.1f * value * cppb.total_magic);
                         break;
@@ -531,19 +530,19 @@ class PlayerPropertiesManager
     {
         switch (cppb.occupation_id)
         {
-            case 1://战士
+            case (int)PlayerPropertiesConstants.Occupation.WARRIOR://战士
                 {
                     // ENEGY_CORE adds to extra main stat, so it goes into the totals and then
                     // through the AP-to-AD conversion. At value 1 and level 30 that is +60.
                     cppb.extra_power += 2 * value * cppb.level;
                     break;
                 }
-            case 2://猎人
+            case (int)PlayerPropertiesConstants.Occupation.HUNTER://猎人
                 {
                     cppb.extra_agile += 2 * value * cppb.level;
                     break;
                 }
-            case 3://法师
+            case (int)PlayerPropertiesConstants.Occupation.MAGICIAN://法师
                 {
                     cppb.extra_magic += 2 * value * cppb.level;
                     break;
@@ -675,17 +674,17 @@ class PlayerPropertiesManager
         cppb.max_shield += cppb.total_magic * 3;
         switch (cppb.occupation_id)
         {
-            case 1://战士
+            case (int)PlayerPropertiesConstants.Occupation.WARRIOR://战士
                 {
                     cppb.attack += cppb.total_power;
                     break;
                 }
-            case 2://猎人
+            case (int)PlayerPropertiesConstants.Occupation.HUNTER://猎人
                 {
                     cppb.attack += cppb.total_agile;
                     break;
                 }
-            case 3://法师
+            case (int)PlayerPropertiesConstants.Occupation.MAGICIAN://法师
                 {
                     cppb.attack += cppb.total_magic;
                     break;
