@@ -303,9 +303,8 @@ public class MercenaryView : MonoBehaviour
 
     private void UpdatePage()
     {
-        int temp = _present + 1;
         // Three pages is fixed, e.g. index 1 shows "2/3".
-        _pageText.text = temp + "/" + 3;
+        _pageText.text = (_present + 1) + "/" + 3;
     }
 
     private void UpdateLockText()
@@ -414,8 +413,8 @@ public class MercenaryView : MonoBehaviour
     {
         // Accepts only CJK ideographs in the listed range and word characters, i.e. letters,
         // digits and underscore.
-        System.Text.RegularExpressions.Regex reg3 = new System.Text.RegularExpressions.Regex(@"^[一-龥\w]+$");
-        System.Text.RegularExpressions.Match match = reg3.Match(name);
+        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^[一-龥\w]+$");
+        System.Text.RegularExpressions.Match match = regex.Match(name);
         // Length is counted in UTF-16 chars, so 6 ideographs or 6 letters are both allowed.
         if (match.Success && name.Length > 0 && name.Length <= 6)
         {
