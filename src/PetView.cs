@@ -187,12 +187,12 @@ public class PetView : MonoBehaviour
         // Slot order follows the hierarchy and must line up with the index of pet_id_order in
         // InitPetSkills.
         _skillArr = content.Find("SkillGrid").GetComponentsInChildren<PetSkillItemView>();
-        Transform rect7 = content.Find("Buttons");
-        _reNameButton = rect7.Find("RenameBtn").GetComponent<Button>();
-        _levelUpButton = rect7.Find("LevelUpBtn").GetComponent<Button>();
-        _releaseButton = rect7.Find("ReleaseBtn").GetComponent<Button>();
-        _goOutButton=rect7.Find("GoOutBtn").GetComponent<Button>();
-        _rebirthButton=rect7.Find("RebirthBtn").GetComponent<Button>();
+        Transform buttons = content.Find("Buttons");
+        _reNameButton = buttons.Find("RenameBtn").GetComponent<Button>();
+        _levelUpButton = buttons.Find("LevelUpBtn").GetComponent<Button>();
+        _releaseButton = buttons.Find("ReleaseBtn").GetComponent<Button>();
+        _goOutButton=buttons.Find("GoOutBtn").GetComponent<Button>();
+        _rebirthButton=buttons.Find("RebirthBtn").GetComponent<Button>();
         _stateText = _goOutButton.transform.Find("Text").GetComponent<Text>();
         Transform page = content.Find("Pagination");
         _leftButton = page.Find("LeftBtn").GetComponent<Button>();
@@ -298,10 +298,9 @@ public class PetView : MonoBehaviour
     private void UpdatePages(List<PetDataContainer> pets)
     {
         // Pages count from 1; for example, index 2 of 5 pets shows "3/5".
-        int max = _presentPetIndex+1;
         if (pets.Count>0)
         {
-            _pageText.text = (max)+"/"+pets.Count+"\n(上限10)";
+            _pageText.text = (_presentPetIndex+1)+"/"+pets.Count+"\n(上限10)";
         }
         else
         {
