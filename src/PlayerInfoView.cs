@@ -45,34 +45,34 @@ public class PlayerInfoView : MonoBehaviour
     {
         _propertiesView = this;
 
-        var tempTransform = transform.Find("VerticalLayout");
-        _starListView = tempTransform.Find("StarRect").GetComponent<StarListView>();
-        _expView = tempTransform.Find("ExpBar").GetComponent<ExpView>();
-        _occupationText = tempTransform.Find("Title/Occupation").GetComponent<Text>();
+        var verticalLayout = transform.Find("VerticalLayout");
+        _starListView = verticalLayout.Find("StarRect").GetComponent<StarListView>();
+        _expView = verticalLayout.Find("ExpBar").GetComponent<ExpView>();
+        _occupationText = verticalLayout.Find("Title/Occupation").GetComponent<Text>();
 
-        var rect1 = tempTransform.Find("Rect1");
+        var rect1 = verticalLayout.Find("Rect1");
         _powerText = rect1.Find("Power").GetComponent<Text>();
         _lifeText = rect1.Find("Life").GetComponent<Text>();
 
-        var rect2 = tempTransform.Find("Rect2");
+        var rect2 = verticalLayout.Find("Rect2");
         _agileText = rect2.Find("Agile").GetComponent<Text>();
         _armorText = rect2.Find("Armor").GetComponent<Text>();
 
-        var rect3 = tempTransform.Find("Rect3");
+        var rect3 = verticalLayout.Find("Rect3");
         _magicText = rect3.Find("Magic").GetComponent<Text>();
         _shieldText = rect3.Find("Shield").GetComponent<Text>();
 
-        var rect4 = tempTransform.Find("Rect4");
+        var rect4 = verticalLayout.Find("Rect4");
         _attackText = rect4.Find("Attack").GetComponent<Text>();
         _defenceText = rect4.Find("Defence").GetComponent<Text>();
 
-        var rect5 = tempTransform.Find("Rect5");
+        var rect5 = verticalLayout.Find("Rect5");
         _hitText = rect5.Find("Hit").GetComponent<Text>();
         _avoidText = rect5.Find("Avoid").GetComponent<Text>();
-        var rect6 = tempTransform.Find("Rect6");
+        var rect6 = verticalLayout.Find("Rect6");
         _criticalText = rect6.Find("Critical").GetComponent<Text>();
         _criticalDamageText = rect6.Find("CriticalDamage").GetComponent<Text>();
-        var rect7 = tempTransform.Find("Rect7");
+        var rect7 = verticalLayout.Find("Rect7");
         _increaseDamageText = rect7.Find("IncreaseDamage").GetComponent<Text>();
         _decreaseDamageText = rect7.Find("DecreaseDamage").GetComponent<Text>();
     }
