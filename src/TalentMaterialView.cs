@@ -20,13 +20,13 @@ public class TalentMaterialView : MonoBehaviour
 
 
     #region 单例
-    private static TalentMaterialView _skillMatView;
+    private static TalentMaterialView _talentMatView;
 
     public static TalentMaterialView Instance
     {
         get
         {
-            return _skillMatView;
+            return _talentMatView;
         }
     }
     #endregion
@@ -60,7 +60,7 @@ public class TalentMaterialView : MonoBehaviour
 
     private void GetInstance()
     {
-        _skillMatView = this;
+        _talentMatView = this;
 
         _canvasGroup = transform.GetComponent<CanvasGroup>();
         Transform window = transform.Find("Window");

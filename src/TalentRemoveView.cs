@@ -19,13 +19,13 @@ public class TalentRemoveView : MonoBehaviour
     private Button _removeButton;
 
     #region 单例
-    private static TalentRemoveView _skillRemoveView;
+    private static TalentRemoveView _talentRemoveView;
 
     public static TalentRemoveView Instance
     {
         get
         {
-            return _skillRemoveView;
+            return _talentRemoveView;
         }
     }
     #endregion
@@ -54,7 +54,7 @@ public class TalentRemoveView : MonoBehaviour
 
     private void GetInstance()
     {
-        _skillRemoveView = this;
+        _talentRemoveView = this;
 
         _canvasGroup = transform.GetComponent<CanvasGroup>();
         Transform window = transform.Find("Window");
