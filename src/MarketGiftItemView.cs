@@ -245,7 +245,7 @@ public class MarketGiftItemView : MonoBehaviour
             {
                 dailyData.quartz--;
                 PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, -price);
-                var materialInfo = new MaterialInfo("102", 100);
+                var materialInfo = new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, 100);
                 BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                 DataManager.Instance.SaveJsonData(playerData);
                 GameManager.Instance.ShowOptionWindow("提示",
@@ -354,7 +354,7 @@ public class MarketGiftItemView : MonoBehaviour
             {
                 PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, -price);
                 playerData.GetDailyData().meat--;
-                var materialInfo = new MaterialInfo("104", 100);
+                var materialInfo = new MaterialInfo(Constant.MATERIAL_ID_MEAT, 100);
                 BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                 DataManager.Instance.SaveJsonData(playerData);
                 GameManager.Instance.ShowOptionWindow("提示",
@@ -385,7 +385,7 @@ public class MarketGiftItemView : MonoBehaviour
             {
                 PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, -price);
                 playerData.GetDailyData().candy--;
-                var materialInfo = new MaterialInfo("105", 80);
+                var materialInfo = new MaterialInfo(Constant.MATERIAL_ID_CANDY, 80);
                 BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                 DataManager.Instance.SaveJsonData(playerData);
                 GameManager.Instance.ShowOptionWindow("提示",

@@ -82,7 +82,7 @@ public class MercenarySkillItemView : BaseSkillItem
             int matCost = MercenaryManager.Instance.GetMatCostWhenSkillUp();
             // Skill upgrades always consume material "104", in the amount from
             // GetMatCostWhenSkillUp.
-            var materialToDe = new MaterialInfo("104", matCost);
+            var materialToDe = new MaterialInfo(Constant.MATERIAL_ID_MEAT, matCost);
 
             // Both coin and material must suffice before either is deducted, so a failed upgrade
             // spends nothing.

@@ -457,7 +457,7 @@ public class MercenaryView : MonoBehaviour
         {
             int coinCost = MercenaryManager.Instance.GetCoinCostWhenLevelUp(mercenary.level);
             int matCost = MercenaryManager.Instance.GetMatCostWhenLevelUp(mercenary.level);
-            MaterialInfo material = new MaterialInfo("104", matCost);
+            MaterialInfo material = new MaterialInfo(Constant.MATERIAL_ID_MEAT, matCost);
             if (playerData.GetPlayerInfo().coin >= coinCost && BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, material))
             {
                 // Costs are taken from the pre-increment level, matching the amounts the dialog
@@ -487,7 +487,7 @@ public class MercenaryView : MonoBehaviour
         {
             int coinCost = MercenaryManager.Instance.GetCoinCostWhenStarUp(mercenary.star);
             int matCost = MercenaryManager.Instance.GetMatCostWhenStarUp(mercenary.star);
-            MaterialInfo material = new MaterialInfo("104", matCost);
+            MaterialInfo material = new MaterialInfo(Constant.MATERIAL_ID_MEAT, matCost);
             if (playerData.GetPlayerInfo().coin >= coinCost && BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, material))
             {
                 PlayerInfoManager.Instance.ChangePlayerCoin(playerData, -coinCost);

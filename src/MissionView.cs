@@ -64,7 +64,7 @@ public class MissionItemView : MonoBehaviour
                 if (MissionManager.Instance.CheckIsMissionCanSubmit(missionDate.mercenary, _type))
                 {
                     missionDate.mercenary = -1;
-                    BagMaterialManager.Instance.GetOneMaterial(playerData, new MaterialInfo("104", 50));
+                    BagMaterialManager.Instance.GetOneMaterial(playerData, new MaterialInfo(Constant.MATERIAL_ID_MEAT, 50));
                     DataManager.Instance.SaveJsonData(playerData);
                 }
                 break;
@@ -72,7 +72,7 @@ public class MissionItemView : MonoBehaviour
                 if (MissionManager.Instance.CheckIsMissionCanSubmit(missionDate.skill, _type))
                 {
                     missionDate.skill = -1;
-                    BagMaterialManager.Instance.GetOneMaterial(playerData, new MaterialInfo("102", 50));
+                    BagMaterialManager.Instance.GetOneMaterial(playerData, new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, 50));
                     DataManager.Instance.SaveJsonData(playerData);
                 }
                 break;
@@ -88,7 +88,7 @@ public class MissionItemView : MonoBehaviour
                 if (MissionManager.Instance.CheckIsMissionCanSubmit(missionDate.property, _type))
                 {
                     missionDate.property = -1;
-                    BagMaterialManager.Instance.GetOneMaterial(playerData, new MaterialInfo("102", 50));
+                    BagMaterialManager.Instance.GetOneMaterial(playerData, new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, 50));
                     DataManager.Instance.SaveJsonData(playerData);
                 }
                 break;
@@ -104,7 +104,7 @@ public class MissionItemView : MonoBehaviour
                 if (MissionManager.Instance.CheckIsMissionCanSubmit(missionDate.pet, _type))
                 {
                     missionDate.pet = -1;
-                    MaterialInfo materialInfo = new MaterialInfo("105", 200);
+                    MaterialInfo materialInfo = new MaterialInfo(Constant.MATERIAL_ID_CANDY, 200);
                     BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                     DataManager.Instance.SaveJsonData(playerData);
                 }

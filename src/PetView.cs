@@ -574,7 +574,7 @@ public class PetView : MonoBehaviour
             int coin = PetManager.Instance.GetPetLevelUpRequireCoin(petData.level);
             int mat = PetManager.Instance.GetPetLevelUpRequireMat(petData.level);
             // Material "105" is the material paid for levelling, shown as "糖" in the dialog text.
-            MaterialInfo mi = new MaterialInfo("105", mat);
+            MaterialInfo mi = new MaterialInfo(Constant.MATERIAL_ID_CANDY, mat);
             if (playerData.GetPlayerInfo().coin >= coin&&
                 BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData,mi))
             {
@@ -616,7 +616,7 @@ public class PetView : MonoBehaviour
         }
         int coin = PetManager.Instance.GetPetRebirthRequireCoin();
         int mat = PetManager.Instance.GetPetRebirthRequireMat();
-        MaterialInfo mi = new MaterialInfo("105", mat);
+        MaterialInfo mi = new MaterialInfo(Constant.MATERIAL_ID_CANDY, mat);
         if (playerData.GetPlayerInfo().coin >= coin&&
             BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, mi))
         {

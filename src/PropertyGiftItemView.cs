@@ -202,7 +202,7 @@ public class PropertyGiftItemView : MonoBehaviour
         var costMatNum = PlayerPropertiesManager.Instance.GetBuySinglePropertyCostMat(playerInfo.level);
         // Single purchases and exchanges both cost material "102"; books are paid in "102" and
         // give "103".
-        var costMatInfo = new MaterialInfo("102", costMatNum);
+        var costMatInfo = new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, costMatNum);
 
         if (playerInfo.present_exp >= costExp && BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, costMatInfo))
         {
@@ -237,7 +237,7 @@ public class PropertyGiftItemView : MonoBehaviour
 
         var costCoin = PlayerPropertiesManager.Instance.GetExchangePropertyCostCoin(playerInfo.level);
         var costMatNum = PlayerPropertiesManager.Instance.GetExchangePropertyCostMat(playerInfo.level);
-        var costMatInfo = new MaterialInfo("102", costMatNum);
+        var costMatInfo = new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, costMatNum);
 
         // Coin and material must both be enough; otherwise nothing changes and nothing is saved.
         if (playerInfo.coin >= costCoin && BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, costMatInfo))
@@ -277,7 +277,7 @@ public class PropertyGiftItemView : MonoBehaviour
         }
 
         var costMatNum = PlayerPropertiesManager.Instance.GetBuyBookMatCost();
-        var costMatInfo = new MaterialInfo("102", costMatNum);
+        var costMatInfo = new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, costMatNum);
 
         if(BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, costMatInfo))
         {
@@ -286,7 +286,7 @@ public class PropertyGiftItemView : MonoBehaviour
             playerData.GetDailyData().book--;
 
             BagMaterialManager.Instance.DecreaseMaterialNumber(playerData, costMatInfo);
-            var newBookInfo = new MaterialInfo("103", 1);
+            var newBookInfo = new MaterialInfo(Constant.MATERIAL_ID_NO_WORD_BOOK, 1);
             // The player gets one "103" material per purchase, whatever the material cost.
             BagMaterialManager.Instance.GetOneMaterial(playerData, newBookInfo);
 

@@ -202,7 +202,7 @@ public class SkillRemoveView : MonoBehaviour
         PlayerData playerData = DataManager.Instance.LoadJonData();
         if (SkillManager.Instance.CkeckIsPlayerSkillCanStuty(playerData, _id))
         {
-            string requireMaterialID = "103";
+            string requireMaterialID = Constant.MATERIAL_ID_NO_WORD_BOOK;
             MaterialInfo requireMaterialInfo = new MaterialInfo(requireMaterialID, 1);
             if (BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, requireMaterialInfo))
             {
@@ -228,7 +228,7 @@ public class SkillRemoveView : MonoBehaviour
         PlayerData playerData = DataManager.Instance.LoadJonData();
         if (PetManager.Instance.CheckPetSkillIsCanStudy(playerData, _id))
         {
-            string requireMaterialID = "103";
+            string requireMaterialID = Constant.MATERIAL_ID_NO_WORD_BOOK;
             MaterialInfo requireMaterialInfo = new MaterialInfo(requireMaterialID, 1);
             if (BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, requireMaterialInfo))
             {
