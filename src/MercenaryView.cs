@@ -260,19 +260,19 @@ public class MercenaryView : MonoBehaviour
     {
         MercenaryViewInfo viewInfo = MercenaryManager.Instance.GetMercenaryViewInfo(mercenary, _present);
         _typeText.text = "类型:<color=#FF50FF>" + GetTypeText() + "</color>";
-        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(1, viewInfo.power, viewInfo.extra_power);
-        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(2, viewInfo.agile, viewInfo.extra_agile);
-        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(3, viewInfo.magic, viewInfo.extra_magic);
+        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_POWER, viewInfo.power, viewInfo.extra_power);
+        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AGILE, viewInfo.agile, viewInfo.extra_agile);
+        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_MAGIC, viewInfo.magic, viewInfo.extra_magic);
         // Only the first three stats carry an extra bonus part; the rest pass 0.
-        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(4, viewInfo.max_hp, 0);
-        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(5, viewInfo.armor, 0);
-        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(6, viewInfo.max_shield, 0);
-        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(7, viewInfo.attack, 0);
-        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(8, viewInfo.defence, 0);
-        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(9, viewInfo.hit, 0);
-        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(10, viewInfo.avoid, 0);
-        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(11, viewInfo.critical, 0);
-        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(12, viewInfo.critical_damage, 0);
+        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_LIFE, viewInfo.max_hp, 0);
+        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ARMOR, viewInfo.armor, 0);
+        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_SHIELD, viewInfo.max_shield, 0);
+        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ATTACK, viewInfo.attack, 0);
+        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_DEFENCE, viewInfo.defence, 0);
+        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_HIT, viewInfo.hit, 0);
+        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AVOID, viewInfo.avoid, 0);
+        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL, viewInfo.critical, 0);
+        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL_DAMAGE, viewInfo.critical_damage, 0);
 
     }
 

@@ -219,7 +219,7 @@ public class PetView : MonoBehaviour
     }
 
     /// <summary>
-    /// The numbers 1 to 12 pick the property label inside CreateCharactorBasePropertyText; they
+    /// The property ids pick the property label inside CreateCharactorBasePropertyText; they
     /// must stay paired with the matching text field.
     /// </summary>
     private void InitPetProperties(Dictionary<string,int>skills,string[]idOrder, PetData petData)
@@ -228,18 +228,18 @@ public class PetView : MonoBehaviour
         _nameText.text= petData.name+"lv"+petData.level;
         UpdateStars(petData.star);
         UpdateTypeAndGroth(petData);
-        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(1, petProperties.base_power, petProperties.extra_power);
-        _agileText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(2, petProperties.base_agile, petProperties.extra_agile);
-        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(3, petProperties.base_magic, petProperties.extra_magic);
-        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(4, petProperties.max_hp, 0);
-        _armorText.text=  OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(5,petProperties.armor,0);
-        _shieldText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(6,petProperties.max_shield,0);
-        _attackText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(7,petProperties.attack,0);
-        _defenceText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(8,petProperties.defence,0);
-        _hitText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(9,petProperties.hit,0);
-        _avoidText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(10,petProperties.avoid,0);
-        _criticalText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(11,petProperties.critical,0);
-        _criticalDamageText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(12,petProperties.critical_damage,0);
+        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_POWER, petProperties.base_power, petProperties.extra_power);
+        _agileText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AGILE, petProperties.base_agile, petProperties.extra_agile);
+        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_MAGIC, petProperties.base_magic, petProperties.extra_magic);
+        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_LIFE, petProperties.max_hp, 0);
+        _armorText.text=  OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ARMOR,petProperties.armor,0);
+        _shieldText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_SHIELD,petProperties.max_shield,0);
+        _attackText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ATTACK,petProperties.attack,0);
+        _defenceText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_DEFENCE,petProperties.defence,0);
+        _hitText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_HIT,petProperties.hit,0);
+        _avoidText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AVOID,petProperties.avoid,0);
+        _criticalText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL,petProperties.critical,0);
+        _criticalDamageText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL_DAMAGE,petProperties.critical_damage,0);
     }
 
     /// <summary>
@@ -250,18 +250,18 @@ public class PetView : MonoBehaviour
         _nameText.text = "无";
         UpdateStars(0);
         ResetTypeAndGroth();
-        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(1, 0, 0);
-        _agileText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(2, 0, 0);
-        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(3, 0, 0);
-        _lifeText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(4, 0, 0);
-        _armorText.text= OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(5, 0, 0);
-        _shieldText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(6, 0, 0);
-        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(7, 0, 0);
-        _defenceText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(8, 0, 0);
-        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(9, 0, 0);
-        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(10, 0, 0);
-        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(11, 0, 0);
-        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(12, 0, 0);
+        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_POWER, 0, 0);
+        _agileText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AGILE, 0, 0);
+        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_MAGIC, 0, 0);
+        _lifeText.text=OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_LIFE, 0, 0);
+        _armorText.text= OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ARMOR, 0, 0);
+        _shieldText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_SHIELD, 0, 0);
+        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ATTACK, 0, 0);
+        _defenceText.text =OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_DEFENCE, 0, 0);
+        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_HIT, 0, 0);
+        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AVOID, 0, 0);
+        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL, 0, 0);
+        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL_DAMAGE, 0, 0);
     }
 
     /// <summary>

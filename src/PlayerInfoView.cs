@@ -93,25 +93,25 @@ public class PlayerInfoView : MonoBehaviour
         _occupationText.text = PlayerInfoManager.Instance.GetCharactorOccupationText(playerData.GetPlayerInfo().occupatin_id);
 
 
-        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(1, baseProperties.base_power, cookedProperties.extra_power);
-        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(2, baseProperties.base_agile, cookedProperties.extra_agile);
-        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(3, baseProperties.base_magic, cookedProperties.extra_magic);
+        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_POWER, baseProperties.base_power, cookedProperties.extra_power);
+        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AGILE, baseProperties.base_agile, cookedProperties.extra_agile);
+        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_MAGIC, baseProperties.base_magic, cookedProperties.extra_magic);
 
-        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(4, cookedProperties.max_hp, 0);
-        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(5, cookedProperties.armor, 0);
-        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(6, cookedProperties.max_shield, 0);
+        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_LIFE, cookedProperties.max_hp, 0);
+        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ARMOR, cookedProperties.armor, 0);
+        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_SHIELD, cookedProperties.max_shield, 0);
 
-        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(7, cookedProperties.attack, 0);
-        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(8, cookedProperties.defence, 0);
+        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ATTACK, cookedProperties.attack, 0);
+        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_DEFENCE, cookedProperties.defence, 0);
 
-        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(9, cookedProperties.hit, 0);
-        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(10, cookedProperties.avoid, 0);
+        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_HIT, cookedProperties.hit, 0);
+        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AVOID, cookedProperties.avoid, 0);
 
-        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(11, cookedProperties.critical, 0);
-        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(12, cookedProperties.critical_damage, 0);
+        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL, cookedProperties.critical, 0);
+        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL_DAMAGE, cookedProperties.critical_damage, 0);
 
-        _increaseDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(13, cookedProperties.increase_damage, 0);
-        _decreaseDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(14, cookedProperties.decrease_damage, 0);
+        _increaseDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_INCREASE_DAMAGE, cookedProperties.increase_damage, 0);
+        _decreaseDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_DECREASE_DAMAGE, cookedProperties.decrease_damage, 0);
     }
     #endregion
 }
