@@ -132,7 +132,7 @@ public class MarketGiftItemView : MonoBehaviour
     }
     private void ShowBattleSpeedGiftView(PlayerData playerData)
     {
-        if (playerData.speed < 5)
+        if (playerData.speed < Constant.LIMIT_BATTLE_SPEED_LEVEL)
         {
             var price = DailyDataManager.Instance.GetBattleSpeedPrice(playerData.speed);
             var content = OperationTextCreateManager.Instance.CreateBuyBattleSpeedText(_giftName.text, price, playerData.speed);
@@ -142,7 +142,7 @@ public class MarketGiftItemView : MonoBehaviour
         }
         else
         {
-            var str = "你的战斗速度已达上限:<color=#FFC000>" + 5 + "级</color>";
+            var str = "你的战斗速度已达上限:<color=#FFC000>" + Constant.LIMIT_BATTLE_SPEED_LEVEL + "级</color>";
             GameManager.Instance.ShowOptionWindow("提示",
                                                   str,
                                                   MainSceneUIRoot.Instance.transform);
@@ -179,7 +179,7 @@ public class MarketGiftItemView : MonoBehaviour
     private void ShowOfflineTimeView(PlayerData playerData)
     {
         var time = playerData.GetPlayerInfo().max_off_line;
-        if (time < 12)
+        if (time < Constant.MAX_OFFLINE_TIME)
         {
             var price = PlayerInfoManager.Instance.GetOfflineTimeDiamondCost(time);
             var content = OperationTextCreateManager.Instance.CreateBuyOfflineTimeText(_giftName.text, price, time);
@@ -189,7 +189,7 @@ public class MarketGiftItemView : MonoBehaviour
         }
         else
         {
-            var str = "你的离线时间已达上限:<color=#FFC000>" + 12 + "小时</color>";
+            var str = "你的离线时间已达上限:<color=#FFC000>" + Constant.MAX_OFFLINE_TIME + "小时</color>";
             GameManager.Instance.ShowOptionWindow("提示",
                                                   str,
                                                   MainSceneUIRoot.Instance.transform);
@@ -295,7 +295,7 @@ public class MarketGiftItemView : MonoBehaviour
     {
         var playerData = DataManager.Instance.LoadJonData();
         var time = playerData.GetPlayerInfo().max_off_line;
-        if (time < 12)
+        if (time < Constant.MAX_OFFLINE_TIME)
         {
             var price = PlayerInfoManager.Instance.GetOfflineTimeDiamondCost(time);
             if (playerData.GetPlayerInfo().diamond < price)
@@ -318,7 +318,7 @@ public class MarketGiftItemView : MonoBehaviour
     private void OnBuyBattleSpeed()
     {
         var playerData = DataManager.Instance.LoadJonData();
-        if (playerData.speed < 5)
+        if (playerData.speed < Constant.LIMIT_BATTLE_SPEED_LEVEL)
         {
             var price = DailyDataManager.Instance.GetBattleSpeedPrice(playerData.speed);
             if (playerData.GetPlayerInfo().diamond < price)
