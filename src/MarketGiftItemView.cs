@@ -42,16 +42,16 @@ public class MarketGiftItemView : MonoBehaviour
                 {
                     switch (playerData.GetPlayerInfo().occupatin_id)
                     {
-                        case 1:
+                        case Constant.OCCUPATION_ID_WARRIOR:
                             GameManager.Instance.ShowOptionWindow("提示",
                                                                   "你已经是战士了",
                                                                   MainSceneUIRoot.Instance.transform);
                             break;
-                        case 2:
+                        case Constant.OCCUPATION_ID_RANGER:
                             ShowChangeOccupationView("战士", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
-                        case 3:
+                        case Constant.OCCUPATION_ID_MAGICIAN:
                             ShowChangeOccupationView("战士", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#9F79EE>" +
                                     "基础智力</color>");
                             break;
@@ -62,16 +62,16 @@ public class MarketGiftItemView : MonoBehaviour
                 {
                     switch (playerData.GetPlayerInfo().occupatin_id)
                     {
-                        case 1:
+                        case Constant.OCCUPATION_ID_WARRIOR:
                             ShowChangeOccupationView("游侠", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
-                        case 2:
+                        case Constant.OCCUPATION_ID_RANGER:
                             GameManager.Instance.ShowOptionWindow("提示",
                                                                   "你已经是游侠了",
                                                                   MainSceneUIRoot.Instance.transform);
                             break;
-                        case 3:
+                        case Constant.OCCUPATION_ID_MAGICIAN:
                             ShowChangeOccupationView("游侠", "</color>\n并交换<color=#9F79EE>基础智力</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
@@ -82,15 +82,15 @@ public class MarketGiftItemView : MonoBehaviour
                 {
                     switch (playerData.GetPlayerInfo().occupatin_id)
                     {
-                        case 1:
+                        case Constant.OCCUPATION_ID_WARRIOR:
                             ShowChangeOccupationView("法师", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#9F79EE>" +
                                     "基础智力</color>");
                             break;
-                        case 2:
+                        case Constant.OCCUPATION_ID_RANGER:
                             ShowChangeOccupationView("法师", "</color>\n并交换<color=#9F79EE>基础智力</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
-                        case 3:
+                        case Constant.OCCUPATION_ID_MAGICIAN:
                             GameManager.Instance.ShowOptionWindow("提示",
                                                                   "你已经是法师了",
                                                                   MainSceneUIRoot.Instance.transform);
@@ -419,7 +419,7 @@ public class MarketGiftItemView : MonoBehaviour
             var magic = baseProperties.base_magic;
             switch (playerData.GetPlayerInfo().occupatin_id)
             {
-                case 1:
+                case Constant.OCCUPATION_ID_WARRIOR:
                     {
                         switch (_type)
                         {
@@ -434,7 +434,7 @@ public class MarketGiftItemView : MonoBehaviour
                         }
                     }
                     break;
-                case 2:
+                case Constant.OCCUPATION_ID_RANGER:
                     {
                         switch (_type)
                         {
@@ -449,7 +449,7 @@ public class MarketGiftItemView : MonoBehaviour
                         }
                     }
                     break;
-                case 3:
+                case Constant.OCCUPATION_ID_MAGICIAN:
                     {
                         switch (_type)
                         {
@@ -468,13 +468,13 @@ public class MarketGiftItemView : MonoBehaviour
             switch (_type)
             {
                 case MarketGift.Warriar:
-                    playerData.GetPlayerInfo().occupatin_id = 1;
+                    playerData.GetPlayerInfo().occupatin_id = Constant.OCCUPATION_ID_WARRIOR;
                     break;
                 case MarketGift.Ranger:
-                    playerData.GetPlayerInfo().occupatin_id = 2;
+                    playerData.GetPlayerInfo().occupatin_id = Constant.OCCUPATION_ID_RANGER;
                     break;
                 case MarketGift.Magican:
-                    playerData.GetPlayerInfo().occupatin_id = 3;
+                    playerData.GetPlayerInfo().occupatin_id = Constant.OCCUPATION_ID_MAGICIAN;
                     break;
             }
             PlayerPropertiesManager.Instance.ReCalculatePlayerCookedProperties(playerData);

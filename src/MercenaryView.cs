@@ -68,9 +68,9 @@ public class MercenaryView : MonoBehaviour
     {
         switch (playerData.GetPlayerInfo().occupatin_id)
         {
-            case 1: _present = 0; break;
-            case 2: _present = 1; break;
-            case 3: _present = 2; break;
+            case Constant.OCCUPATION_ID_WARRIOR: _present = 0; break;
+            case Constant.OCCUPATION_ID_RANGER: _present = 1; break;
+            case Constant.OCCUPATION_ID_MAGICIAN: _present = 2; break;
         }
 
     }
