@@ -208,7 +208,7 @@ public class MercenaryView : MonoBehaviour
     }
 
     /// <summary>
-    /// Each page passes its own fixed string per skill slot; the three slots assume skills has at
+    /// Each page passes its own fixed skill id per skill slot; the three slots assume skills has at
     /// least three entries.
     /// </summary>
     private void UpdateSkills(MercenaryInfo mercenary)
@@ -216,19 +216,19 @@ public class MercenaryView : MonoBehaviour
         switch (_present)
         {
             case 0:
-                _skills[0].InitViewData(mercenary, "1", mercenary.skills[0]);
-                _skills[1].InitViewData(mercenary, "10", mercenary.skills[1]);
-                _skills[2].InitViewData(mercenary, "2", mercenary.skills[2]);
+                _skills[0].InitViewData(mercenary, Constant.SKILL_ID_IGNORE_ARMOR, mercenary.skills[0]);
+                _skills[1].InitViewData(mercenary, Constant.SKILL_ID_ADD_ARMOR, mercenary.skills[1]);
+                _skills[2].InitViewData(mercenary, Constant.SKILL_ID_ADD_ATTACK, mercenary.skills[2]);
                 break;
             case 1:
-                _skills[0].InitViewData(mercenary, "15", mercenary.skills[0]);
-                _skills[1].InitViewData(mercenary, "9", mercenary.skills[1]);
-                _skills[2].InitViewData(mercenary, "3", mercenary.skills[2]);
+                _skills[0].InitViewData(mercenary, Constant.SKILL_ID_BURNING, mercenary.skills[0]);
+                _skills[1].InitViewData(mercenary, Constant.SKILL_ID_ADD_LIFE, mercenary.skills[1]);
+                _skills[2].InitViewData(mercenary, Constant.SKILL_ID_STEAL_LIFE, mercenary.skills[2]);
                 break;
             case 2:
-                _skills[0].InitViewData(mercenary, "16", mercenary.skills[0]);
-                _skills[1].InitViewData(mercenary, "11", mercenary.skills[1]);
-                _skills[2].InitViewData(mercenary, "5", mercenary.skills[2]);
+                _skills[0].InitViewData(mercenary, Constant.SKILL_ID_PURIFY, mercenary.skills[0]);
+                _skills[1].InitViewData(mercenary, Constant.SKILL_ID_ADD_SHIELD, mercenary.skills[1]);
+                _skills[2].InitViewData(mercenary, Constant.SKILL_ID_CRITICAL, mercenary.skills[2]);
                 break;
         }
     }
