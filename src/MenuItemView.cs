@@ -227,7 +227,7 @@ public class MenuItemView : MonoBehaviour
 
             case MenuOperationType.CloudData:
                 // Cloud saves need VIP level 3 or above, checked on top of the unlock level.
-                if (playerData.GetPlayerInfo().vip_level >= 3)
+                if (playerData.GetPlayerInfo().vip_level >= Constant.VIP3)
                     GameManager.Instance.ShowSimpleWindow("UI/CloudSaveView", MainSceneUIRoot.Instance.transform);
                 else
                     GameManager.Instance.ShowOptionWindow("提示", "只有<color=#9F79EE>VIP3</color>以上可以使用该功能", MainSceneUIRoot.Instance.transform, null);
