@@ -130,7 +130,7 @@ public class PropertyGiftItemView : MonoBehaviour
         var costCoin = PlayerPropertiesManager.Instance.GetExchangePropertyCostCoin(playerInfo.level);
         var costMat = PlayerPropertiesManager.Instance.GetExchangePropertyCostMat(playerInfo.level);
 
-        var tip = OperationTextCreateManager.Instance.CreateExchangePropertyText(costCoin, costMat, src, dest); ;
+        var tip = OperationTextCreateManager.Instance.CreateExchangePropertyText(costCoin, costMat, src, dest);
 
         GameManager.Instance.ShowOptionWindow(_giftName.text, tip, MainSceneUIRoot.Instance.transform, ExchangeProperty);
     }
