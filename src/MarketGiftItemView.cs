@@ -42,16 +42,16 @@ public class MarketGiftItemView : MonoBehaviour
                 {
                     switch (playerData.GetPlayerInfo().occupatin_id)
                     {
-                        case 1:
+                        case Constant.OCCUPATION_ID_WARRIOR:
                             GameManager.Instance.ShowOptionWindow("提示",
                                                                   "你已经是战士了",
                                                                   MainSceneUIRoot.Instance.transform);
                             break;
-                        case 2:
+                        case Constant.OCCUPATION_ID_RANGER:
                             ShowChangeOccupationView("战士", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
-                        case 3:
+                        case Constant.OCCUPATION_ID_MAGICIAN:
                             ShowChangeOccupationView("战士", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#9F79EE>" +
                                     "基础智力</color>");
                             break;
@@ -62,16 +62,16 @@ public class MarketGiftItemView : MonoBehaviour
                 {
                     switch (playerData.GetPlayerInfo().occupatin_id)
                     {
-                        case 1:
+                        case Constant.OCCUPATION_ID_WARRIOR:
                             ShowChangeOccupationView("游侠", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
-                        case 2:
+                        case Constant.OCCUPATION_ID_RANGER:
                             GameManager.Instance.ShowOptionWindow("提示",
                                                                   "你已经是游侠了",
                                                                   MainSceneUIRoot.Instance.transform);
                             break;
-                        case 3:
+                        case Constant.OCCUPATION_ID_MAGICIAN:
                             ShowChangeOccupationView("游侠", "</color>\n并交换<color=#9F79EE>基础智力</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
@@ -82,15 +82,15 @@ public class MarketGiftItemView : MonoBehaviour
                 {
                     switch (playerData.GetPlayerInfo().occupatin_id)
                     {
-                        case 1:
+                        case Constant.OCCUPATION_ID_WARRIOR:
                             ShowChangeOccupationView("法师", "</color>\n并交换<color=#FF0066>基础力量</color>和<color=#9F79EE>" +
                                     "基础智力</color>");
                             break;
-                        case 2:
+                        case Constant.OCCUPATION_ID_RANGER:
                             ShowChangeOccupationView("法师", "</color>\n并交换<color=#9F79EE>基础智力</color>和<color=#999900>" +
                                     "基础敏捷</color>");
                             break;
-                        case 3:
+                        case Constant.OCCUPATION_ID_MAGICIAN:
                             GameManager.Instance.ShowOptionWindow("提示",
                                                                   "你已经是法师了",
                                                                   MainSceneUIRoot.Instance.transform);
@@ -132,7 +132,7 @@ public class MarketGiftItemView : MonoBehaviour
     }
     private void ShowBattleSpeedGiftView(PlayerData playerData)
     {
-        if (playerData.speed < 5)
+        if (playerData.speed < Constant.LIMIT_BATTLE_SPEED_LEVEL)
         {
             var price = DailyDataManager.Instance.GetBattleSpeedPrice(playerData.speed);
             var content = OperationTextCreateManager.Instance.CreateBuyBattleSpeedText(_giftName.text, price, playerData.speed);
@@ -142,7 +142,7 @@ public class MarketGiftItemView : MonoBehaviour
         }
         else
         {
-            var str = "你的战斗速度已达上限:<color=#FFC000>" + 5 + "级</color>";
+            var str = "你的战斗速度已达上限:<color=#FFC000>" + Constant.LIMIT_BATTLE_SPEED_LEVEL + "级</color>";
             GameManager.Instance.ShowOptionWindow("提示",
                                                   str,
                                                   MainSceneUIRoot.Instance.transform);
@@ -179,7 +179,7 @@ public class MarketGiftItemView : MonoBehaviour
     private void ShowOfflineTimeView(PlayerData playerData)
     {
         var time = playerData.GetPlayerInfo().max_off_line;
-        if (time < 12)
+        if (time < Constant.MAX_OFFLINE_TIME)
         {
             var price = PlayerInfoManager.Instance.GetOfflineTimeDiamondCost(time);
             var content = OperationTextCreateManager.Instance.CreateBuyOfflineTimeText(_giftName.text, price, time);
@@ -189,7 +189,7 @@ public class MarketGiftItemView : MonoBehaviour
         }
         else
         {
-            var str = "你的离线时间已达上限:<color=#FFC000>" + 12 + "小时</color>";
+            var str = "你的离线时间已达上限:<color=#FFC000>" + Constant.MAX_OFFLINE_TIME + "小时</color>";
             GameManager.Instance.ShowOptionWindow("提示",
                                                   str,
                                                   MainSceneUIRoot.Instance.transform);
@@ -245,7 +245,7 @@ public class MarketGiftItemView : MonoBehaviour
             {
                 dailyData.quartz--;
                 PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, -price);
-                var materialInfo = new MaterialInfo("102", 100);
+                var materialInfo = new MaterialInfo(Constant.MATERIAL_ID_QUARTZ, 100);
                 BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                 DataManager.Instance.SaveJsonData(playerData);
                 GameManager.Instance.ShowOptionWindow("提示",
@@ -295,7 +295,7 @@ public class MarketGiftItemView : MonoBehaviour
     {
         var playerData = DataManager.Instance.LoadJonData();
         var time = playerData.GetPlayerInfo().max_off_line;
-        if (time < 12)
+        if (time < Constant.MAX_OFFLINE_TIME)
         {
             var price = PlayerInfoManager.Instance.GetOfflineTimeDiamondCost(time);
             if (playerData.GetPlayerInfo().diamond < price)
@@ -318,7 +318,7 @@ public class MarketGiftItemView : MonoBehaviour
     private void OnBuyBattleSpeed()
     {
         var playerData = DataManager.Instance.LoadJonData();
-        if (playerData.speed < 5)
+        if (playerData.speed < Constant.LIMIT_BATTLE_SPEED_LEVEL)
         {
             var price = DailyDataManager.Instance.GetBattleSpeedPrice(playerData.speed);
             if (playerData.GetPlayerInfo().diamond < price)
@@ -354,7 +354,7 @@ public class MarketGiftItemView : MonoBehaviour
             {
                 PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, -price);
                 playerData.GetDailyData().meat--;
-                var materialInfo = new MaterialInfo("104", 100);
+                var materialInfo = new MaterialInfo(Constant.MATERIAL_ID_MEAT, 100);
                 BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                 DataManager.Instance.SaveJsonData(playerData);
                 GameManager.Instance.ShowOptionWindow("提示",
@@ -385,7 +385,7 @@ public class MarketGiftItemView : MonoBehaviour
             {
                 PlayerInfoManager.Instance.ChangePlayerDiamond(playerData, -price);
                 playerData.GetDailyData().candy--;
-                var materialInfo = new MaterialInfo("105", 80);
+                var materialInfo = new MaterialInfo(Constant.MATERIAL_ID_CANDY, 80);
                 BagMaterialManager.Instance.GetOneMaterial(playerData, materialInfo);
                 DataManager.Instance.SaveJsonData(playerData);
                 GameManager.Instance.ShowOptionWindow("提示",
@@ -419,7 +419,7 @@ public class MarketGiftItemView : MonoBehaviour
             var magic = baseProperties.base_magic;
             switch (playerData.GetPlayerInfo().occupatin_id)
             {
-                case 1:
+                case Constant.OCCUPATION_ID_WARRIOR:
                     {
                         switch (_type)
                         {
@@ -434,7 +434,7 @@ public class MarketGiftItemView : MonoBehaviour
                         }
                     }
                     break;
-                case 2:
+                case Constant.OCCUPATION_ID_RANGER:
                     {
                         switch (_type)
                         {
@@ -449,7 +449,7 @@ public class MarketGiftItemView : MonoBehaviour
                         }
                     }
                     break;
-                case 3:
+                case Constant.OCCUPATION_ID_MAGICIAN:
                     {
                         switch (_type)
                         {
@@ -468,13 +468,13 @@ public class MarketGiftItemView : MonoBehaviour
             switch (_type)
             {
                 case MarketGift.Warriar:
-                    playerData.GetPlayerInfo().occupatin_id = 1;
+                    playerData.GetPlayerInfo().occupatin_id = Constant.OCCUPATION_ID_WARRIOR;
                     break;
                 case MarketGift.Ranger:
-                    playerData.GetPlayerInfo().occupatin_id = 2;
+                    playerData.GetPlayerInfo().occupatin_id = Constant.OCCUPATION_ID_RANGER;
                     break;
                 case MarketGift.Magican:
-                    playerData.GetPlayerInfo().occupatin_id = 3;
+                    playerData.GetPlayerInfo().occupatin_id = Constant.OCCUPATION_ID_MAGICIAN;
                     break;
             }
             PlayerPropertiesManager.Instance.ReCalculatePlayerCookedProperties(playerData);

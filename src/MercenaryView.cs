@@ -68,9 +68,9 @@ public class MercenaryView : MonoBehaviour
     {
         switch (playerData.GetPlayerInfo().occupatin_id)
         {
-            case 1: _present = 0; break;
-            case 2: _present = 1; break;
-            case 3: _present = 2; break;
+            case Constant.OCCUPATION_ID_WARRIOR: _present = 0; break;
+            case Constant.OCCUPATION_ID_RANGER: _present = 1; break;
+            case Constant.OCCUPATION_ID_MAGICIAN: _present = 2; break;
         }
 
     }
@@ -208,7 +208,7 @@ public class MercenaryView : MonoBehaviour
     }
 
     /// <summary>
-    /// Each page passes its own fixed string per skill slot; the three slots assume skills has at
+    /// Each page passes its own fixed skill id per skill slot; the three slots assume skills has at
     /// least three entries.
     /// </summary>
     private void UpdateSkills(MercenaryInfo mercenary)
@@ -216,19 +216,19 @@ public class MercenaryView : MonoBehaviour
         switch (_present)
         {
             case 0:
-                _skills[0].InitViewData(mercenary, "1", mercenary.skills[0]);
-                _skills[1].InitViewData(mercenary, "10", mercenary.skills[1]);
-                _skills[2].InitViewData(mercenary, "2", mercenary.skills[2]);
+                _skills[0].InitViewData(mercenary, Constant.SKILL_ID_IGNORE_ARMOR, mercenary.skills[0]);
+                _skills[1].InitViewData(mercenary, Constant.SKILL_ID_ADD_ARMOR, mercenary.skills[1]);
+                _skills[2].InitViewData(mercenary, Constant.SKILL_ID_ADD_ATTACK, mercenary.skills[2]);
                 break;
             case 1:
-                _skills[0].InitViewData(mercenary, "15", mercenary.skills[0]);
-                _skills[1].InitViewData(mercenary, "9", mercenary.skills[1]);
-                _skills[2].InitViewData(mercenary, "3", mercenary.skills[2]);
+                _skills[0].InitViewData(mercenary, Constant.SKILL_ID_BURNING, mercenary.skills[0]);
+                _skills[1].InitViewData(mercenary, Constant.SKILL_ID_ADD_LIFE, mercenary.skills[1]);
+                _skills[2].InitViewData(mercenary, Constant.SKILL_ID_STEAL_LIFE, mercenary.skills[2]);
                 break;
             case 2:
-                _skills[0].InitViewData(mercenary, "16", mercenary.skills[0]);
-                _skills[1].InitViewData(mercenary, "11", mercenary.skills[1]);
-                _skills[2].InitViewData(mercenary, "5", mercenary.skills[2]);
+                _skills[0].InitViewData(mercenary, Constant.SKILL_ID_PURIFY, mercenary.skills[0]);
+                _skills[1].InitViewData(mercenary, Constant.SKILL_ID_ADD_SHIELD, mercenary.skills[1]);
+                _skills[2].InitViewData(mercenary, Constant.SKILL_ID_CRITICAL, mercenary.skills[2]);
                 break;
         }
     }
@@ -260,19 +260,19 @@ public class MercenaryView : MonoBehaviour
     {
         MercenaryViewInfo viewInfo = MercenaryManager.Instance.GetMercenaryViewInfo(mercenary, _present);
         _typeText.text = "类型:<color=#FF50FF>" + GetTypeText() + "</color>";
-        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(1, viewInfo.power, viewInfo.extra_power);
-        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(2, viewInfo.agile, viewInfo.extra_agile);
-        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(3, viewInfo.magic, viewInfo.extra_magic);
+        _powerText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_POWER, viewInfo.power, viewInfo.extra_power);
+        _agileText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AGILE, viewInfo.agile, viewInfo.extra_agile);
+        _magicText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_MAGIC, viewInfo.magic, viewInfo.extra_magic);
         // Only the first three stats carry an extra bonus part; the rest pass 0.
-        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(4, viewInfo.max_hp, 0);
-        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(5, viewInfo.armor, 0);
-        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(6, viewInfo.max_shield, 0);
-        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(7, viewInfo.attack, 0);
-        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(8, viewInfo.defence, 0);
-        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(9, viewInfo.hit, 0);
-        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(10, viewInfo.avoid, 0);
-        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(11, viewInfo.critical, 0);
-        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(12, viewInfo.critical_damage, 0);
+        _lifeText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_LIFE, viewInfo.max_hp, 0);
+        _armorText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ARMOR, viewInfo.armor, 0);
+        _shieldText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_SHIELD, viewInfo.max_shield, 0);
+        _attackText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_ATTACK, viewInfo.attack, 0);
+        _defenceText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_DEFENCE, viewInfo.defence, 0);
+        _hitText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_HIT, viewInfo.hit, 0);
+        _avoidText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_AVOID, viewInfo.avoid, 0);
+        _criticalText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL, viewInfo.critical, 0);
+        _criticalDamageText.text = OperationTextCreateManager.Instance.CreateCharactorBasePropertyText(Constant.PROPERTY_ID_CRITICAL_DAMAGE, viewInfo.critical_damage, 0);
 
     }
 
@@ -303,9 +303,8 @@ public class MercenaryView : MonoBehaviour
 
     private void UpdatePage()
     {
-        int temp = _present + 1;
         // Three pages is fixed, e.g. index 1 shows "2/3".
-        _pageText.text = temp + "/" + 3;
+        _pageText.text = (_present + 1) + "/" + 3;
     }
 
     private void UpdateLockText()
@@ -414,8 +413,8 @@ public class MercenaryView : MonoBehaviour
     {
         // Accepts only CJK ideographs in the listed range and word characters, i.e. letters,
         // digits and underscore.
-        System.Text.RegularExpressions.Regex reg3 = new System.Text.RegularExpressions.Regex(@"^[一-龥\w]+$");
-        System.Text.RegularExpressions.Match match = reg3.Match(name);
+        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^[一-龥\w]+$");
+        System.Text.RegularExpressions.Match match = regex.Match(name);
         // Length is counted in UTF-16 chars, so 6 ideographs or 6 letters are both allowed.
         if (match.Success && name.Length > 0 && name.Length <= 6)
         {
@@ -458,7 +457,7 @@ public class MercenaryView : MonoBehaviour
         {
             int coinCost = MercenaryManager.Instance.GetCoinCostWhenLevelUp(mercenary.level);
             int matCost = MercenaryManager.Instance.GetMatCostWhenLevelUp(mercenary.level);
-            MaterialInfo material = new MaterialInfo("104", matCost);
+            MaterialInfo material = new MaterialInfo(Constant.MATERIAL_ID_MEAT, matCost);
             if (playerData.GetPlayerInfo().coin >= coinCost && BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, material))
             {
                 // Costs are taken from the pre-increment level, matching the amounts the dialog
@@ -488,7 +487,7 @@ public class MercenaryView : MonoBehaviour
         {
             int coinCost = MercenaryManager.Instance.GetCoinCostWhenStarUp(mercenary.star);
             int matCost = MercenaryManager.Instance.GetMatCostWhenStarUp(mercenary.star);
-            MaterialInfo material = new MaterialInfo("104", matCost);
+            MaterialInfo material = new MaterialInfo(Constant.MATERIAL_ID_MEAT, matCost);
             if (playerData.GetPlayerInfo().coin >= coinCost && BagMaterialManager.Instance.CheckIsRequireMaterialEnough(playerData, material))
             {
                 PlayerInfoManager.Instance.ChangePlayerCoin(playerData, -coinCost);
