@@ -8,7 +8,7 @@ using UnityEngine;
 /// 领取到礼包
 /// </summary>
 public class GiftPackageManager{
-    private static GiftPackageManager _buildGiftPackageManager;
+    private static GiftPackageManager _giftPackageManager;
 
     public delegate void CDKeyChangeDele(string key);
 
@@ -16,10 +16,10 @@ public class GiftPackageManager{
 
     public static GiftPackageManager Instance {
         get {
-            if(_buildGiftPackageManager == null) {
-                _buildGiftPackageManager = new GiftPackageManager();
+            if(_giftPackageManager == null) {
+                _giftPackageManager = new GiftPackageManager();
             }
-            return _buildGiftPackageManager;
+            return _giftPackageManager;
         }
     }
 
