@@ -119,10 +119,10 @@ public class BagMatItemView : MonoBehaviour
                 #endregion
 
                 default:
-                    // The id must exist in the material config, because temp is used without a
-                    // null check.
-                    ConfigMaterial temp = ConfigDataManager.Instance.GetConfigMaterial(_id);
-                    GameManager.Instance.ShowOptionWindow(temp.name, temp.introduction,MainSceneUIRoot.Instance.transform,null);
+                    // The id must exist in the material config, because configMaterial is used
+                    // without a null check.
+                    ConfigMaterial configMaterial = ConfigDataManager.Instance.GetConfigMaterial(_id);
+                    GameManager.Instance.ShowOptionWindow(configMaterial.name, configMaterial.introduction,MainSceneUIRoot.Instance.transform,null);
                     break;
             }
         }

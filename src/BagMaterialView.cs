@@ -91,10 +91,10 @@ public class BagMaterialView : MonoBehaviour
                 MaterialInfo matInfo = materialList[i];
 
                 //创建出一个 Item
-                GameObject temp = GameManager.Instance.CreateOneItemToParent("UI/BagMaterialItem", _grid);
+                GameObject itemObj = GameManager.Instance.CreateOneItemToParent("UI/BagMaterialItem", _grid);
 
                 //获取到 Item 的Script脚本 
-                BagMatItemView itemBV = temp.GetComponent<BagMatItemView>();
+                BagMatItemView itemBV = itemObj.GetComponent<BagMatItemView>();
                 itemBV.OwnStart();
                 itemBV.UpdateItem(matInfo);
 
@@ -104,10 +104,10 @@ public class BagMaterialView : MonoBehaviour
             else
             {
                 //创建出一个 Item
-                GameObject temp = GameManager.Instance.CreateOneItemToParent("UI/BagMaterialItem", _grid);
+                GameObject itemObj = GameManager.Instance.CreateOneItemToParent("UI/BagMaterialItem", _grid);
 
                 //获取到 Item 的Script脚本
-                BagMatItemView itemBV = temp.GetComponent<BagMatItemView>();
+                BagMatItemView itemBV = itemObj.GetComponent<BagMatItemView>();
                 itemBV.OwnStart();
             }
         }
